@@ -1,0 +1,8 @@
+using _fenlaVik.VRs;
+
+namespace _fenlaVik {
+    public class DicomWSIReader {
+        public DicomWSIReader() {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace _fenlaVik.Interfaces
+{
+    public enum TempFileDelete
+    {
+        Never = 0,
+        Always = 1,
+        OnlyIfNoErrorWarning = 2
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Converter
+{
+    public class ComboBoxItemTemplateSelector : DataTemplateSelector
+    {
+        public DataTemplate? SelectedTemplate { get; set; }
+        public DataTemplate? DropDownTemplate { get; set; }
+
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            ComboBoxItem? cb = container.GetVisualParent<ComboBoxItem>();
+            return (VisualTreeHelper.GetParent(container) != null) ? SelectedTemplate:
+                DropDownTemplate;
+        }
+    }
+}
