@@ -5,85 +5,6 @@ using System.Collections.Generic;
 namespace _fenlaVik.VRs
 {
     /// <summary>
-    /// Holds supported transfer syntaxes.
-    /// </summary>
-    public enum WSITransferSyntaxes
-    {
-        /// <summary>
-        /// Implicit VR Little Endian
-        /// </summary>
-        ImplicitVRLittleEndian,
-
-        /// <summary>
-        /// Explicit VR Little Endian
-        /// </summary>
-        ExplicitVRLittleEndian,
-
-        /// <summary>
-        /// Explicit VR Big Endian
-        /// </summary>
-        ExplicitVRBigEndian,
-
-        /// <summary>
-        /// Default transfer syntax for Lossy JPEG 8 Bit Image Compression (Process 1)
-        /// </summary>
-        JPEGBaseline,
-
-        /// <summary>
-        /// Extended transfer syntax for Lossy JPEG 12 bit Image Compression (Process 2 only)
-        /// </summary>
-        JPEGExtended,
-
-        /// <summary>
-        /// Default transfer syntax for Lossless JPEG Image Compression(Process 14,
-        /// non-hierarchical, first-order prediction)
-        /// </summary>
-        JPEGLossless,
-
-        /// <summary>
-        /// Lossless JPEG Image Compression(Process 14)
-        /// </summary>
-        JPEGLosslessFirstOrder,
-
-        /// <summary>
-        /// Default transfer syntax for JPEG-LS Lossless Image Compression
-        /// </summary>
-        JPEGLSLossless,
-
-        /// <summary>
-        /// Default transfer syntax for JPEG-LS Lossy (Near-Lossless) Image Compression
-        /// </summary>
-        JPEGLSLossy,
-
-        /// <summary>
-        /// Default transfer syntax for JPEG 2000 Lossless Image Compression
-        /// </summary>
-        JPEG2000Lossless,
-
-        /// <summary>
-        /// JPEG 2000, Lossy and Lossless
-        /// </summary>
-        JPEG2000LosslessAndLossy,
-
-        /// <summary>
-        /// JPEG 2000 Part 2 Multi-component Image Compression (includes those
-        /// compressed using an irreversible component transformation)
-        /// </summary>
-        JPEG2000Part2MulticomponentImageCompression,
-
-        /// <summary>
-        /// JPEG 2000 Part 2 Multi-component Image Compression (Lossless Only)
-        /// </summary>
-        JPEG2000Part2MulticomponentImageCompressionLosslessOnly,
-
-        /// <summary>
-        /// JPIP Referenced Deflate is DICOM UID for JPIP Referenced Transfer Syntax.
-        /// Refer to Part 18, Sections A.8 and F.3.3 of the DICOM standard.
-        /// </summary>
-        JPIPReferenced
-    }
-
-    /// <summary>
     /// The helper class holds methods and attributes used supporting work VRs and other classes.
     /// </summary>
     public static class TypeHelper
@@ -113,6 +34,11 @@ namespace _fenlaVik.VRs
         public const string JPEG2000Part2MulticomponentImageCompression = "1.2.840.10008.1.2.4.93";
         public const string JPEG2000Part2MulticomponentImageCompressionLosslessOnly = "1.2.840.10008.1.2.4.92";
         public const string JPIPReferenced = "1.2.840.10008.1.2.4.94";
+        public const string JPEGExtendedProcess3And5 = "1.2.840.10008.1.2.4.52";
+        public const string JPEGSpectralSelectionProcess6And8 = "1.2.840.10008.1.2.4.53";
+        public const string JPEGSpectralSelectionProcess7And9 = "1.2.840.10008.1.2.4.54";
+        public const string JPEGFullProgressionProcess10And12 = "1.2.840.10008.1.2.4.55";
+        public const string JPIPReferencedDeflate = "1.2.840.10008.1.2.4.95";
 
         /// <summary>
         /// Supported Transfer Syntaxes
@@ -132,7 +58,12 @@ namespace _fenlaVik.VRs
             {WSITransferSyntaxes.JPEG2000LosslessAndLossy, JPEG2000Lossy},
             {WSITransferSyntaxes.JPEG2000Part2MulticomponentImageCompression, JPEG2000Part2MulticomponentImageCompression},
             {WSITransferSyntaxes.JPEG2000Part2MulticomponentImageCompressionLosslessOnly, JPEG2000Part2MulticomponentImageCompressionLosslessOnly},
-            {WSITransferSyntaxes.JPIPReferenced, JPIPReferenced}
+            {WSITransferSyntaxes.JPIPReferenced, JPIPReferenced},
+            {WSITransferSyntaxes.TsjpegExtProcess3And5typeRetired, JPEGExtendedProcess3And5},
+            {WSITransferSyntaxes.TsjpegSpectralSelectNonhPNProcess6And8typeRetired, JPEGSpectralSelectionProcess6And8},
+            {WSITransferSyntaxes.TsjpegFULLnSPECTRALnonHIERARCHICALPROCESS7nANDnBOTH9nRETIRED, JPEGSpectralSelectionProcess7And9},
+            {WSITransferSyntaxes.TsjpegFULLnSPECTRALnonHIERARCHICALNonHPnPROCESS7nANDnBOTH10nRETIRED, JPEGFullProgressionProcess10And12},
+            {WSITransferSyntaxes.TsjpipEXT, JPIPReferencedDeflate}
         };
 
         public static SortedList<string, WSITransferSyntaxes> WSIUsableTransferSyntaxesMapperToEnumsTable { get; private set; } = new()
@@ -150,7 +81,12 @@ namespace _fenlaVik.VRs
             {JPEG2000Lossy, WSITransferSyntaxes.JPEG2000LosslessAndLossy},
             {JPEG2000Part2MulticomponentImageCompression, WSITransferSyntaxes.JPEG2000Part2MulticomponentImageCompression},
             {JPEG2000Part2MulticomponentImageCompressionLosslessOnly, WSITransferSyntaxes.JPEG2000Part2MulticomponentImageCompressionLosslessOnly},
-            {JPIPReferenced, WSITransferSyntaxes.JPIPReferenced}
+            {JPIPReferenced, WSITransferSyntaxes.JPIPReferenced},
+            {JPEGExtendedProcess3And5, WSITransferSyntaxes.TsjpegExtProcess3And5typeRetired},
+            {JPEGSpectralSelectionProcess6And8, WSITransferSyntaxes.TsjpegSpectralSelectNonhPNProcess6And8typeRetired},
+            {JPEGSpectralSelectionProcess7And9, WSITransferSyntaxes.TsjpegFULLnSPECTRALnonHIERARCHICALPROCESS7nANDnBOTH9nRETIRED},
+            {JPEGFullProgressionProcess10And12, WSITransferSyntaxes.TsjpegFULLnSPECTRALnonHIERARCHICALNonHPnPROCESS7nANDnBOTH10nRETIRED},
+            {JPIPReferencedDeflate, WSITransferSyntaxes.TsjpipEXT}
         };
 
         /// <summary>
@@ -346,7 +282,7 @@ namespace _fenlaVik.VRs
             Collection.Insert((-collIndex) - 1, value);
         }
 
-        public static string FitInto16Chars(string Value)
+        public static string FitInto16Chars(this string Value)
         {
             if (Value.Length <= 16)
                 return Value;

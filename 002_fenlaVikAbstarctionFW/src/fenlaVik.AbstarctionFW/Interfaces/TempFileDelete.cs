@@ -4,6 +4,7 @@ namespace _fenlaVik.Interfaces
     {
         Never = 0,
         Always = 1,
-        OnlyIfNoErrorWarning = 2
+        OnlyIfNoErrorWarning = 2,
+        FilesOnly = 3
     }
 }

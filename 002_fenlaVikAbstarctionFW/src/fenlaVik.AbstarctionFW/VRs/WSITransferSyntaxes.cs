@@ -76,5 +76,48 @@ namespace _fenlaVik.VRs
 		/// JPIP Referenced: new TransferSyntax(TSUids.JPIPReferenced, TSVRSEncoding.Unknown, TSDataEncoding.Unknown, TSPixelEncoding.Unknown, TSStreamType.FileSet, false)
 		/// </summary>
 		JPIPReferenced,
+		/// <summary>
+		/// JPEG Extended (Process 3 & 5), retired
+		/// </summary>
+		TsjpegExtProcess3And5typeRetired,
+		/// <summary>
+		/// JPEG Spectral Selection, Non-Hierarchical (Process 6 & 8), retired
+		/// </summary>
+		TsjpegSpectralSelectNonhPNProcess6And8typeRetired,
+		/// <summary>
+		/// JPEG Spectral Selection, Non-Hierarchical (Process 7 & 9), retired
+		/// </summary>
+		TsjpegFULLnSPECTRALnonHIERARCHICALPROCESS7nANDnBOTH9nRETIRED,
+		/// <summary>
+		/// JPEG Full Progression, Non-Hierarchical (Process 10 & 12), retired
+		/// </summary>
+		TsjpegFULLnSPECTRALnonHIERARCHICALNonHPnPROCESS7nANDnBOTH10nRETIRED,
+		/// <summary>
+		/// JPIP Referenced Deflate
+		/// </summary>
+		TsjpipEXT,
+
+		// Other names of the transfer syntaxes above.
+		/// <summary>
+		/// No image compression: the native (uncompressed) Explicit VR Little Endian.
+		/// </summary>
+		None = ExplicitVRLittleEndian,
+		Tsjpeg = JPEGBaseline,
+		TsjpegBaselineProcess2And4 = JPEGExtended,
+		JPEGLSNearLossless = JPEGLSLossy,
+		/// <summary>
+		/// JPEG 2000 Image Compression (Lossless Only)
+		/// </summary>
+		JPEG2000LosslessOnly = JPEG2000Lossless,
+		Tsjpeg2000Lossless = JPEG2000Lossless,
+		ExplicitVRLittleEndian_LosslessJPEG2000 = JPEG2000Lossless,
+		/// <summary>
+		/// JPEG 2000 Image Compression (Lossless or Lossy)
+		/// </summary>
+		JPEG2000Lossy = JPEG2000LosslessAndLossy,
+		Tsjpeg2000 = JPEG2000LosslessAndLossy,
+		ExplicitVRLittleEndian_JPEG2000 = JPEG2000LosslessAndLossy,
+		ExplicitVRLittleEndian_LossyJPEG2000 = JPEG2000LosslessAndLossy,
+		Tsjpeg2000MC = JPEG2000Part2MulticomponentImageCompression,
 	}
 }

@@ -4657,5 +4657,9 @@ namespace _fenlaVik
 		Item = 4294893568u,
 		ItemDelimitationItem = 4294893581u,
 		SequenceDelimitationItem = 4294893789u,
+
+		// Other names of the keywords above.
+		NUMBER_OF_FRAMES = NumberOfFrames,
+		OpticalPathICCProfile = ICCProfile,
 	}
 }
