@@ -15,7 +15,7 @@ using static Converter.ConverterService.DirMonService;
 
 namespace Converter
 {
-public partial class Switches : Window, System.Windows.Markup.IComponentConnector
+public partial class Switches : Window
 {
    public void LoadDirMonParametersFromSettings(SlideFormat eInputFormat, SlideFormat eOutputFormat)
    {

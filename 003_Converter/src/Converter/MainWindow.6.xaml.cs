@@ -19,7 +19,7 @@ namespace Converter {
     /// <summary>
     /// MainWindow
     /// </summary>
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class MainWindow : System.Windows.Window {
         
         public void SaveDefaults() {
             if (this.chbxLocalOutput.IsChecked.GetValueOrDefault()) {
