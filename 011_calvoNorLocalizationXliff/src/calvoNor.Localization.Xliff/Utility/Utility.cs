@@ -12,7 +12,7 @@ namespace _calvoNor
         {
             if (!string.IsNullOrEmpty(assembly.Location))
             {
-                return Uri.UnescapeDataString(new UriBuilder(assembly.Location).Path);
+                return Path.GetFullPath(assembly.Location);
             }
 
             return null;
