@@ -167,43 +167,43 @@ namespace Converter
         {
             switch (c.InputFormat)
             {
-                case SlideFormat.C_SLD: converter.InputSlideFormat = SlideFormat.C_SLD; break;
-                case SlideFormat.C_SXML: converter.InputSlideFormat = SlideFormat.C_SXML; break;
-                case SlideFormat.C_NDPI:
+                case SlideFormat.MRXS: converter.InputSlideFormat = SlideFormat.MRXS; break;
+                case SlideFormat.SVS: converter.InputSlideFormat = SlideFormat.SVS; break;
+                case SlideFormat.NDPI:
                     switch (Path.GetExtension(c.InputSlide.path).ToLower())
                     {
-                        case ".ndpi": converter.InputSlideFormat = SlideFormat.C_NDPI; break;
-                        case ".vms": converter.InputSlideFormat = SlideFormat.C_VMS; break;
-                        case ".vmu": converter.InputSlideFormat = SlideFormat.C_VMU; break;
-                        case ".ndpis": converter.InputSlideFormat = SlideFormat.C_NDPIS; break;
+                        case ".ndpi": converter.InputSlideFormat = SlideFormat.NDPI; break;
+                        case ".vms": converter.InputSlideFormat = SlideFormat.VMS; break;
+                        case ".vmu": converter.InputSlideFormat = SlideFormat.VMU; break;
+                        case ".ndpis": converter.InputSlideFormat = SlideFormat.NDPIS; break;
                     }
                     break;
 
-                case SlideFormat.C_JPG:
+                case SlideFormat.JPG:
                     switch (Path.GetExtension(c.InputSlide.path).ToLower())
                     {
-                        case ".jpg": converter.InputSlideFormat = SlideFormat.C_JPG; break;
-                        case ".png": converter.InputSlideFormat = SlideFormat.C_PNG; break;
-                        case ".bmp": converter.InputSlideFormat = SlideFormat.C_BMP; break;
-                        case ".jp2": converter.InputSlideFormat = SlideFormat.C_JP2; break;
-                        case ".tif": converter.InputSlideFormat = SlideFormat.C_TIFF; break;
-                        case ".tiff": converter.InputSlideFormat = SlideFormat.C_TIFF; break;
+                        case ".jpg": converter.InputSlideFormat = SlideFormat.JPG; break;
+                        case ".png": converter.InputSlideFormat = SlideFormat.PNG; break;
+                        case ".bmp": converter.InputSlideFormat = SlideFormat.BMP; break;
+                        case ".jp2": converter.InputSlideFormat = SlideFormat.JP2; break;
+                        case ".tif": converter.InputSlideFormat = SlideFormat.TIFF; break;
+                        case ".tiff": converter.InputSlideFormat = SlideFormat.TIFF; break;
                     }
                     break;
-                case SlideFormat.C_IMAGE:
-                    converter.InputSlideFormat = SlideFormat.C_IMAGE;
+                case SlideFormat.ROCHE:
+                    converter.InputSlideFormat = SlideFormat.ROCHE;
                     break;
-                case SlideFormat.C_BIOFORMATS:
-                    converter.InputSlideFormat = SlideFormat.C_BIOFORMATS;
+                case SlideFormat.ISYNTAX:
+                    converter.InputSlideFormat = SlideFormat.ISYNTAX;
                     break;
-                case SlideFormat.C_MIRAX:
-                    converter.InputSlideFormat = SlideFormat.C_MIRAX;
+                case SlideFormat.OME_TIFF:
+                    converter.InputSlideFormat = SlideFormat.OME_TIFF;
                     break;
-                case SlideFormat.C_ISYNTAX:
-                    converter.InputSlideFormat = SlideFormat.C_ISYNTAX;
+                case SlideFormat.MICRO_CT:
+                    converter.InputSlideFormat = SlideFormat.MICRO_CT;
                     break;
-                case SlideFormat.C_DICOM_WSI:
-                    converter.InputSlideFormat = SlideFormat.C_DICOM_WSI;
+                case SlideFormat.DICOM:
+                    converter.InputSlideFormat = SlideFormat.DICOM;
                     break;
             }
         }
@@ -211,12 +211,12 @@ namespace Converter
         {
             switch (c.OutputFormat)
             {
-                case SlideFormat.C_SLD: converter.OutputSlideFormat = SlideFormat.C_SLD; break;
-                case SlideFormat.C_SXML: converter.OutputSlideFormat = SlideFormat.C_SXML; break;
-                case SlideFormat.C_IMAGE: converter.OutputSlideFormat = SlideFormat.C_IMAGE; break;
-                case SlideFormat.C_TIFF: converter.OutputSlideFormat = SlideFormat.C_TIFF; break;
-                case SlideFormat.C_DICOM_WSI: converter.OutputSlideFormat = SlideFormat.C_DICOM_WSI; break;
-                case SlideFormat.C_MRXS: converter.OutputSlideFormat = SlideFormat.C_MRXS; break;
+                case SlideFormat.MRXS: converter.OutputSlideFormat = SlideFormat.MRXS; break;
+                case SlideFormat.SVS: converter.OutputSlideFormat = SlideFormat.SVS; break;
+                case SlideFormat.ROCHE: converter.OutputSlideFormat = SlideFormat.ROCHE; break;
+                case SlideFormat.TIFF: converter.OutputSlideFormat = SlideFormat.TIFF; break;
+                case SlideFormat.DICOM: converter.OutputSlideFormat = SlideFormat.DICOM; break;
+                case SlideFormat.ANNOTATION_XML: converter.OutputSlideFormat = SlideFormat.ANNOTATION_XML; break;
             }
         }
         public void SetConvertTiffCompression(ISlideConverter converter, Command c)
@@ -316,17 +316,17 @@ namespace Converter
 
         public void SetConvertOther(ISlideConverter converter, Command c)
         {
-            if (c.InputFormat == SlideFormat.C_BIOFORMATS || c.InputFormat == SlideFormat.C_SXML || c.InputFormat == SlideFormat.C_NDPI)
+            if (c.InputFormat == SlideFormat.ISYNTAX || c.InputFormat == SlideFormat.SVS || c.InputFormat == SlideFormat.NDPI)
                 if (c.swRotate)
                     converter.Rotation = 90;
 
-            if (c.InputFormat == SlideFormat.C_SLD || c.InputFormat == SlideFormat.C_SXML || c.InputFormat == SlideFormat.C_NDPI || c.InputFormat == SlideFormat.C_DICOM_WSI
-                || c.InputFormat == SlideFormat.C_BIOFORMATS || c.InputFormat == SlideFormat.C_IMAGE
-                || c.InputFormat == SlideFormat.C_MIRAX || c.InputFormat == SlideFormat.C_ISYNTAX)
+            if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.SVS || c.InputFormat == SlideFormat.NDPI || c.InputFormat == SlideFormat.DICOM
+                || c.InputFormat == SlideFormat.ISYNTAX || c.InputFormat == SlideFormat.ROCHE
+                || c.InputFormat == SlideFormat.OME_TIFF || c.InputFormat == SlideFormat.MICRO_CT)
             {
 
-                if (c.OutputFormat == SlideFormat.C_SLD || c.OutputFormat == SlideFormat.C_SXML || c.OutputFormat == SlideFormat.C_NDPI || c.OutputFormat == SlideFormat.C_DICOM_WSI ||
-                    c.OutputFormat == SlideFormat.C_IMAGE || c.OutputFormat == SlideFormat.C_TIFF || c.OutputFormat == SlideFormat.C_DICOM)
+                if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.NDPI || c.OutputFormat == SlideFormat.DICOM ||
+                    c.OutputFormat == SlideFormat.ROCHE || c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                     if (c.swAnonymizeSlide)
                         converter.AnonymizeSlide = c.swAnonymizeSlide;
 
@@ -340,10 +340,10 @@ namespace Converter
             if (c.swTransferOnly)
                 converter.SlideTransferOnly = true;
 
-            if (c.InputFormat == SlideFormat.C_SLD || c.InputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM)
             {
-                if (c.OutputFormat == SlideFormat.C_SLD || c.OutputFormat == SlideFormat.C_DICOM_WSI ||
-                    c.OutputFormat == SlideFormat.C_TIFF || c.OutputFormat == SlideFormat.C_DICOM)
+                if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.DICOM ||
+                    c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                     converter.ExtendedFocusOnly = c.swExtendedFocusOnly;
             }
 
@@ -398,7 +398,7 @@ namespace Converter
 
 
             converter.SetAnnotation(
-             c.InputSlide.annotationdata.type == AnnotationType.CIRCLE ? SlideConverterManagedInterface.AnnotationType.Circle : SlideConverterManagedInterface.AnnotationType.Polygon,
+             c.InputSlide.annotationdata.type == AnnotationType.Circle ? SlideConverterManagedInterface.AnnotationType.Circle : SlideConverterManagedInterface.AnnotationType.Polygon,
              c.InputSlide.annotationdata.annotationname,
              c.InputSlide.annotationdata.annotationid,
              c.InputSlide.annotationdata.annotationcoords);
@@ -427,7 +427,7 @@ namespace Converter
         {
             converter.VolumeSlicingDirection = c.swVolumeSlicingDirection;
 
-            if (c.OutputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.OutputFormat == SlideFormat.DICOM)
             {
                 converter.VolumeBinning = c.swVolumeBinning;
 
@@ -437,11 +437,11 @@ namespace Converter
 
         public void SetSettings(ISlideConverter converter, Command c)
         {
-            converter.GenerateMRXSFile = (c.OutputFormat == SlideFormat.C_SLD && c.OutputType == FileType.FT_LOCAL) ? true : false;
+            converter.GenerateMRXSFile = (c.OutputFormat == SlideFormat.MRXS && c.OutputType == FileType.FT_LOCAL) ? true : false;
 
             if (c.InputType == FileType.FT_LOCAL)
             {
-                if (c.InputFormat != SlideFormat.C_SLD)
+                if (c.InputFormat != SlideFormat.MRXS)
                 {
                     converter.InputSlidePath = c.InputSlide.path;
                     converter.RemnantInputSlide = m_slideInputRemnant;
@@ -493,7 +493,7 @@ namespace Converter
             var outputfilename = c.OutputFile;
             if (c.OutputType == FileType.FT_LOCAL)
             {
-                if (c.OutputFormat != SlideFormat.C_SLD)
+                if (c.OutputFormat != SlideFormat.MRXS)
                 {
                     converter.OutputSlidePath = outputfilename;
                 }
@@ -541,18 +541,18 @@ namespace Converter
             SetConvertInputformat(converter, c);
             SetConvertOutputformat(converter, c);
 
-            if (c.InputFormat == SlideFormat.C_NDPI)
+            if (c.InputFormat == SlideFormat.NDPI)
                 SetConvertHamamatsuColor(converter, c);
 
-            if (c.OutputFormat == SlideFormat.C_SXML || c.OutputFormat == SlideFormat.C_IMAGE)
+            if (c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.ROCHE)
             {
                 SetConvertTiffCompression(converter, c);
             }
 
-            if (c.OutputFormat == SlideFormat.C_SLD || c.InputFormat == SlideFormat.C_ISYNTAX && c.OutputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.OutputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.MICRO_CT && c.OutputFormat == SlideFormat.DICOM)
                 SetConvertOutputCompression(converter, c);
 
-            if (c.OutputFormat == SlideFormat.C_TIFF)
+            if (c.OutputFormat == SlideFormat.TIFF)
             {
                 SetConvertTiffType(converter, c);
                 SetConvertTiffZeroBasedIndex(converter, c);
@@ -562,7 +562,7 @@ namespace Converter
                 SetConvertWriteNonTiledTiff(converter, c);
             }
 
-            if (c.InputFormat == SlideFormat.C_JPG)
+            if (c.InputFormat == SlideFormat.JPG)
                 SetConvertResolution(converter, c);
 
             SetConvertMultithreadingParams(converter, c);
@@ -570,34 +570,34 @@ namespace Converter
 
             SetConvertOther(converter, c);
 
-            if (c.OutputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.OutputFormat == SlideFormat.DICOM)
                 SetConvertDicom(converter, c);
 
-            if (c.InputFormat == SlideFormat.C_DICOM_WSI && c.OutputFormat == SlideFormat.C_SLD)
+            if (c.InputFormat == SlideFormat.DICOM && c.OutputFormat == SlideFormat.MRXS)
             {
                 converter.DicomIsConvertAnnotations = c.swDicomConvertAnnotations;
                 converter.MaxNumberOfTransferredAnnotations = c.swMaxNumberOfTransferredAnnotations;
             }
-            if (c.InputFormat == SlideFormat.C_SLD && c.OutputFormat == SlideFormat.C_SLD && c.swArchiveAnnotations && c.InputSlide.annotationdata == null)
+            if (c.InputFormat == SlideFormat.MRXS && c.OutputFormat == SlideFormat.MRXS && c.swArchiveAnnotations && c.InputSlide.annotationdata == null)
                 SetConvertArchiveAnnotations(converter, c);
 
-            if (c.InputFormat == SlideFormat.C_SLD && c.OutputType == FileType.FT_LOCAL)
+            if (c.InputFormat == SlideFormat.MRXS && c.OutputType == FileType.FT_LOCAL)
                 SetExportAnnotationMetadata(converter, c);
 
-            if (c.InputFormat == SlideFormat.C_SLD || c.InputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM)
             {
                 if (c.InputSlide.annotationdata != null)
                     SetConvertExportAnnotationPerSlide(converter, c);
             }
-            if (c.InputFormat == SlideFormat.C_SLD && c.OutputFormat == SlideFormat.C_DICOM_WSI)
+            if (c.InputFormat == SlideFormat.MRXS && c.OutputFormat == SlideFormat.DICOM)
                 SetConvertOutputTileSize(converter, c);
 
-            if (c.InputFormat == SlideFormat.C_ISYNTAX)
+            if (c.InputFormat == SlideFormat.MICRO_CT)
                 SetConvertMicroCT(converter, c);
 
             // remove dx specific attributes from the attribute file if convering from server to local
-            if (c.InputFormat == SlideFormat.C_SLD &&
-                c.OutputFormat == SlideFormat.C_SLD &&
+            if (c.InputFormat == SlideFormat.MRXS &&
+                c.OutputFormat == SlideFormat.MRXS &&
                 c.InputType == FileType.FT_CC_SERVER &&
                 c.InputSlide != null &&
                 c.InputSlide.utilization != 0 && // currently only for AP folders, not RCE

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
+using ClCHand.wrapper;
 using SlideConverterManagedInterface;
 
 namespace Converter
@@ -15,7 +16,7 @@ namespace Converter
     {
         private bool CreateLocalOutputFolder(Command c)
         {
-            if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+            if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL)
             {
                 try
                 {
@@ -44,11 +45,11 @@ namespace Converter
             }
             
 
-            if (c.OutputFormat == SlideFormat.SLIDE_CC || c.OutputFormat == SlideFormat.SLIDE_CC_COLLECTION || c.OutputFormat == SlideFormat.SLIDE_TILED_TIFF)
+            if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.DICOM || c.OutputFormat == SlideFormat.TIFF)
             {
                 string slidename = String.Empty;
 
-                if (c.InputFormat == SlideFormat.SLIDE_CC || c.InputFormat == SlideFormat.SLIDE_CC_COLLECTION)
+                if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM)
                 {
                     slidename = c.InputSlide.name;
                 }
@@ -57,7 +58,7 @@ namespace Converter
                     slidename = Path.GetFileName(c.InputSlide.name);
                 }
 
-                if (c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                if (c.OutputType == FileType.FT_LOCAL)
                 {
                     ReplaceInvalidCharacters(ref slidename);
                 }
@@ -67,7 +68,7 @@ namespace Converter
                     slidename = slidename + " - " + c.InputSlide.annotationdata.annotationname;
                 }
 
-                if (c.InputFormat == SlideFormat.SLIDE_TIMESERIES && SlideIsDirectory == false)
+                if (c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory == false)
                 {
                     slidename = Converter.XliffEnums.XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, Converter.XliffEnums.RESOURCES.labelTimeSeriesPostfix, slidename, c.InputSlide.time_series_index);
                 }
@@ -103,14 +104,14 @@ namespace Converter
 
             try
             {
-                if (c.InputType == FileType.FT_LOCAL_FILE_SYSTEM && c.InputFormat == SlideFormat.SLIDE_CC)
+                if (c.InputType == FileType.FT_LOCAL && c.InputFormat == SlideFormat.MRXS)
                 {
                     if (Directory.Exists(c.InputSlide.path))
                     {
                         m_slideInput = new SlideIO.wrapper.SeSlideInOut();
                         try
                         {
-                            m_slideInput.OpenSlide(c.InputSlide.path, SlideIO.wrapper.CSeSlideOpenMode.READ);
+                            m_slideInput.OpenSlide(c.InputSlide.path, SlideIO.wrapper.CSeSlideOpenMode.SOMRead);
                         }
                         catch (Exception ex)
                         {
@@ -148,7 +149,7 @@ namespace Converter
 
 
                 // Uploading a local slide to the server under its stored name
-                if (c.InputType == FileType.FT_LOCAL_FILE_SYSTEM && c.OutputType == FileType.FT_CC_SERVER && c.OutputServerFolderType != ServerFolderType.SFT_CCBARCODEPARSE
+                if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_CC_SERVER && c.OutputServerFolderType != ServerFolderType.SFT_CCBARCODEPARSE
                     && c.InputSlide.ccdata != null && c.InputSlide.ccdata.name != null && c.InputSlide.ccdata.name != string.Empty)
                 {
                     c.OutputFile = c.OutputFolder + "/" + c.InputSlide.ccdata.name;
@@ -161,7 +162,7 @@ namespace Converter
 
                 if (c.isFolderAdd == false)
                 {
-                    if (c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                    if (c.OutputType == FileType.FT_LOCAL)
                     {
                         if (CreateLocalOutputFolder(c) == false)
                         {
@@ -174,9 +175,9 @@ namespace Converter
 
                 SetSettings(m_SlideConverter, c);
 
-                if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM
-                        && c.InputFormat == SlideFormat.SLIDE_CC
-                        && c.InputSlide.caller != CallerApp.TMA && c.InputSlide.caller != CallerApp.Scanner && c.OutputFormat != SlideFormat.SLIDE_DICOM)    // no ccdata from scanner/tma
+                if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL
+                        && c.InputFormat == SlideFormat.MRXS
+                        && c.InputSlide.caller != CallerApp.TMA && c.InputSlide.caller != CallerApp.Scanner && c.OutputFormat != SlideFormat.DICOM)    // no ccdata from scanner/tma
                 {
                     UseCurrentAndUnifyCCMetadata(c);
 
@@ -185,24 +186,24 @@ namespace Converter
 
                 if (c.Status == ConvertStatus.InProgress)
                 {
-                    if (c.InputType == FileType.FT_LOCAL_FILE_SYSTEM && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                    if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_LOCAL)
                     {
-                        if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                        if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL)
                         {
                             Directory.CreateDirectory(c.OutputFolder);
                         }
 
-                        if (c.OutputFormat == SlideFormat.SLIDE_TILED_TIFF && !Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                        if (c.OutputFormat == SlideFormat.TIFF && !Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_LOCAL)
                         {
                             Directory.CreateDirectory(c.OutputFile);
                         }
 
-                        bool isExpectedDirectory = c.InputFormat == SlideFormat.SLIDE_TIMESERIES && SlideIsDirectory;
-                        if (((c.InputFormat != SlideFormat.SLIDE_CC && c.InputFormat != SlideFormat.SLIDE_CC_COLLECTION && isExpectedDirectory == false && File.Exists(c.InputSlide.path)) ||
-                            ((c.InputFormat == SlideFormat.SLIDE_CC || c.InputFormat == SlideFormat.SLIDE_CC_COLLECTION) && Directory.Exists(c.InputSlide.path))) || (isExpectedDirectory && Directory.Exists(c.InputSlide.path)))
+                        bool isExpectedDirectory = c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory;
+                        if (((c.InputFormat != SlideFormat.MRXS && c.InputFormat != SlideFormat.DICOM && isExpectedDirectory == false && File.Exists(c.InputSlide.path)) ||
+                            ((c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM) && Directory.Exists(c.InputSlide.path))) || (isExpectedDirectory && Directory.Exists(c.InputSlide.path)))
                         {
-                            if (c.InputFormat != SlideFormat.SLIDE_TIMESERIES /* a directory */ ||
-                                (c.InputFormat == SlideFormat.SLIDE_TIMESERIES && SlideIsDirectory || (c.InputFormat == SlideFormat.SLIDE_TIMESERIES && !SlideIsDirectory && ExpectDedicatedMasterFiles) /* a directory */))
+                            if (c.InputFormat != SlideFormat.OME_TIFF /* a directory */ ||
+                                (c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory || (c.InputFormat == SlideFormat.OME_TIFF && !SlideIsDirectory && ExpectDedicatedMasterFiles) /* a directory */))
                                 ReadFromXmlAndUnifyCCMetadata(c);
                             
                             if(m_SlideConverter.Start())
@@ -220,11 +221,11 @@ namespace Converter
                             c.errormessage = App.returnStatusText(ConvertStatus.MissingInput);
                         }
                     }
-                    else if (c.InputType == FileType.FT_LOCAL_FILE_SYSTEM && c.OutputType == FileType.FT_CC_SERVER)
+                    else if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_CC_SERVER)
                     {
-                        bool isExpectedDirectory = c.InputFormat == SlideFormat.SLIDE_TIMESERIES && SlideIsDirectory;
-                        if (((c.InputFormat != SlideFormat.SLIDE_CC && c.InputFormat != SlideFormat.SLIDE_CC_COLLECTION && isExpectedDirectory == false && File.Exists(c.InputSlide.path)) ||
-                            ((c.InputFormat == SlideFormat.SLIDE_CC || c.InputFormat == SlideFormat.SLIDE_CC_COLLECTION) && Directory.Exists(c.InputSlide.path))) || (isExpectedDirectory && Directory.Exists(c.InputSlide.path)))
+                        bool isExpectedDirectory = c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory;
+                        if (((c.InputFormat != SlideFormat.MRXS && c.InputFormat != SlideFormat.DICOM && isExpectedDirectory == false && File.Exists(c.InputSlide.path)) ||
+                            ((c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM) && Directory.Exists(c.InputSlide.path))) || (isExpectedDirectory && Directory.Exists(c.InputSlide.path)))
                         {
                             if (m_SlideConverter.Start())
                             {
@@ -246,11 +247,11 @@ namespace Converter
                     }
 
                     // DICOM
-                    else if (c.InputType == FileType.FT_LOCAL_FILE_SYSTEM && (c.OutputType == FileType.FT_DICOM_SERVER || c.OutputType == FileType.FT_DICOM_SERVER_STOWRS))
+                    else if (c.InputType == FileType.FT_LOCAL && (c.OutputType == FileType.FT_DICOM_SERVER || c.OutputType == FileType.FT_DICOM_SERVER_STOWRS))
                     {
-                        if ((c.InputFormat == SlideFormat.SLIDE_DICOM_FILE && c.OutputFormat == SlideFormat.SLIDE_CC_COLLECTION &&
+                        if ((c.InputFormat == SlideFormat.DICOM && c.OutputFormat == SlideFormat.DICOM &&
                                 File.Exists(c.InputSlide.path)) ||
-                            ((c.InputFormat == SlideFormat.SLIDE_CC || c.InputFormat == SlideFormat.SLIDE_CC_COLLECTION) &&
+                            ((c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM) &&
                                 Directory.Exists(c.InputSlide.path)))
                         {
                             ReadFromXmlAndUnifyCCMetadata(c);
@@ -269,14 +270,14 @@ namespace Converter
                             c.errormessage = App.returnStatusText(ConvertStatus.MissingInput);
                         }
                     }
-                    else if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                    else if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL)
                     {
-                        if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                        if (!Directory.Exists(c.OutputFolder) && c.OutputType == FileType.FT_LOCAL)
                         {
                             Directory.CreateDirectory(c.OutputFolder);
                         }
 
-                        if (c.OutputFormat == SlideFormat.SLIDE_TILED_TIFF && !Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_LOCAL_FILE_SYSTEM)
+                        if (c.OutputFormat == SlideFormat.TIFF && !Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_LOCAL)
                         {
                             Directory.CreateDirectory(c.OutputFile);
                         }

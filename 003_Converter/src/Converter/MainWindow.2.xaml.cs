@@ -1,6 +1,4 @@
-using Converter.CommandLineParams;
 using Converter.Common;
-using Converter.ConverterServiceReference;
 using Converter.XliffEnums;
 using Microsoft.Extensions.DependencyInjection;
 using SlideConverterManaged;
@@ -80,7 +78,7 @@ namespace Converter
             bool found = false;
             if (c.finished_commands != null)
             {
-                if (c.InputType == FileType.FT_SLD)
+                if (c.InputType == FileType.FT_LOCAL)
                 {
                     if (c.finished_commands.Any(x => x.Item1 == pc.InputSlide.path && x.Item2 == pc.InputSlide.time_series_index))
                         found = true;
@@ -134,7 +132,7 @@ namespace Converter
                 }
                 else if (pc.Status == ConvertStatus.Finished)
                 {
-                    if (c.InputType == FileType.FT_SLD)
+                    if (c.InputType == FileType.FT_LOCAL)
                     {
                         if (!c.finished_commands.Any(x => x.Item1 == pc.InputSlide.path && x.Item2 == pc.InputSlide.time_series_index))
                             c.finished_commands.Add(new Tuple<string, int>(pc.InputSlide.path, pc.InputSlide.time_series_index));
@@ -162,9 +160,9 @@ namespace Converter
         }
         public void GenerateOutputPath(Command c, Command pc)
         {
-            if (c.OutputType == FileType.FT_SLD)
+            if (c.OutputType == FileType.FT_LOCAL)
             {
-                if (c.InputType == FileType.FT_SLD)
+                if (c.InputType == FileType.FT_LOCAL)
                 {
                     pc.OutputFile = m_strOutputFolderCorrected + SetOutputExtension(c.OutputFormat);
                     pc.OutputFolder = Path.GetDirectoryName(pc.OutputFile);
@@ -209,9 +207,9 @@ namespace Converter
                 pc.OutputFolder = pc.OutputFile;
             }
 
-            bool isOutputIsps = c.InputFormat == SlideFormat.SF_IHE_PDI_MIXED && SlideIsDirectory;
+            bool isOutputIsps = c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory;
             //outputfile - ha nem Mirax, Sld, Folder és output csak hámozás: fájl név megtartása
-            if (c.InputFormat != SlideFormat.SF_CALVONOR && c.InputFormat != SlideFormat.SF_SLD_FOLDER && !isOutputIsps && c.OutputFormat == SlideFormat.SF_CALVONOR)
+            if (c.InputFormat != SlideFormat.MRXS && c.InputFormat != SlideFormat.DICOM && !isOutputIsps && c.OutputFormat == SlideFormat.MRXS)
             {
                 string filename = Path.GetFileName(pc.OutputFile);
                 if (c.OutputType == FileType.FT_CC_SERVER)
@@ -225,7 +223,7 @@ namespace Converter
         public string CreateOutputDirectoryPath(string actualpath, Command c, string parent)
         {
             var name = new DirectoryInfo(actualpath).Name;
-            if (c.InputType == FileType.FT_SLD && c.OutputType == FileType.FT_CC_SERVER && c.OutputServerFolderType != ServerFolderType.SFT_CCBARCODEPARSE && !IsSlideValid(actualpath, SlideFormat.SF_CALVONOR) && !IsSlideValid(actualpath, SlideFormat.SF_SLD_FOLDER) && !IsSlideValid(actualpath, SlideFormat.SF_IHE_PDI_MIXED))
+            if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_CC_SERVER && c.OutputServerFolderType != ServerFolderType.SFT_CCBARCODEPARSE && !IsSlideValid(actualpath, SlideFormat.MRXS) && !IsSlideValid(actualpath, SlideFormat.DICOM) && !IsSlideValid(actualpath, SlideFormat.OME_TIFF))
             {
                 var typeofcasecenterfolder = string.Empty;
                 var typevalue = 0;
@@ -286,7 +284,7 @@ namespace Converter
 
                 return s;
             }
-            else if (c.InputType == FileType.FT_SLD && c.OutputType == FileType.FT_SLD && !IsSlideValid(actualpath, SlideFormat.SF_CALVONOR) && !IsSlideValid(actualpath, SlideFormat.SF_SLD_FOLDER) && !IsSlideValid(actualpath, SlideFormat.SF_IHE_PDI_MIXED))
+            else if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_LOCAL && !IsSlideValid(actualpath, SlideFormat.MRXS) && !IsSlideValid(actualpath, SlideFormat.DICOM) && !IsSlideValid(actualpath, SlideFormat.OME_TIFF))
             {
                 return Path.Combine(parent, name);
             }
@@ -304,7 +302,7 @@ namespace Converter
             var split_directory = c.OutputType == FileType.FT_CC_SERVER ? "/" : "\\";
             m_strOutputFolder = m_strOutputFolder + split_directory + actualfolder.name;
             m_strOutputFolderCorrected = m_strOutputFolderCorrected + split_directory + noInvalidCharacterString;
-            if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_SLD)//ez a megoldás amikor caseenternek csak kiadunk egy spilitted mappás slidet
+            if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL)//ez a megoldás amikor caseenternek csak kiadunk egy spilitted mappás slidet
             {
                 var noInvalidChar = name;
                 ReplaceInvalidCharacters(ref noInvalidChar);
@@ -369,7 +367,7 @@ namespace Converter
             var des = folderparameters as object[,];
             typeofcasecenterfolder = int.Parse(des[1, 6].ToString());
             description = c.swAnonymizeSlide ? string.Empty : des[1, 7].ToString();
-            if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_SLD)
+            if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_LOCAL)
             {
                 string pathextension = string.Empty;
                 AddTimeStamp(ref pathextension);
@@ -390,7 +388,7 @@ namespace Converter
                 actualfolder.ccdata = new CaseCenterFolderData();
                 actualfolder.ccdata.type = (FolderType)typeofcasecenterfolder;
                 actualfolder.ccdata.description = description;
-                if (c.OutputFormat != SlideFormat.SF_BACKUP) CaseCenterMetadata.WriteFolderData(combinedpath, actualfolder, c.swAnonymizeSlide);
+                if (c.OutputFormat != SlideFormat.DICOM) CaseCenterMetadata.WriteFolderData(combinedpath, actualfolder, c.swAnonymizeSlide);
                 return combinedpath;
             }
             else if (c.InputType == FileType.FT_CC_SERVER && c.OutputType == FileType.FT_CC_SERVER && c.OutputServerFolderType != ServerFolderType.SFT_CCBARCODEPARSE)
@@ -564,7 +562,7 @@ namespace Converter
                             if (slidedata[1, 0, i].ToString() == "121" && folder.read == 1 && folder.write == 1)
                             {
                                 m_strOutputFolder = m_strOutputFolder + split_directory + slidenames[i];
-                                if (c.OutputType == FileType.FT_SLD && Directory.Exists(m_strOutputFolder))
+                                if (c.OutputType == FileType.FT_LOCAL && Directory.Exists(m_strOutputFolder))
                                 {
                                     AddTimeStamp(ref m_strOutputFolder);
                                 }
@@ -572,7 +570,7 @@ namespace Converter
                                 ReplaceInvalidCharacters(ref noInvalidCharacterString);
                                 m_strOutputFolderCorrected = m_strOutputFolderCorrected + split_directory
                                     + noInvalidCharacterString;
-                                if (c.OutputType == FileType.FT_SLD && Directory.Exists(m_strOutputFolderCorrected))
+                                if (c.OutputType == FileType.FT_LOCAL && Directory.Exists(m_strOutputFolderCorrected))
                                 {
                                     AddTimeStamp(ref m_strOutputFolderCorrected);
                                 }

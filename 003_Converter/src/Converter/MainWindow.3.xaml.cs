@@ -52,7 +52,7 @@ namespace Converter
             // 3) Any TIFF comes as a single TIF file.
             try
             {
-                if (c.InputFormat == SlideFormat.SF_MIRAX)
+                if (c.InputFormat == SlideFormat.MRXS)
                 {
                     bool renamed = false;
                     // Check for name overwrite
@@ -122,7 +122,7 @@ namespace Converter
 
                     return true;
                 }
-                else if (c.InputFormat == SlideFormat.SF_DIRECTORY)
+                else if (c.InputFormat == SlideFormat.DICOM)
                 {
                     bool renamed = false;
                     // Check for name overwrite
@@ -184,7 +184,7 @@ namespace Converter
 
                     return true;
                 }
-                else if (c.InputFormat == SlideFormat.SF_DICOM)
+                else if (c.InputFormat == SlideFormat.OME_TIFF)
                 {
                     bool renamed;
                     string slideIndexData;
@@ -207,7 +207,7 @@ namespace Converter
                         if (srcDriveLetter == destDriveLetter)
                         {
                             // For performance reasons, we use native operation here.
-                            if (c.InputFormat == SlideFormat.SF_DICOM && !SlideIsDirectory)
+                            if (c.InputFormat == SlideFormat.OME_TIFF && !SlideIsDirectory)
                                 Directory.Move(srcSlideDirectory, destSlidePath);
                             else
                                 Directory.Move(srcSlidePath, destSlidePath);
@@ -227,7 +227,7 @@ namespace Converter
                         // else move via network ...
                         try
                         {
-                            if (c.InputFormat == SlideFormat.SF_DICOM && !SlideIsDirectory)
+                            if (c.InputFormat == SlideFormat.OME_TIFF && !SlideIsDirectory)
                                 ConverterHelperWrapper.MoveFolder(srcSlideDirectory, destSlidePath);
                             else
                                 ConverterHelperWrapper.MoveFolder(srcSlidePath, destSlidePath);
@@ -357,7 +357,7 @@ namespace Converter
                     {
                         File.Move(srcSlidePath, destSlidePath);
 
-                        if (c.InputFormat == SlideFormat.SF_TRON)
+                        if (c.InputFormat == SlideFormat.NDPI)
                         {
                             // if finds fic file, moves it
                             string srcFicData = Path.ChangeExtension(srcSlidePath, "fic");
@@ -388,7 +388,7 @@ namespace Converter
                         File.Copy(srcSlidePath, destSlidePath);
                         File.Delete(srcSlidePath);
 
-                        if (c.InputFormat == SlideFormat.SF_TRON)
+                        if (c.InputFormat == SlideFormat.NDPI)
                         {
                             // if finds fic file, moves it
                             string srcFicData = Path.ChangeExtension(srcSlidePath, "fic");
@@ -442,7 +442,7 @@ namespace Converter
         {
             try
             {
-                if (eSlideFormat == SlideFormat.SF_MIRAX)
+                if (eSlideFormat == SlideFormat.MRXS)
                 {
                     string slideFolderData = strSlideFullPath + ".mrxs";
                     string slideIndexData = strSlideFullPath + ".xml";
@@ -463,7 +463,7 @@ namespace Converter
                     if (File.Exists(slideIndexData))
                         File.Move(slideIndexData, str + ".xml");
                 }
-                else if (eSlideFormat == SlideFormat.SF_DIRECTORY)
+                else if (eSlideFormat == SlideFormat.DICOM)
                 {
                     String slideIndexData = strSlideFullPath + ".xml";
 
@@ -494,7 +494,7 @@ namespace Converter
                     File.Move(strSlideFullPath, destFileName);
 
                     // if finds fic file, moves it
-                    if (eSlideFormat == SlideFormat.SF_TRON)
+                    if (eSlideFormat == SlideFormat.NDPI)
                     {
                         string srcFicFile = Path.ChangeExtension(strSlideFullPath, "fic");
                         string dstFicFile = Path.ChangeExtension(destFileName, "fic");
@@ -804,11 +804,11 @@ namespace Converter
         {
             switch (outputformat)
             {
-                case SlideFormat.SF_SVS:
+                case SlideFormat.SVS:
                     return ".svs";
-                case SlideFormat.SF_TIFF:
+                case SlideFormat.TIFF:
                     return ".tif";
-                case SlideFormat.SF_RAW:
+                case SlideFormat.ANNOTATION_XML:
                     return ".xml";
                 default:
                     return string.Empty;
@@ -844,12 +844,12 @@ namespace Converter
                         outputslidefile = workon_outputfolder + fileSeparator + outputslidefile_purepath_new1;
                         switch (informat)
                         {
-                            case SlideFormat.SF_MIRAX:
+                            case SlideFormat.MRXS:
                                 break;
-                            case SlideFormat.SF_DIRECTORY:
+                            case SlideFormat.DICOM:
                                 break;
                             default:
-                                if (outformat == SlideFormat.SF_MIRAX)
+                                if (outformat == SlideFormat.MRXS)
                                 {
                                     string tmpOutputSlideFile = Path.Combine(Path.GetDirectoryName(outputslidefile_purepath_new1), Path.GetFileNameWithoutExtension(outputslidefile_purepath_new1));
                                     outputslidefile = selectedoutputfolder + fileSeparator + tmpOutputSlideFile;
@@ -864,12 +864,12 @@ namespace Converter
                         outputslidefile = workon_outputfolder + fileSeparator + outputslidefile_purepath_new2;
                         switch (informat)
                         {
-                            case SlideFormat.SF_MIRAX:
+                            case SlideFormat.MRXS:
                                 break;
-                            case SlideFormat.SF_DIRECTORY:
+                            case SlideFormat.DICOM:
                                 break;
                             default:
-                                if (outformat == SlideFormat.SF_MIRAX)
+                                if (outformat == SlideFormat.MRXS)
                                 {
                                     string fileExt = System.IO.Path.GetExtension(outputslidefile_purepath_new2);
                                     string tmpOutputSlideFile = outputslidefile_purepath_new2.Replace(fileExt, string.Empty);
@@ -905,12 +905,12 @@ namespace Converter
                     bool isOutputNameSet = false;
                     switch (informat)
                     {
-                        case SlideFormat.SF_MIRAX:
+                        case SlideFormat.MRXS:
                             break;
-                        case SlideFormat.SF_DIRECTORY:
+                        case SlideFormat.DICOM:
                             break;
                         default:
-                            if (outformat == SlideFormat.SF_MIRAX)
+                            if (outformat == SlideFormat.MRXS)
                             {
                                 string tmpOutputSlideFile = Path.GetFileName(currentPath);
                                 outputslidefile = selectedoutputfolder + fileSeparator + tmpOutputSlideFile;
@@ -926,7 +926,7 @@ namespace Converter
                         {
                             string tmpoutputslidefile2 = file.name;
                             if (GetOutputType() == FileType.FT_LOCAL)
-                                this.ReplaceInvalidCharacters(ref tmpoutputslidefile2);
+                                ReplaceInvalidCharacters(ref tmpoutputslidefile2);
 
                             outputslidefile = selectedoutputfolder + fileSeparator + tmpoutputslidefile2;
                         }
@@ -953,7 +953,7 @@ namespace Converter
                 if (file.annotationdata != null)
                 {
                     string annotationname = file.annotationdata.annotationname;
-                    this.ReplaceInvalidCharacters(ref annotationname);
+                    ReplaceInvalidCharacters(ref annotationname);
                     if (annotationname != string.Empty)
                     {
                         outputslidefile = outputslidefile + " - " + annotationname;

@@ -1,18 +1,9 @@
 using ClCHand.wrapper;
 using CommandLine;
-using CommandLine.Impl;
-using ConverterController;
-using ConverterLogger;
 using ConverterService;
-using DataMutator.Imaging;
-using DataMutator.Metadata.Data;
-using Meziantou.Framework.SingleInstance;
 using Microsoft.Extensions.DependencyInjection;
-using Server_Communicator;
 using SlideAC.wrapper;
 using SlideConverter2.wrapper;
-using SlideConverter2.wrapper.Events;
-using SlideConverter2.wrapper.Interfaces;
 using SlideConverterManaged;
 using SlideConverterManagedInterface;
 using SlideIO.wrapper;
@@ -31,7 +22,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using XliffResx;
 
 
 namespace Converter
@@ -131,7 +121,7 @@ namespace Converter
             string cmdSelectedOutputServerFolderSessionId = cmdSelected.OutputServerFolder == null ? string.Empty : cmdSelected.OutputServerFolder.sessionid;
 
             if (cmdSelected.InputType == FileType.FT_CC_SERVER &&
-                (cmdSelected.OutputType == FileType.FT_MIRAX ||
+                (cmdSelected.OutputType == FileType.FT_LOCAL ||
                  cmdSelected.OutputType == FileType.FT_DICOM_SERVER ||
                  cmdSelected.OutputType == FileType.FT_DICOM_SERVER_STOWRS))
             {
@@ -183,7 +173,7 @@ namespace Converter
                 {
                     if (c.Status == ConvertStatus.NotConnected && c.InputType == FileType.FT_CC_SERVER)
                     {
-                        if (c.OutputType == FileType.FT_MIRAX ||
+                        if (c.OutputType == FileType.FT_LOCAL ||
                             c.OutputType == FileType.FT_DICOM_SERVER ||
                             c.OutputType == FileType.FT_DICOM_SERVER_STOWRS)
                         {
@@ -223,7 +213,7 @@ namespace Converter
                     }
                 }
             }
-            else if (cmdSelected.InputType == FileType.FT_MIRAX && cmdSelected.OutputType == FileType.FT_CC_SERVER)
+            else if (cmdSelected.InputType == FileType.FT_LOCAL && cmdSelected.OutputType == FileType.FT_CC_SERVER)
             {
                 ServerLoginWindow.LoginInfoInstance = new ServerLoginWindow.LoginInfo()
                 {
@@ -268,7 +258,7 @@ namespace Converter
                     {
                         if (c.Status == ConvertStatus.NotConnected)
                         {
-                            if (c.InputType == FileType.FT_MIRAX && c.OutputType == FileType.FT_CC_SERVER)
+                            if (c.InputType == FileType.FT_LOCAL && c.OutputType == FileType.FT_CC_SERVER)
                             {
                                 if (cmdSelected.OutputServerFolder.servername == c.OutputServerFolder.servername)
                                 {
@@ -543,7 +533,7 @@ namespace Converter
 
         private void switchServerParsedFolder_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (GetInputFormat() == SlideFormat.SF_IFE)
+            if (GetInputFormat() == SlideFormat.MRXS)
             {
                 if (checkboxUseSlideNameAsBarcode.IsChecked == false)
                 {
@@ -567,7 +557,7 @@ namespace Converter
         {
             var format = GetInputFormat();
 
-            if (format == SlideFormat.SF_IFE || format == SlideFormat.SF_SCN)
+            if (format == SlideFormat.MRXS || format == SlideFormat.DICOM)
             {
                 checkboxUseSlideNameAsBarcode.IsEnabled = false;
                 checkboxUseSlideNameAsBarcode.IsChecked = true;
@@ -578,7 +568,7 @@ namespace Converter
         {
             var format = GetInputFormat();
 
-            if (format == SlideFormat.SF_IFE || format == SlideFormat.SF_SCN)
+            if (format == SlideFormat.MRXS || format == SlideFormat.DICOM)
             {
                 chbxServerParsedFolder.IsEnabled = true;
                 checkboxUseSlideNameAsBarcode.IsEnabled = true;
@@ -606,16 +596,16 @@ namespace Converter
             var outputFormat = GetOutputFormat();
 
             var isInputFormatValid =
-                inputFormat == SlideFormat.SF_SS3 || inputFormat == SlideFormat.SF_VSI ||
-                inputFormat == SlideFormat.SF_IFE || inputFormat == SlideFormat.SF_SCN ||
-                inputFormat == SlideFormat.SF_MRXS || inputFormat == SlideFormat.SF_PMS ||
-                inputFormat == SlideFormat.SF_TDH_DICOM || inputFormat == SlideFormat.SF_DICOM_FILES;
+                inputFormat == SlideFormat.SVS || inputFormat == SlideFormat.NDPI ||
+                inputFormat == SlideFormat.MRXS || inputFormat == SlideFormat.DICOM ||
+                inputFormat == SlideFormat.ROCHE || inputFormat == SlideFormat.TIFF ||
+                inputFormat == SlideFormat.ISYNTAX || inputFormat == SlideFormat.MICRO_CT;
 
             var isOutputFormatValid =
-                outputFormat == SlideFormat.SF_SS3 || outputFormat == SlideFormat.SF_VSI ||
-                outputFormat == SlideFormat.SF_IFE || outputFormat == SlideFormat.SF_SCN ||
-                outputFormat == SlideFormat.SF_MRXS || outputFormat == SlideFormat.SF_PMS ||
-                outputFormat == SlideFormat.SF_TDH_DICOM;
+                outputFormat == SlideFormat.SVS || outputFormat == SlideFormat.NDPI ||
+                outputFormat == SlideFormat.MRXS || outputFormat == SlideFormat.DICOM ||
+                outputFormat == SlideFormat.ROCHE || outputFormat == SlideFormat.TIFF ||
+                outputFormat == SlideFormat.ISYNTAX;
 
             var shouldCheckboxAnonymizeSlideBeVisible = isInputFormatValid && isOutputFormatValid;
 
@@ -684,7 +674,7 @@ namespace Converter
 
         public void UpdateActionForInputSlideEnabledState()
         {
-            containerActionForInputSlide.IsEnabled = GetInputFormat() != SlideFormat.SF_PLAIN || SlideIsDirectory;
+            containerActionForInputSlide.IsEnabled = GetInputFormat() != SlideFormat.OME_TIFF || SlideIsDirectory;
 
             if (containerActionForInputSlide.IsEnabled == false)
             {

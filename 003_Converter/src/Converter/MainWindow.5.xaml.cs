@@ -1,7 +1,4 @@
-using Converter.Profile;
 using Converter.Properties;
-using Converter.Strings;
-using Converter.User;
 using Converter.XliffEnums;
 using SlideAC.wrapper;
 using System;
@@ -13,20 +10,14 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using _fenlaVik.AbstractionFramework;
-using Converter.Annotations;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using System.Windows.Media;
-using CoordinateMappingsHandler.Xml;
 using SlideConverterManaged;
 using SlideConverterManagedInterface;
-using TDH.PostProcessing.Slide;
-using TDH.ResourceLocalizer;
 using CheckBox = System.Windows.Controls.CheckBox;
 using ListBoxItem = System.Windows.Controls.ListBoxItem;
 using MessageBox = System.Windows.MessageBox;
-using StringConstants = Converter.Enums.StringConstants;
 using TextBox = System.Windows.Controls.TextBox;
 using UserControl = System.Windows.Controls.UserControl;
 using Application = System.Windows.Application;
@@ -52,7 +43,7 @@ namespace Converter
             {
                 switch (inputformat)
                 {
-                    case SlideFormat.SF_MRXS:
+                    case SlideFormat.MRXS:
                         List<string> folderList = new List<string>();
                         folderList = getFolders(sDir);
                         try
@@ -70,8 +61,8 @@ namespace Converter
                                         string folderName = Path.Combine(sDir, folder);
 
                                         m_FormatChecker.FastFormatChecking(true);
-                                        m_FormatChecker.FormatCheckFocus(SlideFormat.SF_MRXS);
-                                        if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.SF_MRXS)
+                                        m_FormatChecker.FormatCheckFocus(SlideFormat.MRXS);
+                                        if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.MRXS)
                                         {
                                             SlideData data = new SlideData();
                                             data.inputtype = FileType.FT_LOCAL;
@@ -89,7 +80,7 @@ namespace Converter
                         }
                         catch (Exception ex) { }
                         break;
-                    case SlideFormat.SF_DICOM:
+                    case SlideFormat.DICOM:
                         List<string> folderList1 = getFolders(sDir);
                         if (folderList1 != null)
                         {
@@ -107,8 +98,8 @@ namespace Converter
                                         {
                                             string folderName = Path.Combine(sDir, folder);
                                             m_FormatChecker.FastFormatChecking(true);
-                                            m_FormatChecker.FormatCheckFocus(SlideFormat.SF_DICOM);
-                                            if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.SF_DICOM)
+                                            m_FormatChecker.FormatCheckFocus(SlideFormat.DICOM);
+                                            if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.DICOM)
                                             {
                                                 SlideData data = new SlideData();
                                                 data.inputtype = FileType.FT_LOCAL;
@@ -129,7 +120,7 @@ namespace Converter
                             catch (Exception ex) { }
                         }
                         break;
-                    case SlideFormat.SF_OME_TIFF:
+                    case SlideFormat.OME_TIFF:
                         List<string> folderList2 = getFolders(sDir);
                         if (folderList2 != null)
                         {
@@ -147,7 +138,7 @@ namespace Converter
                                         {
                                             string folderName = Path.Combine(sDir, folder);
                                             object masterFiles;
-                                            m_FormatChecker.GetMasterFilesOfSlidesInDirectory(folderName, SlideFormat.SF_OME_TIFF, ExpectDedicatedMasterFiles ? true : false, out masterFiles);
+                                            m_FormatChecker.GetMasterFilesOfSlidesInDirectory(folderName, SlideFormat.OME_TIFF, ExpectDedicatedMasterFiles ? true : false, out masterFiles);
                                             int imageCount = 0;
                                             if (masterFiles is object[,] mFiles)
                                                 imageCount = mFiles.Length / 2;
@@ -174,7 +165,7 @@ namespace Converter
                             catch (Exception ex) { }
                         }
                         break;
-                    case SlideFormat.SF_ISYNTAX:
+                    case SlideFormat.ISYNTAX:
                         List<string> folderList3 = new List<string>();
                         folderList3 = getFolders(sDir);
                         try
@@ -192,8 +183,8 @@ namespace Converter
                                         string folderName = Path.Combine(sDir, folder);
 
                                         m_FormatChecker.FastFormatChecking(true);
-                                        m_FormatChecker.FormatCheckFocus(SlideFormat.SF_ISYNTAX);
-                                        if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.SF_ISYNTAX)
+                                        m_FormatChecker.FormatCheckFocus(SlideFormat.ISYNTAX);
+                                        if (m_FormatChecker.GetSlideFormat(folderName) == SlideFormat.ISYNTAX)
                                         {
                                             SlideData data = new SlideData();
                                             data.inputtype = FileType.FT_LOCAL;
@@ -435,7 +426,7 @@ namespace Converter
                                     {
                                         String sFullPath = path + "\\" + file;
                                         m_FormatChecker.FastFormatChecking(false);
-                                        if (m_FormatChecker.GetTiffFormat(sFullPath) == SlideFormat.SF_ROCHE_TIFF)
+                                        if (m_FormatChecker.GetTiffFormat(sFullPath) == SlideFormat.ROCHE)
                                         {
                                             SlideData data = new SlideData();
                                             data.inputtype = FileType.FT_LOCAL;
@@ -464,7 +455,7 @@ namespace Converter
                                 try
                                 {
                                     object masterFiles;
-                                    m_FormatChecker.GetMasterFilesOfSlidesInDirectory(path, SlideFormat.SF_OME_TIFF, ExpectDedicatedMasterFiles, out masterFiles);
+                                    m_FormatChecker.GetMasterFilesOfSlidesInDirectory(path, SlideFormat.OME_TIFF, ExpectDedicatedMasterFiles, out masterFiles);
                                     if (masterFiles is object[,] mFiles)
                                     {
                                         var numImages = mFiles.Length / 2;
@@ -509,7 +500,7 @@ namespace Converter
                                         String sFullPath = path + "\\" + file;
                                         m_FormatChecker.FastFormatChecking(false);
                                         var tiffFormat = m_FormatChecker.GetTiffFormat(sFullPath);
-                                        if (tiffFormat == SlideFormat.SF_GENERAL_TIFF || tiffFormat == SlideFormat.SF_GENERAL_PYRAMID_TIFF) /* for GENERAL TIFF (Not Aperio/Hamamatsu/Roche) */
+                                        if (tiffFormat == SlideFormat.SIMPLE_TIFF || tiffFormat == SlideFormat.TIFF) /* for GENERAL TIFF (Not Aperio/Hamamatsu/Roche) */
                                         {
                                             SlideData data = new SlideData();
                                             data.inputtype = FileType.FT_LOCAL;
@@ -518,7 +509,7 @@ namespace Converter
                                             data.path = Path.Combine(SelectedItemFullPath, data.name);
                                             list.Add(data);
                                         }
-                                        else if (tiffFormat == SlideFormat.SF_NONE) /* for GENERAL DICOM and Non-format  */
+                                        else if (tiffFormat == SlideFormat.NOT_IMPLEMENTED) /* for GENERAL DICOM and Non-format  */
                                         {
                                             SlideData data = new SlideData();
                                             data.inputtype = FileType.FT_LOCAL;

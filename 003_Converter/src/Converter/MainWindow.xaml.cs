@@ -20,26 +20,19 @@ using System.Xml.Serialization;
 using System.Xml;
 using SlideConverterManaged;
 using System.Data;
-using static Converter.New.NativeWindowOwner;
 using Converter.Properties;
 using System.Windows.Documents;
 using SlideAC.wrapper;
-using Formatting = SlideConverterManaged.Formatting;
 using CommandLine;
 using SlideReaderTDH.wrapper;
 using System.Threading;
-using Converter.New;
 using Microsoft.Win32;
 using SlideConverter2.wrapper;
 using System.Text.Json;
-using Converter.Services;
 using Converter.XliffEnums;
 using SlideConverterManaged.XliffEnums;
-using SlideConverter.Common;
-using SlideReaderTDH.Common;
 using System.ComponentModel.Design;
 using Converter.Common;
-using Meziantou.Framework;
 
 namespace Converter
 {
@@ -304,7 +297,7 @@ namespace Converter
                             c.InputServerFolder.name = inputFolderParams.name;
                             c.InputServerFolder.path = inputFolderParams.path;
 
-                            string outputDivider = c.OutputType == FileType.FT_CC_LOCAL ? "\\" : "/";
+                            string outputDivider = c.OutputType == FileType.FT_LOCAL ? "\\" : "/";
 
                             // Requires output filename when converting slide folder. Set it to input folder - as default output settings are same than input
                             // (just a fallback - should not be happening in the future)
@@ -344,7 +337,7 @@ namespace Converter
                             }
 
                             // In case of directory already exists,  especially for local directories (it can be empty), then choose a new one ....
-                            if (Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_CC_LOCAL && nApiErrorCode == -2130509568)
+                            if (Directory.Exists(c.OutputFile) && c.OutputType == FileType.FT_LOCAL && nApiErrorCode == -2130509568)
                             {
                                 CreateLocalOutputFolder(c);
                             }

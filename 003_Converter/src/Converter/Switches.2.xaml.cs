@@ -1,9 +1,5 @@
-using Converter.ConverterService;
-using Converter.Extensions;
-using Converter.SlideDirMon;
-using Converter.SlideFileEvents;
+using ConverterService;
 using Converter.XliffEnums;
-using ParameterCollection;
 using SlideConverterManagedInterface;
 using System;
 using System.Collections.Generic;
@@ -11,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using static Converter.ConverterService.DirMonService;
 
 namespace Converter
 {
@@ -21,7 +16,7 @@ public partial class Switches : Window
    {
       switch (eInputFormat)
       {
-         case SlideFormat.SF_MIRAX:
+         case SlideFormat.MRXS:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonMrxsInput.Default.DirMonMrxsInput_outputserver,
@@ -169,7 +164,7 @@ public partial class Switches : Window
             switchZoomlevel.SelectedIndex = DefaultParameters.DirMonMrxsInput.Default.DirMonMrxsInput_zoomlevelresolution;
             m_bZoomLevelsRead = true;
             return;
-         case SlideFormat.SF_DICOM:
+         case SlideFormat.DICOM:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonDicomInput.Default.DirMonDicomInput_outputserver,
@@ -214,7 +209,7 @@ public partial class Switches : Window
             setConvertAnnotationsProperty(DefaultParameters.DirMonDicomInput.Default.DirMonDicomInput_DicomConvertAnnotations);
             setMaxNrOfTransferredAnnotations(DefaultParameters.DirMonDicomInput.Default.DirMonDicomInput_MaxNumberOfTransferredAnnotations);
             return;
-         case SlideFormat.SF_ISYNTAX:
+         case SlideFormat.ISYNTAX:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonISyntaxInput.Default.DirMonISyntaxInput_outputserver,
@@ -255,7 +250,7 @@ public partial class Switches : Window
             setSelectedOutputCompressionFactor(DefaultParameters.DirMonISyntaxInput.Default.DirMonISyntaxInput_JpegInMrxsCompressionRate);
             setAnonymizeSlideProperty(DefaultParameters.DirMonISyntaxInput.Default.DirMonISyntaxInput_AnonymizeSlide);
             return;
-         case SlideFormat.SF_APERIO:
+         case SlideFormat.SVS:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonAperioInput.Default.DirMonAperioInput_outputserver,
@@ -296,7 +291,7 @@ public partial class Switches : Window
             setSelectedOutputCompressionFactor(DefaultParameters.DirMonAperioInput.Default.DirMonAperioInput_JpegInMrxsCompressionRate);
             setAnonymizeSlideProperty(DefaultParameters.DirMonAperioInput.Default.DirMonAperioInput_AnonymizeSlide);
             return;
-         case SlideFormat.SF_HAMAMATSU:
+         case SlideFormat.NDPI:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputserver,
@@ -341,7 +336,7 @@ public partial class Switches : Window
             setSelectedOutputCompressionFactor(DefaultParameters.DirMonHamamatsuInput.Default.DirMonHamamatsuInput_JpegInMrxsCompressionRate);
             setAnonymizeSlideProperty(DefaultParameters.DirMonHamamatsuInput.Default.DirMonHamamatsuInput_AnonymizeSlide);
             return;
-         case SlideFormat.SF_OMETIFF:
+         case SlideFormat.OME_TIFF:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputserver,
@@ -383,7 +378,7 @@ public partial class Switches : Window
             setAnonymizeSlideProperty(DefaultParameters.DirMonOmeTiffInput.Default.DirMonOmeTiffInput_AnonymizeSlide);
             setExtendedFocusOnlyProperty(DefaultParameters.DirMonOmeTiffInput.Default.DirMonOmeTiffInput_ExtendedFocusOnly);
             return;
-         case SlideFormat.SF_ROCHE_TIFF:
+         case SlideFormat.ROCHE:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputserver,
@@ -424,7 +419,7 @@ public partial class Switches : Window
             setSelectedOutputCompressionFactor(DefaultParameters.DirMonRocheTiffInput.Default.DirMonRocheTiffInput_JpegInMrxsCompressionRate);
             setAnonymizeSlideProperty(DefaultParameters.DirMonRocheTiffInput.Default.DirMonRocheTiffInput_AnonymizeSlide);
             return;
-         case SlideFormat.SF_TIFF:
+         case SlideFormat.TIFF:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonTiffInput.Default.DirMonTiffInput_outputserver,
@@ -465,7 +460,7 @@ public partial class Switches : Window
             setSelectedOutputCompressionType(DefaultParameters.DirMonTiffInput.Default.DirMonTiffInput_SelectedOutputMrxsCompressionType);
             setSelectedOutputCompressionFactor(DefaultParameters.DirMonTiffInput.Default.DirMonTiffInput_JpegInMrxsCompressionRate);
             return;
-         case SlideFormat.SF_PFS:
+         case SlideFormat.JPG:
             m_connectionSelectedOutput = new ServerConnection
             {
                server = DefaultParameters.DirMonImageInput.Default.DirMonImageInput_outputserver,

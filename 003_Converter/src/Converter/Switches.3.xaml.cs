@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.XPath;
 using CommandLine;
-using Converter.Localization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Microsoft.Win32;

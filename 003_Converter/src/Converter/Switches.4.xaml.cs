@@ -5,16 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using ClCHand.wrapper;
 using ConverterService;
-using ConverterService.CommandProcessing;
-using ConverterService.ConnectionPool;
-using ConverterService_CommandProcessing_TaskList_Tasks;
+using static ConverterService.ConnectionPool;
 using SlideConverterManaged;
 using SlideConverterManagedInterface;
 using SlideReaderTDH.wrapper;
 using SlideConverter2.wrapper;
 using Microsoft.Win32;
 using static Converter.MainWindow;
-using static Converter.XliffEnums;
+using Converter.XliffEnums;
 
 namespace Converter
 {
@@ -34,7 +32,7 @@ namespace Converter
 
             switchOutputFormat.SelectionChanged += switchOutputFormat_SelectionChanged;
             if (!m_bIsEditing)
-                RetrieveAndFillZoomLevelSizes(null, SlideFormat.FormatAuto);
+                RetrieveAndFillZoomLevelSizes(null, SlideFormat.NOT_IMPLEMENTED);
             switchTiffCompression.Checked += switchTiffCompression_Checked;
             setVisible(groupboxOther);
             setHidden(groupboxDicomParameters);
@@ -131,22 +129,22 @@ namespace Converter
             }
 
             if (this.groupboxActionForFinished.Visibility == Visibility.Visible)
-                this.radioFinishedMoveInputSlide.Content = (eInputFormat == SlideFormat.FormatMrxs) ?
+                this.radioFinishedMoveInputSlide.Content = (eInputFormat == SlideFormat.MRXS) ?
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlideLocal) :
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlide);
 
             if (this.groupboxActionForWarning.Visibility == Visibility.Visible)
-                this.radioWarningMoveInputSlide.Content = (eInputFormat == SlideFormat.FormatMrxs) ?
+                this.radioWarningMoveInputSlide.Content = (eInputFormat == SlideFormat.MRXS) ?
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlideLocal) :
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlide);
 
             if (this.groupboxActionForFailed.Visibility == Visibility.Visible)
-                this.radioFailedMoveInputSlide.Content = (eInputFormat == SlideFormat.FormatMrxs) ?
+                this.radioFailedMoveInputSlide.Content = (eInputFormat == SlideFormat.MRXS) ?
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlideLocal) :
                     App.ResourceLocalizer.GetString(RESOURCES.labelPropertyMoveInputSlide);
 
             //Use slide name as barcode when input is MRXS or DICOM, if anonymization is not checked
-            if (eInputFormat == SlideFormat.FormatMrxs || eInputFormat == SlideFormat.FormatDicom)
+            if (eInputFormat == SlideFormat.MRXS || eInputFormat == SlideFormat.DICOM)
                 this.checkboxUseSlideNameAsBarcode.IsEnabled = switchAnonymizeSlide.IsChecked == false;
             else // for other formats, the option is useless
             {
@@ -177,9 +175,9 @@ namespace Converter
                 this.switchSendDicomSeriesUID.Content = App.ResourceLocalizer.GetString(RESOURCES.labelPropertySendDicomSeriesUID_DCM_to_MRXS);
             else if (m_eSettingsSource == SettingsSource.ManualSettings)
             {
-                if (eInputFormat == SlideFormat.FormatMrxs)
+                if (eInputFormat == SlideFormat.MRXS)
                     this.switchSendDicomSeriesUID.Content = App.ResourceLocalizer.GetString(RESOURCES.labelPropertySendDicomSeriesUID_MRXS_to_DCM);
-                else if (eInputFormat == SlideFormat.FormatDicom)
+                else if (eInputFormat == SlideFormat.DICOM)
                 {
                     this.switchSendDicomSeriesUID.Content = App.ResourceLocalizer.GetString(RESOURCES.labelPropertySendDicomSeriesUID_DCM_to_MRXS);
                     this.switchOutputFormat.SelectedItem = outMrxs;
@@ -211,7 +209,7 @@ namespace Converter
                 this.checkboxUseSlideNameAsBarcode.IsEnabled = switchAnonymizeSlide.IsChecked == false;
             }
 
-            if (getOutputFormat() == SlideFormat.FormatMrxs)
+            if (getOutputFormat() == SlideFormat.MRXS)
             {
                 if (m_Licence.ConvertToLocalMrxs)
                 {

@@ -8,6 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Effects;
 
 using ClCHand.wrapper;
+using Converter.XliffEnums;
 using SlideConverterManagedInterface;
 using SlideIO.wrapper;
 
@@ -22,7 +23,7 @@ namespace Converter
         {
             switch (eInputFormat)
             {
-                case SlideFormat.eDicom:
+                case SlideFormat.DICOM:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -68,7 +69,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eISyntax:
+                case SlideFormat.ISYNTAX:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -110,7 +111,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eMrxs:
+                case SlideFormat.MRXS:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -221,7 +222,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eAperio:
+                case SlideFormat.SVS:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -263,7 +264,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eHamamatsu:
+                case SlideFormat.NDPI:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -309,7 +310,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eOmeTiff:
+                case SlideFormat.OME_TIFF:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -353,7 +354,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eRocheTiff:
+                case SlideFormat.ROCHE:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -396,7 +397,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eTiff:
+                case SlideFormat.TIFF:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -439,7 +440,7 @@ namespace Converter
 
                     break;
 }
-                case SlideFormat.eImage:
+                case SlideFormat.JPG:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -482,7 +483,7 @@ namespace Converter
 
                 break;
 }
-                case SlideFormat.eMicroCt:
+                case SlideFormat.MICRO_CT:
                 {
                     m_connectionSelectedOutput = new ServerConnection
                     {
@@ -519,10 +520,10 @@ namespace Converter
                     setFailedMoveFolder(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_FailedMoveFolder);
                     setBarcodeParsingUseBarcodeProperty(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_ServerSideBarcodeParsingUseBarcode);
                     setChangeOutputCompression(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_ChangeOutputMrxsCompression);
-                    setSelectedOutputCompressionType(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputformat == (int)SlideFormat.eDicom
+                    setSelectedOutputCompressionType(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputformat == (int)SlideFormat.DICOM
                                                 ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionType
                                                 : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputMrxsCompressionType);
-                    setSelectedOutputCompressionFactor(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputformat == (int)SlideFormat.eDicom
+                    setSelectedOutputCompressionFactor(Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputformat == (int)SlideFormat.DICOM
                                                     ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionFactor
                                                     : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_JpegInMrxsCompressionRate);
                     

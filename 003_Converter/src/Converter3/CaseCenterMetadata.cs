@@ -12,7 +12,7 @@ namespace Converter
         {
             try
             {
-                if (eInputType == FileType.DLT_SLIDE)
+                if (eInputType == FileType.FT_LOCAL)
                 {
                     // Get slide xml metadata path.
                     string strSlideMetadataPath = Path.Combine(Path.GetDirectoryName(strSlidePath), Path.GetFileNameWithoutExtension(strSlidePath)) + ".xml";
@@ -68,7 +68,7 @@ namespace Converter
         {
             try
             {
-                if (eInputType == FileType.DLT_SLIDE)
+                if (eInputType == FileType.FT_LOCAL)
                 {
                     // Get slide xml metadata path.
                     string strSlideMetadataPath = Path.Combine(Path.GetDirectoryName(strSlidePath), Path.GetFileNameWithoutExtension(strSlidePath)) + ".xml";

@@ -21,11 +21,11 @@ namespace Converter
                 if (s == null)
                     throw new ArgumentException("SlideData cannot be null.");
 
-                ClCHandlerConnectionType connType;
-                string port;
-                bool secconn;
-                string user, pw;
-                client.GetConnectionParams(out connType, out port, out secconn, out user, out pw);
+                ClCHandlerConnectionType connType = default;
+                string port = null;
+                bool secconn = false;
+                string user = null, pw = null;
+                client.GetConnectionParams(ref connType, ref port, ref secconn, ref pw, ref user);
 
                 s.username = user;
 

@@ -23,7 +23,7 @@ namespace Converter
         {
             #region .RX
 
-            if (eInputFormat.Equals(SlideConverterManagedInterface.SlideFormat.RX))
+            if (eInputFormat.Equals(SlideConverterManagedInterface.SlideFormat.MRXS))
             {
                 this.m_connectionSelectedOutput = new ServerConnection
                 {
@@ -45,7 +45,7 @@ namespace Converter
                     chbxServerOutput.IsChecked = true;
                     ConnectionPoolSingleton.Instance.BeginConnectServer(this.m_connectionSelectedOutput.server, this.m_connectionSelectedOutput.username, this.m_connectionSelectedOutput.password, this.m_connectionSelectedOutput.secure, this.m_connectionSelectedOutput.utilization, (servername1, username1, password1, secureconnection1, utilization1, fullservername1, sessionid1, connectionresult1, connection1) =>
                     {
-                        if ((int)ConnectionStatusCode.Connected == connectionresult1)
+                        if ((int)ConnectionPool.ConnectionResult.Ok == connectionresult1)
                         {
                             this.HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputserverfolder, Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputservertype == 0);
                         }
@@ -154,9 +154,9 @@ namespace Converter
         {
             #region .RX
 
-            if (eSlideFormat.Equals(SlideConverterManagedInterface.SlideFormat.RX))
+            if (eSlideFormat.Equals(SlideConverterManagedInterface.SlideFormat.MRXS))
             {
-                if (SlideConverterManagedInterface.SlideFormat.RX == this.getOutputFormat() && this.chbxServerOutput.IsChecked.GetValueOrDefault())
+                if (SlideConverterManagedInterface.SlideFormat.MRXS == this.getOutputFormat() && this.chbxServerOutput.IsChecked.GetValueOrDefault())
                 {
                     if (this.m_connectionSelectedOutput != null)
                     {

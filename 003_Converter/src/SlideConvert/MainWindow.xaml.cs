@@ -1,22 +1,8 @@
-using Converter.DirectoryMonitoring;
-using Converter.DirectoryMonitoring.Config;
-using Converter.DirectoryMonitoring.Input;
-using Converter.HelperFunctions;
-using Converter.ResourceManager;
-using Converter.StaticProperties;
-using Converter.Threading;
-using Converter.UPE;
-using Converter.UPE.Mappings;
-using Converter.UPE.SlideData;
-using Converter.UPE.User;
-using Converter.UPE.WindowCompositionV3Port;
 using Converter.XliffEnums;
 using Microsoft.Extensions.DependencyInjection;
-using SlideConverter;
 using SlideConverterManaged;
 using SlideConverterManagedInterface;
 using SlideIO;
-using SlideIO.TdhFile.HL7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,8 +13,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using static Converter.Command;
-using static Converter.FirstCheckForCorruptIsyntax;
-using static Converter.LoadAndCheckHelperFunctions;
 using static Converter.XliffEnums.XliffStringLocalizerEnumExtension;
 using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
@@ -58,7 +42,7 @@ namespace Converter
                     return false;
                 }
             }
-            else if (c.OutputFormat == SlideFormat.eMrxs)
+            else if (c.OutputFormat == SlideFormat.MRXS)
             {
                 // check local conversion
                 if (!m_Licence.ConvertToLocalMrxs)
@@ -72,53 +56,53 @@ namespace Converter
             // check license for specific input type
             switch (c.InputFormat)
             {
-                case SlideFormat.eMrxs:
+                case SlideFormat.MRXS:
                     {
                         switch (c.OutputFormat)
                         {
-                            case SlideFormat.eMrxs:
+                            case SlideFormat.MRXS:
                                 return m_Licence.MrxsToMrxs;
-                            case SlideFormat.eTdsDicom:
+                            case SlideFormat.DICOM:
                                 return m_Licence.MrxsToDicom;
-                            case SlideFormat.eRocheTiff:
+                            case SlideFormat.ROCHE:
                                 return m_Licence.MrxsToRocheTiff;
-                            case SlideFormat.eTiff:
+                            case SlideFormat.TIFF:
                                 return m_Licence.MrxsToTiledTiff;
-                            case SlideFormat.eAperio:
+                            case SlideFormat.SVS:
                                 return m_Licence.MrxsToAperioTiff;
-                            case SlideFormat.eAnnotationsXml:
+                            case SlideFormat.ANNOTATION_XML:
                                 return m_Licence.MrxsToAnnotationXML;
                             default:
                                 return false;
                         }
                     }
-                case SlideFormat.eTdsDicom:
+                case SlideFormat.DICOM:
                     return m_Licence.DicomToMrxs;
-                case SlideFormat.eIsyntax:
+                case SlideFormat.ISYNTAX:
                     return m_Licence.ISyntaxToMrxs;
-                case SlideFormat.eHamamatsu:
+                case SlideFormat.NDPI:
                     return m_Licence.HamamatsuToMrxs;
-                case SlideFormat.eAperio:
+                case SlideFormat.SVS:
                     return m_Licence.AperioToMrxs;
-                case SlideFormat.eOmeTiff:
+                case SlideFormat.OME_TIFF:
                     return m_Licence.OmeTiffToMrxs;
-                case SlideFormat.eRocheTiff:
+                case SlideFormat.ROCHE:
                     return m_Licence.RocheTiffToMrxs;
-                case SlideFormat.eTiff:
+                case SlideFormat.TIFF:
                     return m_Licence.TiffToMrxs;
-                case SlideFormat.ePhilipsTiff:
+                case SlideFormat.JPG:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.eVSTiff:
+                case SlideFormat.PNG:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.ePrimovert:
+                case SlideFormat.BMP:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.eLeica:
+                case SlideFormat.JP2:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.eQpTiff:
+                case SlideFormat.JP2T:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.eHyperionTiff:
+                case SlideFormat.JPEGXR:
                     return m_Licence.ImageToMrxs;
-                case SlideFormat.eMicroCt: // MicroCT
+                case SlideFormat.MICRO_CT: // MicroCT
                     return m_Licence.MicroCtToMrxs;
 
                 default:
@@ -134,10 +118,10 @@ namespace Converter
                 // Check the format if right format is available for rendering
                 switch (inputformat)
                 {
-                    case SlideFormat.eMrxs:
+                    case SlideFormat.MRXS:
                         {
                             m_FormatChecker.FastFormatChecking(true);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.eMrxs);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.MRXS);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -147,13 +131,13 @@ namespace Converter
                             this.m_listBackgroundWorkers.Add(backgroundWorkerFormatCheck);
                             backgroundWorkerFormatCheck.DoWork += new DoWorkEventHandler(backgroundWorkerFolder_DoWork);
                             backgroundWorkerFormatCheck.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorkerFolder_RunWorkerCompleted);
-                            backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.eMrxs, IsRecursive() });
+                            backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.MRXS, IsRecursive() });
                         }
                         break;
-                    case SlideFormat.eTdsDicom:
+                    case SlideFormat.DICOM:
                         {
                             m_FormatChecker.FastFormatChecking(true);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.eTdsDicom);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.DICOM);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -163,13 +147,13 @@ namespace Converter
                             this.m_listBackgroundWorkers.Add(backgroundWorkerFormatCheck);
                             backgroundWorkerFormatCheck.DoWork += new DoWorkEventHandler(backgroundWorkerFolder_DoWork);
                             backgroundWorkerFormatCheck.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorkerFolder_RunWorkerCompleted);
-                            backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.eTdsDicom, IsRecursive() });
+                            backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.DICOM, IsRecursive() });
                         }
                         break;
-                    case SlideFormat.eIsyntax:
+                    case SlideFormat.ISYNTAX:
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -182,10 +166,10 @@ namespace Converter
                             backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, isyntax_ext, "isyntax", IsRecursive() });
                         }
                         break;
-                    case SlideFormat.eHamamatsu:
+                    case SlideFormat.NDPI:
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -199,10 +183,10 @@ namespace Converter
                         }
                         break;
 
-                    case SlideFormat.eAperio:
+                    case SlideFormat.SVS:
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -215,12 +199,12 @@ namespace Converter
                             backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, aperio_ext, "aperio", IsRecursive() });
                         }
                         break;
-                    case SlideFormat.eOmeTiff:
+                    case SlideFormat.OME_TIFF:
                         {
                             if (SlideIsDirectory)
                             {
                                 m_FormatChecker.FastFormatChecking(true);
-                                m_FormatChecker.FormatCheckFocus(SlideFormat.eOmeTiff);
+                                m_FormatChecker.FormatCheckFocus(SlideFormat.OME_TIFF);
 
                                 this.spinnerFiles.Visibility = Visibility.Visible;
                                 this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -230,12 +214,12 @@ namespace Converter
                                 this.m_listBackgroundWorkers.Add(backgroundWorkerFormatCheck);
                                 backgroundWorkerFormatCheck.DoWork += new DoWorkEventHandler(backgroundWorkerFolder_DoWork);
                                 backgroundWorkerFormatCheck.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorkerFolder_RunWorkerCompleted);
-                                backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.eOmeTiff, IsRecursive() });
+                                backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, SlideFormat.OME_TIFF, IsRecursive() });
                             }
                             else
                             {
                                 m_FormatChecker.FastFormatChecking(false);
-                                m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                                m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                                 this.spinnerFiles.Visibility = Visibility.Visible;
                                 this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -249,10 +233,10 @@ namespace Converter
                             }
                         }
                         break;
-                    case SlideFormat.eRocheTiff:
+                    case SlideFormat.ROCHE:
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -265,10 +249,10 @@ namespace Converter
                             backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, tiff_ext, "roche tiff", IsRecursive() });
                         }
                         break;
-                    case SlideFormat.ePhilipsTiff: // Philips TIFF
+                    case SlideFormat.JPG: // Philips TIFF
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -281,10 +265,10 @@ namespace Converter
                             backgroundWorkerFormatCheck.RunWorkerAsync(new object[] { path, image_ext, "image", IsRecursive() });
                         }
                         break;
-                    case SlideFormat.eMicroCt: // MicroCT
+                    case SlideFormat.MICRO_CT: // MicroCT
                         {
                             m_FormatChecker.FastFormatChecking(false);
-                            m_FormatChecker.FormatCheckFocus(SlideFormat.unknown);
+                            m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
 
                             this.spinnerFiles.Visibility = Visibility.Visible;
                             this.listviewFiles.Visibility = Visibility.Collapsed;
@@ -462,7 +446,7 @@ namespace Converter
             {
                 string localOutputfolder = CorrectPath(txtOutputFolder.Text);
 
-                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.unknown, null, localOutputfolder, GetOutputFormat());
+                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.NOT_IMPLEMENTED, null, localOutputfolder, GetOutputFormat());
                 FormatWindow.Owner = this;
                 this.Opacity = 0.5;
                 if (FormatWindow.ShowDialog() == false)
@@ -476,7 +460,7 @@ namespace Converter
             } else if (chbxServerOutput.IsChecked == true)
             {
                 localOutputFolder = m_SelectedServerOutputFolder;
-                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.unknown, localOutputFolder, null, GetOutputFormat());
+                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.NOT_IMPLEMENTED, localOutputFolder, null, GetOutputFormat());
                 FormatWindow.Owner = this;
                 this.Opacity = 0.5;
                 if (FormatWindow.ShowDialog() == false)
@@ -492,7 +476,7 @@ namespace Converter
             {
                 string localOutputfolder = CorrectPath(txtOutputFolder.Text);
 
-                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.unknown, null, localOutputfolder, GetOutputFormat());
+                Switches FormatWindow = new Switches(Switches.SettingsSource.ManualSettings, m_Licence, null, SlideFormat.NOT_IMPLEMENTED, null, localOutputfolder, GetOutputFormat());
                 FormatWindow.Owner = this;
                 this.Opacity = 0.5;
                 if (FormatWindow.ShowDialog() == false)

@@ -204,8 +204,9 @@ namespace Converter {
         internal TextBox txtFailedMoveFolder;
         internal Button btnSelectFailedMoveFolder;
 
-        private static ComboBoxItem NewItem(string content) {
-            return new ComboBoxItem { Content = content };
+        // The items are named like their fields: the code selects and reads them by name (SelectedValuePath "Name").
+        private static ComboBoxItem NewItem(string name, string content) {
+            return new ComboBoxItem { Name = name, Content = content };
         }
 
         private static Expander NewGroup(UIElement content) {
@@ -270,13 +271,13 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxInputFile);
 
             // Output format
-            outMrxs = NewItem("MRXS");
-            outDicom = NewItem("DICOM");
-            outRoche = NewItem("Roche");
-            outTiledTiff = NewItem("Tiled TIFF");
-            outAperio = NewItem("Aperio");
-            outAnnotationXML = NewItem("Annotation XML");
-            switchOutputFormat = new ComboBox();
+            outMrxs = NewItem("outMrxs", "MRXS");
+            outDicom = NewItem("outDicom", "DICOM");
+            outRoche = NewItem("outRoche", "Roche");
+            outTiledTiff = NewItem("outTiledTiff", "Tiled TIFF");
+            outAperio = NewItem("outAperio", "Aperio");
+            outAnnotationXML = NewItem("outAnnotationXML", "Annotation XML");
+            switchOutputFormat = new ComboBox { SelectedValuePath = "Name" };
             switchOutputFormat.Items.Add(outMrxs);
             switchOutputFormat.Items.Add(outDicom);
             switchOutputFormat.Items.Add(outRoche);
@@ -371,10 +372,10 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxOutputFolder);
 
             // DICOM subtype
-            dicomsubtypeTiledFull = NewItem("TILED_FULL");
-            dicomsubtypeTiledSparseNormal = NewItem("TILED_SPARSE");
-            dicomsubtypeTiledSparseMorton = NewItem("TILED_SPARSE (Morton)");
-            switchDicomSubtype = new ComboBox();
+            dicomsubtypeTiledFull = NewItem("dicomsubtypeTiledFull", "TILED_FULL");
+            dicomsubtypeTiledSparseNormal = NewItem("dicomsubtypeTiledSparseNormal", "TILED_SPARSE");
+            dicomsubtypeTiledSparseMorton = NewItem("dicomsubtypeTiledSparseMorton", "TILED_SPARSE (Morton)");
+            switchDicomSubtype = new ComboBox { SelectedValuePath = "Name" };
             switchDicomSubtype.Items.Add(dicomsubtypeTiledFull);
             switchDicomSubtype.Items.Add(dicomsubtypeTiledSparseNormal);
             switchDicomSubtype.Items.Add(dicomsubtypeTiledSparseMorton);
@@ -417,9 +418,9 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxHamamatsuColor);
 
             // TIFF imaging mode
-            tiffImageTiled = NewItem("Tiled");
-            tiffImageNonTiled = NewItem("Non-tiled");
-            switchTiffImage = new ComboBox();
+            tiffImageTiled = NewItem("tiffImageTiled", "Tiled");
+            tiffImageNonTiled = NewItem("tiffImageNonTiled", "Non-tiled");
+            switchTiffImage = new ComboBox { SelectedValuePath = "Name" };
             switchTiffImage.Items.Add(tiffImageTiled);
             switchTiffImage.Items.Add(tiffImageNonTiled);
             switchTiffImage.SelectionChanged += switchTiffImage_SelectionChanged;
@@ -438,12 +439,12 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxTiffImage);
 
             // Tiled TIFF compression
-            tiledtiffCompressionJpeg = NewItem("JPEG");
-            tiledtiffCompressionCompressed8bit = NewItem("Compressed 8 bit");
-            tiledtiffCompressionCompressedNative = NewItem("Compressed native");
-            tiledtiffCompressionUncompressed8bit = NewItem("Uncompressed 8 bit");
-            tiledtiffCompressionUncompressedNative = NewItem("Uncompressed native");
-            switchTiledTiffCompressionType = new ComboBox();
+            tiledtiffCompressionJpeg = NewItem("tiledtiffCompressionJpeg", "JPEG");
+            tiledtiffCompressionCompressed8bit = NewItem("tiledtiffCompressionCompressed8bit", "Compressed 8 bit");
+            tiledtiffCompressionCompressedNative = NewItem("tiledtiffCompressionCompressedNative", "Compressed native");
+            tiledtiffCompressionUncompressed8bit = NewItem("tiledtiffCompressionUncompressed8bit", "Uncompressed 8 bit");
+            tiledtiffCompressionUncompressedNative = NewItem("tiledtiffCompressionUncompressedNative", "Uncompressed native");
+            switchTiledTiffCompressionType = new ComboBox { SelectedValuePath = "Name" };
             switchTiledTiffCompressionType.Items.Add(tiledtiffCompressionJpeg);
             switchTiledTiffCompressionType.Items.Add(tiledtiffCompressionCompressed8bit);
             switchTiledTiffCompressionType.Items.Add(tiledtiffCompressionCompressedNative);
@@ -461,9 +462,9 @@ namespace Converter {
 
             // TIFF compression
             switchTiffCompression = new CheckBox();
-            tiffCompressionBmp = NewItem("BMP");
-            tiffCompressionJpeg = NewItem("JPEG");
-            switchTiffCompressionType = new ComboBox();
+            tiffCompressionBmp = NewItem("tiffCompressionBmp", "BMP");
+            tiffCompressionJpeg = NewItem("tiffCompressionJpeg", "JPEG");
+            switchTiffCompressionType = new ComboBox { SelectedValuePath = "Name" };
             switchTiffCompressionType.Items.Add(tiffCompressionBmp);
             switchTiffCompressionType.Items.Add(tiffCompressionJpeg);
             switchTiffCompressionType.SelectionChanged += switchTiffCompressionType_SelectionChanged;
@@ -490,10 +491,10 @@ namespace Converter {
             switchChangeOutputCompression = new CheckBox();
             switchChangeOutputCompression.Checked += switchMrxsCompression_Checked;
             switchChangeOutputCompression.Unchecked += switchMrxsCompression_Unchecked;
-            mrxsCompressionJpeg = NewItem("JPEG");
-            mrxsCompressionPngLossless = NewItem("PNG lossless");
-            mrxsCompressionJpeg2000 = NewItem("JPEG 2000");
-            switchSelectedOutputCompressionType = new ComboBox();
+            mrxsCompressionJpeg = NewItem("mrxsCompressionJpeg", "JPEG");
+            mrxsCompressionPngLossless = NewItem("mrxsCompressionPngLossless", "PNG lossless");
+            mrxsCompressionJpeg2000 = NewItem("mrxsCompressionJpeg2000", "JPEG 2000");
+            switchSelectedOutputCompressionType = new ComboBox { SelectedValuePath = "Name" };
             switchSelectedOutputCompressionType.Items.Add(mrxsCompressionJpeg);
             switchSelectedOutputCompressionType.Items.Add(mrxsCompressionPngLossless);
             switchSelectedOutputCompressionType.Items.Add(mrxsCompressionJpeg2000);
@@ -509,9 +510,9 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxMrxsCompression);
 
             // FL file generation
-            tiledtiffFileGenerationChannelWise = NewItem("Channel-wise");
-            tiledtiffFileGenerationPseudoColorized = NewItem("Pseudo-colorized");
-            switchTiledTiffFileGeneration = new ComboBox();
+            tiledtiffFileGenerationChannelWise = NewItem("tiledtiffFileGenerationChannelWise", "Channel-wise");
+            tiledtiffFileGenerationPseudoColorized = NewItem("tiledtiffFileGenerationPseudoColorized", "Pseudo-colorized");
+            switchTiledTiffFileGeneration = new ComboBox { SelectedValuePath = "Name" };
             switchTiledTiffFileGeneration.Items.Add(tiledtiffFileGenerationChannelWise);
             switchTiledTiffFileGeneration.Items.Add(tiledtiffFileGenerationPseudoColorized);
             switchTiledTiffFileGeneration.SelectionChanged += switchTiledTiffFileGeneration_SelectionChanged;
@@ -530,10 +531,10 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxFLColor);
 
             // TIFF type
-            tiffTypeAutomatic = NewItem("Automatic");
-            tiffTypeSimpleTiff = NewItem("TIFF");
-            tiffTypeBigTiff = NewItem("BigTIFF");
-            switchTiffType = new ComboBox();
+            tiffTypeAutomatic = NewItem("tiffTypeAutomatic", "Automatic");
+            tiffTypeSimpleTiff = NewItem("tiffTypeSimpleTiff", "TIFF");
+            tiffTypeBigTiff = NewItem("tiffTypeBigTiff", "BigTIFF");
+            switchTiffType = new ComboBox { SelectedValuePath = "Name" };
             switchTiffType.Items.Add(tiffTypeAutomatic);
             switchTiffType.Items.Add(tiffTypeSimpleTiff);
             switchTiffType.Items.Add(tiffTypeBigTiff);
@@ -613,10 +614,10 @@ namespace Converter {
             containerSwitches.Children.Add(groupboxActionForManualInput);
 
             // Volume
-            slicingDirectionX = NewItem("X");
-            slicingDirectionY = NewItem("Y");
-            slicingDirectionZ = NewItem("Z");
-            switchSlicingDirection = new ComboBox();
+            slicingDirectionX = NewItem("slicingDirectionX", "X");
+            slicingDirectionY = NewItem("slicingDirectionY", "Y");
+            slicingDirectionZ = NewItem("slicingDirectionZ", "Z");
+            switchSlicingDirection = new ComboBox { SelectedValuePath = "Name" };
             switchSlicingDirection.Items.Add(slicingDirectionX);
             switchSlicingDirection.Items.Add(slicingDirectionY);
             switchSlicingDirection.Items.Add(slicingDirectionZ);
@@ -692,416 +693,5 @@ namespace Converter {
 
         #endregion Layout
 
-
-
-        #region Method for Setting values in Settings window
-
-        private void SetSettings(SettingsSource eSettingsSource, SlideFormat oformat, SlideFormat eInputFormat) {
-            // Source of slide
-            switch (eSettingsSource) {
-                case SettingsSource.SERVER:
-                    txtSourceOfSlide.Text = "Server";
-                    break;
-                case SettingsSource.FILES:
-                    txtSourceOfSlide.Text = "Files";
-                    break;
-                default:
-                    break;
-            }
-
-            //INPUT file
-            switch (Settings.sInputParam) {
-                case null:
-                    break;
-                case "":
-                    break;
-                default:
-                    txtInputFile.Text = Settings.sInputParam;
-                    break;
-            }
-
-
-            // Output format switch
-            switch (OutputFormat) {
-                case SlideFormat.MRXS:
-                    switchOutputFormat.SelectedIndex = 0;
-                    break;
-                case SlideFormat.Dicom:
-                    switchOutputFormat.SelectedIndex = 1;
-                    break;
-                case SlideFormat.Roche:
-                    switchOutputFormat.SelectedIndex = 2;
-                    break;
-                case SlideFormat.TiledTiff:
-                    switchOutputFormat.SelectedIndex = 3;
-                    break;
-                case SlideFormat.Aperio:
-                    switchOutputFormat.SelectedIndex = 4;
-                    break;
-                case SlideFormat.AnnotationsXml:
-                    switchOutputFormat.SelectedIndex = 5;
-                    break;
-                default:
-                    // Dicom as Dicom
-                    switchOutputFormat.SelectedIndex = 1;
-                    break;
-            }
-
-
-            // Output location
-            switch (eSettingsSource) {
-                case SettingsSource.SERVER:
-                    chbxLocalOutput.IsChecked = false;
-
-                    switch (Settings.ServerOutput) {
-                        case EServerOutput.DIRECT:
-                            chbxServerOutput.IsChecked = false;
-                            chbxServerParsedFolder.IsChecked = false;
-                            chbxServerDirectFolder.IsChecked = false;
-                            break;
-                        case EServerOutput.PARSED:
-                            chbxServerOutput.IsChecked = true;
-                            chbxServerParsedFolder.IsChecked = true;
-                            chbxServerDirectFolder.IsChecked = false;
-                            break;
-                        case EServerOutput.DIRECT_FOLDER:
-                            chbxServerOutput.IsChecked = true;
-                            chbxServerParsedFolder.IsChecked = false;
-                            chbxServerDirectFolder.IsChecked = true;
-                            break;
-                        default:
-                            // DEFAULT IS: output action from FILE!!!
-                            chbxLocalOutput.IsChecked = true;
-
-                            // Filename and barcode checkbox states
-                            if (Settings.UseSlideNameAsBarcode) {
-                                checkboxUseSlideNameAsBarcode.IsChecked = true;
-                            }
-                            else {
-                                checkboxUseSlideNameAsBarcode.IsChecked = false;
-                            }
-                            break;
-                    }
-
-                    break;
-                case SettingsSource.FILES:
-                default:
-                    chbxServerOutput.IsChecked = false;
-                    chbxServerParsedFolder.IsChecked = false;
-                    chbxServerDirectFolder.IsChecked = false;
-
-                    switch (Settings.LocalOutput) {
-                        case EOutput.OUT_FILES:
-                            chbxLocalOutput.IsChecked = true;
-                            txtOutputFolder.Text = sTargetPath;
-                            break;
-                        case EOutput.OUT_SERVER:
-                            chbxLocalOutput.IsChecked = false;
-                            break;
-                        default:
-                            // DEFAULT: files or sourcelocation
-                            chbxLocalOutput.IsChecked = true;
-                            switch (Settings.FileOutput) {
-                                case EFileOutput.OUTPUT_FILES:
-                                    txtOutputFolder.Text = sTargetPath;
-                                    txtOutputFolder.IsEnabled = true;
-                                    btnSelectOutputFolder.IsEnabled = true;
-                                    break;
-                                case EFileOutput.INPUT_FILES_LOCATION:
-                                    txtOutputFolder.Text = "";
-                                    txtOutputFolder.IsEnabled = false;
-                                    btnSelectOutputFolder.IsEnabled = false;
-                                    break;
-                                default:
-                                    break;
-                            }
-                            break;
-                    }
-                    break;
-            }
-
-            //OUTPUT format tiled
-            int iDicomSubtype = 0;
-            switch (wrapper.getDicomSubtype()) {
-                case (int)TDH.PATHO.DicomSubtype.TILED_FULL:
-                    iDicomSubtype = 0;
-                    break;
-                case (int)TDH.PATHO.DicomSubtype.TILED_SPARSE_NORMAL:
-                    iDicomSubtype = 1;
-                    break;
-                case (int)TDH.PATHO.DicomSubtype.TILED_SPARSE_MORTON:
-                    iDicomSubtype = 2;
-                    break;
-                default:
-                    break;
-            }
-            switchDicomSubtype.SelectedIndex = iDicomSubtype;
-
-            // Set BIT DEPTH switch
-            LabelSwitchBrightness.Text = "Brightness (" + Settings.dOutputBitDepthBrightness.ToString() + ")";
-            switchBrightness.Value = Settings.dOutputBitDepthBrightness;
-
-            LabelSwitchContrast.Text = "Contrast (" + Settings.dOutputBitDepthContrast.ToString() + ")";
-            switchContrast.Value = Settings.dOutputBitDepthContrast;
-
-            LabelSwitchGamma.Text = "Gamma (" + Settings.dOutputBitDepthGamma.ToString() + ")";
-            switchGamma.Value = Settings.dOutputBitDepthGamma;
-
-            // Set TIFF Imaging mode
-            if (Settings.bForceConvertToTiled) {
-                switchTiffImage.SelectedIndex = 0;
-            } else if (Settings.bForceConvertToNonTiled) {
-                switchTiffImage.SelectedIndex = 1;
-                switchTiledTiffCompressionType.IsEnabled = false;
-                switchTiledTiffCompressionRate.IsEnabled = false;
-            }
-            else if (OutputFormat == SlideFormat.TiledTiff) {
-                switchTiffImage.SelectedIndex = 0;
-            }
-            else {
-                switchTiffImage.SelectedIndex = 1;
-                switchTiledTiffCompressionType.IsEnabled = false;
-                switchTiledTiffCompressionRate.IsEnabled = false;
-            }
-
-            // Set NON-TILED TIFF Auto selection of ZoomLevel
-            if (Settings.bNonTiledZoomlevelAutoSelect) {
-                switchNonTiledAutoSelectZoomLevel.IsChecked = true;
-                groupboxZoomlevel.IsExpanded = false;
-            }
-            else {
-                switchNonTiledAutoSelectZoomLevel.IsChecked = false;
-                groupboxZoomlevel.IsExpanded = true;
-            }
-
-
-            // Tiled Tiff Compression switches
-            switchTiledTiffCompressionType.SelectedIndex = Settings.tiledtiffModeIndex; //0: Layers, 1:Channels
-            switch (Settings.iTiledTiffCompressionType) {
-                case -1: //NOT SET!
-                    break;
-                case 0://JPEG
-                    switchTiledTiffCompressionType.SelectedIndex = 0;
-                    switchTiledTiffCompressionRate.Text = Settings.iTiledTiffCompress.ToString();
-                    break;
-                case 1://CompressForArray - Layers: RGB PNG (flat_encoded_as_datajpg), Channels: GRAY PNG (via ChunkedPixelBuffer)
-                    if (Settings.tiledtiffModeIndex == 0)//Layers: RGB PNG (flat_encoded_as_datajpg)
-                        switchTiledTiffCompressionType.SelectedIndex = 2;
-                    else if (Settings.tiledtiffModeIndex == 1)//Channels: GRAY PNG (via ChunkedPixelBuffer)
-                        switchTiledTiffCompressionType.SelectedIndex = 3;
-                    break;
-                case 2://DirectArray - Layers: RGB raw (flat), Channels: GRAY raw (flat/ by Allocated block)
-                    if (Settings.tiledtiffModeIndex == 0)//Layers: RGB raw (flat)
-                        switchTiledTiffCompressionType.SelectedIndex = 4;
-                    else if (Settings.tiledtiffModeIndex == 1)//Channels: GRAY raw (flat/ by Channel, BUT Layers here)
-                        switchTiledTiffCompressionType.SelectedIndex = 5;
-                    break;
-                default:
-                    break;
-            }
-
-            // Resolution switch
-            switchResolution.Text = Settings.dOutputResolution.ToString();
-
-            // MRXS (Mirax) compression switches
-            switchSelectedOutputCompressionType.SelectedIndex = Settings.mrxsModeIndex; //0: JPEG, 1: PngLossless, 2:Jpeg2000
-            switch (Settings.iMrxsCompressionType) {
-                case -1: //NOT SET!
-                    break;
-                case 0://JPEG
-                    switchSelectedOutputCompressionType.SelectedIndex = 0;
-                    switchSelectedOutputCompressionFactor.Text = Settings.iMrxsCompress.ToString();
-                    break;
-                case 1://CompressForArray - Layers: CompressForArray -> RGB PNG (flat_encoded_as_datajpg), Channels: Not used
-                    if (Settings.tiledtiffModeIndex == 0)//Layers: 
-                        switchSelectedOutputCompressionType.SelectedIndex = 1;
-                    break;
-                case 2://DirectArray - Layers: Not used, Channels: compression by channel
-                    if (Settings.tiledtiffModeIndex == 1)//Channels:
-                        switchSelectedOutputCompressionType.SelectedIndex = 2;
-                    break;
-                default:
-                    break;
-            }
-
-
-            // FL file generation settings
-            switchTiledTiffFileGeneration.SelectedIndex = Settings.tiledtiffModeIndex;
-            switchMrxsCompression_Changed();
-
-
-            // FL Color settings
-            switchTiledTiffColorGrayscale.IsChecked = Settings.bTiledtiffChannelToGrayscale;
-            switchTiledTiffColorRGB.IsChecked = !Settings.bTiledtiffChannelToGrayscale;
-
-
-            // Tiff settings Format type
-            switch (Settings.iTiffType) {
-                case 0: //Automatic: TIFF or BigTIFF depending on file size
-                    switchTiffType.SelectedIndex = 0;
-                    break;
-                case 1: //STANDARD TIFF
-                    switchTiffType.SelectedIndex = 1;
-                    break;
-                case 2: //BigTIFF
-                    switchTiffType.SelectedIndex = 2;
-                    break;
-                default:
-                    break;
-            }
-
-
-            // Annotations
-            switchConvertAnnotations.IsChecked = Settings.bConvertFocusPointSetsToAnnotation;
-            switchArchiveAnnotations.IsChecked = Settings.bArchiveAnnotations;
-            switchExportAnnotationMetadata.IsChecked = Settings.bExportAnnotationMetadata;
-
-
-
-            // Tiff settings - Addressing BASE
-            if (Settings.bIsTiffZeroBasedIndexAddressing) {
-                switchTiffZeroBasedIndex.IsChecked = true;
-            }
-            else {
-                switchTiffZeroBasedIndex.IsChecked = false;
-            }
-
-
-            // Other settings - Rotate output
-            if (Settings.bRotateSlide) {
-                switchRotate.IsChecked = true;
-            }
-            else {
-                switchRotate.IsChecked = false;
-            }
-
-            // Other settings - Transfer only of image data
-            if (Settings.TRANSFER_RAW_SECTION) {
-                switchTransferOnly.IsChecked = true;
-            }
-            else {
-                switchTransferOnly.IsChecked = false;
-            }
-
-            // Other settings - Extended Focus
-            if (Settings.bExtendedFocusOnly) {
-                switchExtendedFocusOnly.IsChecked = true;
-            }
-            else {
-                switchExtendedFocusOnly.IsChecked = false;
-            }
-
-            // Other settings - Anonymize
-
-            if (Settings.ANONYMIZE_IMAGE) {
-                switchAnonymizeSlide.IsChecked = true;
-            }
-            else {
-                switchAnonymizeSlide.IsChecked = false;
-            }
-
-            if (Settings.bCopyStainingComponents) {
-                switchCopyOrganStaining.IsChecked = true;
-            }
-            else {
-                switchCopyOrganStaining.IsChecked = false;
-            }
-
-            // Custom settings
-            if (Settings.sCustomSwitches != "") {
-                switchCustom.Text = Settings.sCustomSwitches;
-            }
-            else {
-                switchCustom.Text = "<<CUSTOM_SWITCHES>>";
-            }
-
-
-            // Server settings - DicomSeriesUID sending
-            if (Settings.SEND_DICOM_SERIES_UID) {
-                switchSendDicomSeriesUID.IsChecked = true;
-            }
-            else {
-                switchSendDicomSeriesUID.IsChecked = false;
-            }
-
-            // Actions for input slide
-            radioNoActionForInput.IsChecked = true;
-            switch (Settings.eActionAfterSucceded) {
-                case EActionAfterSucceded.OPEN:
-                    radioNoActionForInput.IsChecked = true;
-                    break;
-                case EActionAfterSucceded.MOVE:
-                    break;
-                case EActionAfterSucceded.MOVE_IF_SUCEED:
-                    radioDeleteInputIfSuccess.IsChecked = true;
-                    break;
-                case EActionAfterSucceded.MOVE_IF_SUCEED_OR_WARNING:
-                    radioDeleteInputIfSuccessOrWarning.IsChecked = true;
-                    break;
-                default:
-                    radioNoActionForInput.IsChecked = true;
-                    break;
-            }
-
-
-            // VOLUME settings
-            switchSlicingDirection.SelectedIndex = Settings.iSliceDirection;
-
-
-            // Actions for input slides
-            switch (Settings.eActionAfterFinished) {
-                case EActionAfterFinished.OPEN:
-                    radioFinishedNoAction.IsChecked = true;
-                    break;
-                case EActionAfterFinished.DELETE:
-                    radioFinishedDeleteInputSlide.IsChecked = true;
-                    break;
-                case EActionAfterFinished.MOVE:
-                    radioFinishedMoveInputSlide.IsChecked = true;
-                    txtFinishedMoveFolder.Text = sSuccessFolder;
-                    break;
-                default:
-                    break;
-            }
-
-            switch (Settings.eActionOnWarning) {
-                case EActionAfterFinished.OPEN:
-                    radioWarningNoAction.IsChecked = true;
-                    break;
-                case EActionAfterFinished.DELETE:
-                    radioWarningDeleteInputSlide.IsChecked = true;
-                    break;
-                case EActionAfterFinished.MOVE:
-                    radioWarningMoveInputSlide.IsChecked = true;
-                    txtWarningMoveFolder.Text = sWarningFolder;
-                    break;
-                default:
-                    break;
-            }
-
-            switch (Settings.eActionOnFail) {
-                case EActionAfterFinished.OPEN:
-                    radioFailedNoAction.IsChecked = true;
-                    break;
-                case EActionAfterFinished.MOVE:
-                    radioFailedMoveInputSlide.IsChecked = true;
-                    txtFailedMoveFolder.Text = sFailFolder;
-                    break;
-                default:
-                    break;
-            }
-
-            switchDicomMaxFrameNumber.Text = CTDicomControl.getMaximumFrameCountPerInstance().ToString();
-
-            if (CTDicomControl.isDefaultMaxFrameCountPerInstanceOverridden()) {
-                chbCTDicomOverrideDefaultMaxFrameCountPerInstance.IsChecked = true;
-            }
-            else {
-                chbCTDicomOverrideDefaultMaxFrameCountPerInstance.IsChecked = false;
-            }
-
-            findValuesAndSetSwitches();
-        }
-        #endregion Method for Setting values in Settings window
     }
 }

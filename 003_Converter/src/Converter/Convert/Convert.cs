@@ -1,13 +1,8 @@
 using ClCHand.wrapper;
 using Converter.Common;
-using Converter.Globalization;
-using Converter.Helpers;
-using Converter.QueueExtension;
 using Converter.XliffEnums;
-using Converter.ControlFramework;
 using SlideConverterManaged;
 using SlideConverterManaged.XliffEnums;
-using DPathologyWCF;
 using SlideConverterManagedInterface;
 using SlideIO.wrapper;
 using SlideReaderTDH.wrapper;
@@ -42,7 +37,7 @@ namespace Converter
 
             c.progressCommand = null;
 
-            if (c.InputFormat == SlideFormat.SF_Guid && m_slideInput != null)
+            if (c.InputFormat == SlideFormat.MRXS && m_slideInput != null)
             { // Deleting the slide for the streamed input is handled here not in the converter.
                 try
                 {
@@ -59,7 +54,7 @@ namespace Converter
                 }
             }
 
-            if (c.OutputFormat == SlideFormat.SF_Guid && m_slideOutput != null)
+            if (c.OutputFormat == SlideFormat.MRXS && m_slideOutput != null)
             { // Deleting the slide for the streamed output is handled here not in the converter.
                 try
                 {
@@ -78,7 +73,7 @@ namespace Converter
 
             if (c.Status == ConvertStatus.Error) // Internal conversion error.
             {
-                if (c.OutputType == FileType.FT_LOCAL_FILE_DIR)
+                if (c.OutputType == FileType.FT_LOCAL)
                 {
                     c.Status = ConvertStatus.Error;
                     DeleteOutput(c);
@@ -176,7 +171,7 @@ namespace Converter
             }
             else if (c.Status == ConvertStatus.Stopping || c.Status == ConvertStatus.Stopped)
             {
-                if (c.OutputType == FileType.FT_LOCAL_FILE_DIR) // Output is local file.
+                if (c.OutputType == FileType.FT_LOCAL) // Output is local file.
                 {
                     c.Status = ConvertStatus.Queued;
                     DeleteOutput(c);
@@ -245,7 +240,7 @@ namespace Converter
             }
             else if (c.Status == ConvertStatus.MissingInput) // Input is not available any more.
             {
-                if (c.OutputType == FileType.FT_LOCAL_FILE_DIR) // Output is local file.
+                if (c.OutputType == FileType.FT_LOCAL) // Output is local file.
                 {
                     c.errormessage = App.returnStatusText(ConvertStatus.MissingInput);
                     c.finishedsuccess = false;
@@ -328,7 +323,7 @@ namespace Converter
                 c.ProgressText = App.returnStatusText(c.Status);
             }
 
-            if (c.InputFormat == SlideFormat.SF_DICOM && c.OutputType == FileType.FT_CC_SERVER)
+            if (c.InputFormat == SlideFormat.DICOM && c.OutputType == FileType.FT_CC_SERVER)
             {
                 if (c.Status == ConvertStatus.Finished)
                 {
@@ -399,7 +394,7 @@ namespace Converter
                     }
                 }
             }
-            else if (c.InputType == FileType.FT_LOCAL_FILE_DIR) // Input is local file.
+            else if (c.InputType == FileType.FT_LOCAL) // Input is local file.
             {
                 try
                 {
@@ -532,7 +527,7 @@ namespace Converter
 
         private void CallExternalApplication(Command c)
         {
-            if (c.OutputType == FileType.FT_LOCAL_FILE_DIR && Converter.Properties.Settings.Default.ApplicationCallAfterConverting && Converter.Properties.Settings.Default.ApplicationCallAfterConvertingSettings != "")
+            if (c.OutputType == FileType.FT_LOCAL && Converter.Properties.Settings.Default.ApplicationCallAfterConverting && Converter.Properties.Settings.Default.ApplicationCallAfterConvertingSettings != "")
             {
                 try
                 {
@@ -542,19 +537,19 @@ namespace Converter
                     string format = "";
                     switch (c.OutputFormat)
                     {
-                        case SlideFormat.SF_Guid:
+                        case SlideFormat.MRXS:
                             format = "mrxs";
                             break;
-                        case SlideFormat.SF_DICOM:
+                        case SlideFormat.DICOM:
                             format = "dicom";
                             break;
-                        case SlideFormat.SF_LEICA:
+                        case SlideFormat.SVS:
                             format = "svs";
                             break;
-                        case SlideFormat.SF_TiledTIFF:
+                        case SlideFormat.TIFF:
                             format = "tiledtiff";
                             break;
-                        case SlideFormat.SF_RocheTIFF:
+                        case SlideFormat.ROCHE:
                             format = "rochetiff";
                             break;
                     }
@@ -674,7 +669,7 @@ namespace Converter
                 return true;
             }
 
-            if (c.OutputFormat == SlideFormat.SF_DICOM)
+            if (c.OutputFormat == SlideFormat.DICOM)
             {
                 long lHResult = (c.ConversionHResult & 0xFFFFffff);
 
@@ -743,7 +738,7 @@ namespace Converter
         }
         private bool CheckDicomSeriesUIDPresenceForSlideOnCC(Command c)
         {
-            if (!c.SendDicomSeriesUID || SlideFormat.SF_DICOM != c.OutputFormat)
+            if (!c.SendDicomSeriesUID || SlideFormat.DICOM != c.OutputFormat)
             {
                 return true;
             }
@@ -801,7 +796,7 @@ namespace Converter
         private bool UploadDicomSeriesUIDForInputSlideOnCC(Command c)
         {
             if (!c.SendDicomSeriesUID || ConvertStatus.InProgress != c.Status || FileType.FT_CC_SERVER != c.InputType
-                || SlideFormat.SF_DICOM != c.OutputFormat || (c.InputUtilization != 1 && !(c.InputConnection?.utilization == 1)))
+                || SlideFormat.DICOM != c.OutputFormat || (c.InputUtilization != 1 && !(c.InputConnection?.utilization == 1)))
             {
                 return true;
             }
@@ -823,7 +818,7 @@ namespace Converter
         private bool UploadDicomSeriesUIDForOutputSlideOnCC(Command c)
         {
             if (null != m_slideInputRemnant || !c.SendDicomSeriesUID || ConvertStatus.InProgress != c.Status || FileType.FT_CC_SERVER != c.OutputType
-                || SlideFormat.SF_DICOM != c.InputFormat || (c.OutputConnection?.utilization != 1 && c.OutputSlide?.utilization != 1))
+                || SlideFormat.DICOM != c.InputFormat || (c.OutputConnection?.utilization != 1 && c.OutputSlide?.utilization != 1))
             {
                 return true;
             }

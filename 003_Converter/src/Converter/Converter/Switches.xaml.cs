@@ -17,7 +17,7 @@ namespace Converter
             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
             switch (inputformat)
             {
-                case SlideFormat.IFE_ANY_IMAGE:
+                case SlideFormat.MRXS:
                     setHidden(groupboxDicomParameters);
                     setHidden(groupboxDicomSubtype);
                     setHidden(groupboxHamamatsuColor);
@@ -69,9 +69,9 @@ namespace Converter
                     containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                     switch (outputformat)
                     {
-                        case SlideFormat.IFE_TILED_TIFF_IF:
+                        case SlideFormat.NOT_IMPLEMENTED:
                             break;
-                        case SlideFormat.IFE_TIFF:
+                        case SlideFormat.MRXS:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
@@ -110,7 +110,7 @@ namespace Converter
                                 switchTransferOnly.IsEnabled = true;
                             }
                             break;
-                        case SlideFormat.IFE_DICOM:
+                        case SlideFormat.DICOM:
                             containerDicomServer.Visibility = System.Windows.Visibility.Visible;
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Visible;
@@ -141,7 +141,7 @@ namespace Converter
                             setVisible(switchExtendedFocusOnly);
                             setVisible(groupboxServerCommunication);
                             break;
-                        case SlideFormat.IFE_NRRD:
+                        case SlideFormat.SVS:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
@@ -171,8 +171,8 @@ namespace Converter
                                 setHidden(groupboxOther);
                             }
                             break;
-                        case SlideFormat.IFE_TILED_TIFF_LAYER:
-                        case SlideFormat.IFE_TILED_TIFF_LAYER_CHANNEL:
+                        case SlideFormat.TIFF:
+                        case SlideFormat.SIMPLE_TIFF:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
@@ -221,7 +221,7 @@ namespace Converter
                                 setVisible(groupboxFLColor);
                             }
                             break;
-                        case SlideFormat.IFE_TILED_TIFF_EPI:
+                        case SlideFormat.ROCHE:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
@@ -252,7 +252,7 @@ namespace Converter
                                 setHidden(groupboxOther);
                             }
                             break;
-                        case SlideFormat.IFE_FLSLIDE:
+                        case SlideFormat.ANNOTATION_XML:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;
@@ -298,7 +298,7 @@ namespace Converter
                             break;
                     }
                     break;
-                case SlideFormat.IFE_DICOM:
+                case SlideFormat.DICOM:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setHidden(switchRotate);
@@ -354,7 +354,7 @@ namespace Converter
                     setVisible(groupboxMrxsCompression);
                     setVisible(groupboxServerCommunication);
                     break;
-                case SlideFormat.IFE_NDPI:
+                case SlideFormat.ISYNTAX:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setVisible(switchRotate);
@@ -405,7 +405,7 @@ namespace Converter
                         setHidden(switchAnonymizeSlide);
                     }
                     break;
-                case SlideFormat.IFE_IRIS:
+                case SlideFormat.SVS:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setHidden(groupboxDicomParameters);
@@ -456,7 +456,7 @@ namespace Converter
                         setHidden(switchAnonymizeSlide);
                     }
                     break;
-                case SlideFormat.IFE_SECTRA:
+                case SlideFormat.OME_TIFF:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setHidden(groupboxDicomParameters);
@@ -508,7 +508,7 @@ namespace Converter
                     }
                     setHidden(switchExtendedFocusOnly);
                     break;
-                case SlideFormat.IdxSlide:
+                case SlideFormat.ROCHE:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setHidden(groupboxDicomParameters);
@@ -559,7 +559,7 @@ namespace Converter
                         setHidden(switchAnonymizeSlide);
                     }
                     break;
-                case SlideFormat.IFE_UNIV_FORMAT:
+                case SlideFormat.JPG:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setHidden(groupboxHamamatsuColor);
                     setHidden(groupboxDicomParameters);
@@ -599,7 +599,7 @@ namespace Converter
                         setHidden(groupboxActionForFailed);
                     }
                     break;
-                case SlideFormat.IFE_PHILIPS:
+                case SlideFormat.NDPI:
                     containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                     setVisible(groupboxHamamatsuColor);
                     setVisible(switchRotate);
@@ -650,10 +650,10 @@ namespace Converter
                         setHidden(switchAnonymizeSlide);
                     }
                     break;
-                case SlideFormat.IFE_DICOM_CT:
+                case SlideFormat.MICRO_CT:
                     switch (outputformat)
                     {
-                        case SlideFormat.IFE_ANY_IMAGE:
+                        case SlideFormat.MRXS:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Visible;
                             setHidden(groupboxHamamatsuColor);
                             setHidden(groupboxDicomParameters);
@@ -693,7 +693,7 @@ namespace Converter
                                 setHidden(switchAnonymizeSlide);
                             }
                             break;
-                        case SlideFormat.IFE_DICOM:
+                        case SlideFormat.DICOM:
                             containerOutputServerFolder.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServer.Visibility = System.Windows.Visibility.Collapsed;
                             containerDicomServerStowRS.Visibility = System.Windows.Visibility.Collapsed;

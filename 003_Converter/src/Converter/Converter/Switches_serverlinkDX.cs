@@ -2,7 +2,6 @@ using ClCHand.wrapper;
 using CommandLine;
 using ConverterService;
 using Converter.XliffEnums;
-using Meziantou.Framework.SingleInstance;
 using Microsoft.Extensions.Localization;
 using SlideConverterManagedInterface;
 using System;
@@ -12,8 +11,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using static Converter.ImageTransformationCache;
-using static Converter.retreiveOrganAndStainingFromCache;
 
 
 
@@ -28,7 +25,7 @@ namespace Converter
 
         public void LoadServerLinkParametersFromSettingsDX(SlideConverterManagedInterface.SlideFormat eInputFormat, SlideConverterManagedInterface.SlideFormat eOutputFormat)
         {
-            if (eInputFormat == SlideConverterManagedInterface.SlideFormat.pt_Mrxs)
+            if (eInputFormat == SlideConverterManagedInterface.SlideFormat.MRXS)
             {
                 m_connectionSelectedOutput = new ServerConnection()
                 {
@@ -168,10 +165,10 @@ namespace Converter
 
         public void SaveServerLinkParametersToSettingsDX(SlideConverterManagedInterface.SlideFormat eSlideFormat)
         {
-            if (eSlideFormat == SlideConverterManagedInterface.SlideFormat.pt_Mrxs)
+            if (eSlideFormat == SlideConverterManagedInterface.SlideFormat.MRXS)
             {
                 // Output settings
-                if ((getOutputFormat() == SlideConverterManagedInterface.SlideFormat.pt_Mrxs))
+                if ((getOutputFormat() == SlideConverterManagedInterface.SlideFormat.MRXS))
                 {
                     if (chbxServerOutput.IsChecked == true)
                     {
@@ -222,7 +219,7 @@ namespace Converter
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputtype = 0;
                     }
                 }
-                else if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.pt_Dicom)
+                else if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.DICOM)
                 {
                     if (chbxDicomServerOutput.IsChecked == true)
                     {

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using ConverterModels.Classes;
 using SlideConverterManagedInterface;
 
 
@@ -65,10 +64,10 @@ namespace ConverterService
 
             set
             {
-                if (value == SlideFormat.FormatAutomatic)
+                if (value == SlideFormat.NOT_IMPLEMENTED)
                 {
-                    m_FormatChecker.FormatCheckFocus(SlideFormat.FormatUndefined);
-                    m_eMonitoredFormat = SlideFormat.FormatUndefined;
+                    m_FormatChecker.FormatCheckFocus(SlideFormat.NOT_IMPLEMENTED);
+                    m_eMonitoredFormat = SlideFormat.NOT_IMPLEMENTED;
                 }
                 else
                 {
@@ -205,7 +204,7 @@ namespace ConverterService
             }
 
             {
-                m_eMonitoredFormat = SlideFormat.FormatUndefined;
+                m_eMonitoredFormat = SlideFormat.NOT_IMPLEMENTED;
             }
 
             {
@@ -254,8 +253,8 @@ namespace ConverterService
 
             // (A) Get initial content of monitored folder.
             string[] aInitialFolderContent;
-            if (MonitoredFormat == SlideFormat.FormatDat || MonitoredFormat == SlideFormat.FormatDatTileStream ||
-                MonitoredFormat == SlideFormat.FormatJPEG)
+            if (MonitoredFormat == SlideFormat.MRXS || MonitoredFormat == SlideFormat.DICOM ||
+                MonitoredFormat == SlideFormat.OME_TIFF)
             {
                     aInitialFolderContent = Directory.GetDirectories(MonitoredFolder);
             }
@@ -324,7 +323,7 @@ namespace ConverterService
                     }
                     else if (Directory.Exists(strSlideNameCur))
                     {
-                        if (MonitoredFormat == SlideFormat.FormatDat)
+                        if (MonitoredFormat == SlideFormat.MRXS)
                         {
                             // Access to "Slidedat.ini" only.
                             strActualContentNameToFileCheck = Path.Combine(strSlideNameCur, "Slidedat.ini");
@@ -355,7 +354,7 @@ namespace ConverterService
                     }
                     catch (FileNotFoundException)
                     {
-                        if (MonitoredFormat == SlideFormat.FormatDat)
+                        if (MonitoredFormat == SlideFormat.MRXS)
                         {
                             listStucked.Add(itSlide);
                         }
@@ -379,7 +378,7 @@ namespace ConverterService
                     //---
                     // Check whether the slide content will be likely to be valid.
                     //
-                    if (MonitoredFormat == SlideFormat.FormatDat && bContentReady)
+                    if (MonitoredFormat == SlideFormat.MRXS && bContentReady)
                     {
                         try
                         {
@@ -394,7 +393,7 @@ namespace ConverterService
                         {
                             try
                             {
-                                bContentReady = (m_FormatChecker.GetSlideFormat(strSlideNameCur) == SlideFormat.FormatDat);
+                                bContentReady = (m_FormatChecker.GetSlideFormat(strSlideNameCur) == SlideFormat.MRXS);
                             }
                             catch
                             {
@@ -407,7 +406,7 @@ namespace ConverterService
                             listStucked.Add(itSlide);
                         }
                     }
-                    else if (MonitoredFormat == SlideFormat.FormatDatTileStream)
+                    else if (MonitoredFormat == SlideFormat.DICOM)
                     {
                         try
                         {
@@ -423,7 +422,7 @@ namespace ConverterService
                             listStucked.Add(itSlide);
                         }
                     }
-                    else if (MonitoredFormat == SlideFormat.FormatJPEG)
+                    else if (MonitoredFormat == SlideFormat.OME_TIFF)
                     {
                         if ((File.GetAttributes(strSlideNameCur)).HasFlag(FileAttributes.Directory))
                         {   // Directory containing tiff files.
@@ -432,7 +431,7 @@ namespace ConverterService
                                 if (SlideIsDirectory)
                                 {
                                     List<Tuple<string, string, int, List<string>, bool>> listSlides = new List<Tuple<string, string, int, List<string>, bool>>();
-                                    if (GetSlidesInDirectory(strSlideNameCur, SlideFormat.FormatJPEG, ref listSlides, true))
+                                    if (GetSlidesInDirectory(strSlideNameCur, SlideFormat.OME_TIFF, ref listSlides, true))
                                     {
                                         if (listSlides.Count == 0)
                                         {
@@ -453,7 +452,7 @@ namespace ConverterService
                                 else
                                 {
                                     int iCountBefore = listStucked.Count;
-                                    if (!GetSlidesInDirectory(strSlideNameCur, SlideFormat.FormatJPEG, ref listStucked))
+                                    if (!GetSlidesInDirectory(strSlideNameCur, SlideFormat.OME_TIFF, ref listStucked))
                                     {
                                         listStucked.Add(itSlide);
                                     }
@@ -515,11 +514,11 @@ namespace ConverterService
                     //---
                     // Everything is right. Invoke slide added action.
                     //---
-                    if (MonitoredFormat == SlideFormat.FormatDat)
+                    if (MonitoredFormat == SlideFormat.MRXS)
                     {
-                        InvokeSlideAddedAction(strSlideNameCur, SlideFormat.FormatDat, 0);
+                        InvokeSlideAddedAction(strSlideNameCur, SlideFormat.MRXS, 0);
                     }
-                    else if (MonitoredFormat == SlideFormat.FormatJPEG)
+                    else if (MonitoredFormat == SlideFormat.OME_TIFF)
                     {
                         if ((File.GetAttributes(strSlideNameCur)).HasFlag(FileAttributes.Directory))
                         {   // Directory containing tiff files.
@@ -527,13 +526,13 @@ namespace ConverterService
                             if (SlideIsDirectory)
                             {
                                 SlideFormat eSlideFormat = m_FormatChecker.GetTiffFormat(strSlideNameCur);
-                                if (eSlideFormat == SlideFormat.FormatJPEG)
+                                if (eSlideFormat == SlideFormat.OME_TIFF)
                                     InvokeSlideAddedAction(strSlideNameCur, eSlideFormat, 0);
                             }
                             else
                             {
                                 InvokeSlideAddedAction(Path.Combine(strSlideNameCur, strMasterFileCur),
-                                    SlideFormat.FormatJPEG, iTimeSeriesIndexCur,
+                                    SlideFormat.OME_TIFF, iTimeSeriesIndexCur,
                                     lilistSlideFilesToHandleCur, bKeepFilesCur);
                             }
 
@@ -541,10 +540,10 @@ namespace ConverterService
                         }
                     }
 
-                    else if (MonitoredFormat == SlideFormat.FormatTif)
+                    else if (MonitoredFormat == SlideFormat.ROCHE)
                     {
                         SlideFormat eSlideFormat = m_FormatChecker.GetTiffFormat(strSlideNameCur);
-                        if (eSlideFormat == SlideFormat.FormatTif)
+                        if (eSlideFormat == SlideFormat.ROCHE)
                         {
                             InvokeSlideAddedAction(strSlideNameCur, eSlideFormat);
                         }
@@ -553,18 +552,18 @@ namespace ConverterService
                     {
                         SlideFormat eSlideFormat = m_FormatChecker.GetSlideFormat(strSlideNameCur);
 
-                        if (eSlideFormat == SlideFormat.FormatUndefined)
+                        if (eSlideFormat == SlideFormat.NOT_IMPLEMENTED)
                         {
                             continue;
                         }
-                        else if (eSlideFormat == SlideFormat.FormatMRXS ||
-                                 eSlideFormat == SlideFormat.FormatSCN ||
-                                 eSlideFormat == SlideFormat.FormatNDPI ||
-                                 eSlideFormat == SlideFormat.FormatOmeTiff ||
-                                 eSlideFormat == SlideFormat.FormatBif ||
-                                 eSlideFormat == SlideFormat.FormatAru ||
-                                 eSlideFormat == SlideFormat.FormatAperio ||
-                                 eSlideFormat == SlideFormat.FormatAu2)
+                        else if (eSlideFormat == SlideFormat.MRXS ||
+                                 eSlideFormat == SlideFormat.VMS ||
+                                 eSlideFormat == SlideFormat.NDPIS ||
+                                 eSlideFormat == SlideFormat.OME_TIFF ||
+                                 eSlideFormat == SlideFormat.ROCHE ||
+                                 eSlideFormat == SlideFormat.AFI ||
+                                 eSlideFormat == SlideFormat.ACI ||
+                                 eSlideFormat == SlideFormat.VMU)
                         {
                             // Slide format distributed over multiple files!
                             InvokeSlideAddedAction(strSlideNameCur, eSlideFormat);

@@ -1,6 +1,5 @@
 using Converter.Properties;
 using Converter.XliffEnums;
-using Converter.XliffLocalization;
 using _calvoNor.Localization.Xliff;
 using SlideConverterManagedInterface;
 using System;
@@ -218,10 +217,10 @@ namespace Converter
 			c.swCopyOrganStaining = Settings.Default.CopyOrganStaining;
             c.swChangeOutputCompression = Settings.Default.ChangeOutputMrxsCompression;
 
-			c.swSelectedOutputCompressionType = (c.InputFormat == SlideFormat.SF_HAMAMATSU_DICOM && c.OutputFormat == SlideFormat.SF_DICOMCT) ?
+			c.swSelectedOutputCompressionType = (c.InputFormat == SlideFormat.MICRO_CT && c.OutputFormat == SlideFormat.DICOM) ?
 				Settings.Default.SelectedOutputDicomCTCompressionType : Settings.Default.SelectedOutputMrxsCompressionType;
 
-			c.swSelectedOutputCompressionFactor = (c.InputFormat == SlideFormat.SF_HAMAMATSU_DICOM && c.OutputFormat == SlideFormat.SF_DICOMCT) ?
+			c.swSelectedOutputCompressionFactor = (c.InputFormat == SlideFormat.MICRO_CT && c.OutputFormat == SlideFormat.DICOM) ?
 				Settings.Default.SelectedOutputDicomCTCompressionFactor : Settings.Default.JpegInMrxsCompressionRate;
 
 			c.swAnonymizeSlide = checkboxAnonymizeSlide.IsChecked.Value;
@@ -338,8 +337,8 @@ namespace Converter
 				else
 				    c.InputFormat = GetInputFormat()  ;
 
-				if (s.caller == CallerApp.CaseViewer && c.InputFormat != SlideFormat.SF_ZOOMIFY_TILED)
-					c.OutputFormat = SlideFormat.SF_ZOOMIFY_TILED;
+				if (s.caller == CallerApp.CaseViewer && c.InputFormat != SlideFormat.MRXS)
+					c.OutputFormat = SlideFormat.MRXS;
 				else
 					c.OutputFormat = GetOutputFormat();
 

@@ -2,7 +2,6 @@ using _calvoNor.Localization.Xliff;
 using Microsoft.Extensions.Localization;
 using ClCHand.wrapper;
 using SlideAC.wrapper;
-using SlideConverterManaged.wrapper;
 using SlideConverterManagedInterface;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,9 +16,9 @@ namespace Converter
     {
         private void HandleOutputTypeSelection(SlideConverterManagedInterface.SlideFormat eFormatOutput, FileType eFileType)
         {
-            if (eFormatOutput == SlideFormat.SF_SLIDE_SERVER)
+            if (eFormatOutput == SlideFormat.MRXS)
             {
-                if (eFileType == FileType.FT_NONE)
+                if (eFileType == FileType.FT_LOCAL)
                 {
                     chbxLocalOutput.IsChecked = true;
                 }
@@ -32,9 +31,9 @@ namespace Converter
                     chbxLocalOutput.IsChecked = true;
                 }
             }
-            else if (eFormatOutput == SlideFormat.SF_DICOM)
+            else if (eFormatOutput == SlideFormat.DICOM)
             {
-                if (eFileType == FileType.FT_NONE)
+                if (eFileType == FileType.FT_LOCAL)
                 {
                     chbxLocalOutput.IsChecked = true;
                 }

@@ -2,7 +2,12 @@ using ConverterService;
 using ErrorLog;
 using SlideIO.wrapper;
 using SlideReaderTDH.wrapper;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Interop;
+using Converter.XliffEnums;
+using SlideConverterManagedInterface;
 using static Converter.XliffEnums.XliffStringLocalizerEnumExtension;
 
 namespace Converter
@@ -86,7 +91,7 @@ namespace Converter
         {
             if (this.switchSelectedOutputCompressionType.SelectedValue != null)
             {
-                if (m_eInputFormat == SlideFormat.SF_DICOM_CT && getOutputFormat() == SlideFormat.SF_DICOM)
+                if (m_eInputFormat == SlideFormat.MICRO_CT && getOutputFormat() == SlideFormat.DICOM)
                 {
                     mrxsCompressionJpeg.Visibility = Visibility.Hidden;
                     mrxsCompressionPngLossless.Visibility = Visibility.Hidden;
@@ -239,23 +244,23 @@ namespace Converter
 
             HandleGoupboxOtherVisibility();
 
-            if (m_eSettingsSource == SettingsSource.Command || m_eSettingsSource == SettingsSource.Manual)
+            if (m_eSettingsSource == SettingsSource.Command || m_eSettingsSource == SettingsSource.ManualSettings)
             {
-                setSelectedOutputCompressionType(m_eInputFormat == SlideFormat.SF_DICOM_CT && value_SlideFormat == SlideFormat.SF_DICOM ? Converter.Properties.Settings.Default.SelectedOutputDicomCTCompressionType : Converter.Properties.Settings.Default.SelectedOutputMrxsCompressionType);
-                setSelectedOutputCompressionFactor(m_eInputFormat == SlideFormat.SF_DICOM_CT && value_SlideFormat == SlideFormat.SF_DICOM ? Converter.Properties.Settings.Default.SelectedOutputDicomCTCompressionFactor : Converter.Properties.Settings.Default.JpegInMrxsCompressionRate);
+                setSelectedOutputCompressionType(m_eInputFormat == SlideFormat.MICRO_CT && value_SlideFormat == SlideFormat.DICOM ? Converter.Properties.Settings.Default.SelectedOutputDicomCTCompressionType : Converter.Properties.Settings.Default.SelectedOutputMrxsCompressionType);
+                setSelectedOutputCompressionFactor(m_eInputFormat == SlideFormat.MICRO_CT && value_SlideFormat == SlideFormat.DICOM ? Converter.Properties.Settings.Default.SelectedOutputDicomCTCompressionFactor : Converter.Properties.Settings.Default.JpegInMrxsCompressionRate);
             }
             else if (m_eSettingsSource == SettingsSource.ExternalCallSettings)
             {
-                if (m_eInputFormat == SlideFormat.SF_DICOM_CT)
+                if (m_eInputFormat == SlideFormat.MICRO_CT)
                 {
-                    setSelectedOutputCompressionType(value_SlideFormat == SlideFormat.SF_DICOM ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionType : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputMrxsCompressionType);
-                    setSelectedOutputCompressionFactor(value_SlideFormat == SlideFormat.SF_DICOM ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionFactor : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_JpegInMrxsCompressionRate);
+                    setSelectedOutputCompressionType(value_SlideFormat == SlideFormat.DICOM ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionType : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputMrxsCompressionType);
+                    setSelectedOutputCompressionFactor(value_SlideFormat == SlideFormat.DICOM ? Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_SelectedOutputDicomCTCompressionFactor : Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_JpegInMrxsCompressionRate);
                 }
             }
 
             if (m_eSettingsSource == SettingsSource.ServerLinkSettingsRX || m_eSettingsSource == SettingsSource.ServerLinkSettingsDX)
             {
-                if (value_SlideFormat == SlideFormat.SF_OPEN_MRXS)
+                if (value_SlideFormat == SlideFormat.MRXS)
                 {
                     if (m_Licence.ConvertToLocalMrxs)
                     {
@@ -274,7 +279,7 @@ namespace Converter
 
             if (m_eSettingsSource == SettingsSource.ExternalCallSettings || m_eSettingsSource == SettingsSource.DirMonitoringSettings)
             {
-                if (value_SlideFormat == SlideFormat.SF_OPEN_MRXS)
+                if (value_SlideFormat == SlideFormat.MRXS)
                 {
                     if (m_Licence.ConvertToLocalMrxs)
                     {
@@ -284,7 +289,7 @@ namespace Converter
                     {
                         containerOutputFolder.Visibility = Visibility.Hidden;
                     }
-                    if (m_eInputFormat != SlideFormat.SF_DICOM_CT)
+                    if (m_eInputFormat != SlideFormat.MICRO_CT)
                     {
                         groupboxMrxsCompression.Visibility = Visibility.Visible;
                         groupboxAnnotation.Visibility = Visibility.Visible;
@@ -303,7 +308,7 @@ namespace Converter
                 }
                 else
                 {
-                    if (m_eInputFormat == SlideFormat.SF_DICOM_CT && value_SlideFormat == SlideFormat.SF_DICOM)
+                    if (m_eInputFormat == SlideFormat.MICRO_CT && value_SlideFormat == SlideFormat.DICOM)
                     {
                         chbxLocalOutput.IsChecked = true;
                     }
@@ -312,7 +317,7 @@ namespace Converter
             }
             else
             {
-                if (m_eSettingsSource == SettingsSource.Manual)
+                if (m_eSettingsSource == SettingsSource.ManualSettings)
                 {
                     if (m_connectionSelectedOutput.utilization == (int)SlideAC.wrapper.eUtilizationType.UT_RF_Source_Microscopy_Insights)
                     {
@@ -326,59 +331,59 @@ namespace Converter
         {
             if (m_bIsEditing)
             {
-                if (cmd.InputFormat == SlideConverterManagedInterface.SlideFormat.SF_OPEN_MRXS && output == SlideConverterManagedInterface.SlideFormat.SF_MIRAX && !m_bZoomLevelsRead)
+                if (cmd.InputFormat == SlideConverterManagedInterface.SlideFormat.MRXS && output == SlideConverterManagedInterface.SlideFormat.TIFF && !m_bZoomLevelsRead)
                 {
                     List<ZoomlevelData> zoomlevelList = new List<ZoomlevelData>();
 
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 0,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_1)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_1)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 1,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_2)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_2)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 2,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_4)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_4)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 3,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_8)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_8)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 4,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_16)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_16)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 5,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_32)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_32)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 6,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_64)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_64)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 7,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_128)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_128)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 8,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_256)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_256)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 9,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_512)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_512)
                     });
 
                     try
@@ -389,7 +394,7 @@ namespace Converter
                             if (cmd.InputSlide != null)
                             {
                                 seSlideInOut = new SeSlideInOut();
-                                seSlideInOut.OpenSlide(cmd.InputSlide.path, CSeSlideOpenMode.SM_Read);
+                                seSlideInOut.OpenSlide(cmd.InputSlide.path, CSeSlideOpenMode.SOMRead);
                             }
                         }
                         else if (cmd.InputType == FileType.FT_CC_SERVER)
@@ -398,7 +403,7 @@ namespace Converter
                             {
                                 string serverBriefInfo;
                                 string serverVersion;
-                                ENCSupportFlag encSupport;
+                                ConnectionPool.ConnectionResult encSupport;
                                 var clientConnectionHandler = ConnectionPoolSingleton.Instance.ConnectServer(cmd.InputServerFolder.servername, cmd.InputServerFolder.username,
                                     cmd.InputServerFolder.password, cmd.InputServerFolder.secureconnection, cmd.InputServerFolder.utilization, out serverBriefInfo, out serverVersion, out encSupport);
 
@@ -406,7 +411,7 @@ namespace Converter
                                 {
                                     object discardable_1;
                                     seSlideInOut = (SeSlideInOut)clientConnectionHandler.OpenSlide(cmd.InputSlide.id,
-                                        (int)CSeSlideOpenMode.SM_Read, out discardable_1);
+                                        (int)CSeSlideOpenMode.SOMRead, out discardable_1);
                                 }
                             }
                         }
@@ -449,7 +454,7 @@ namespace Converter
             }
             else
             {
-                if (m_eSettingsSource == SettingsSource.Manual || m_eSettingsSource == SettingsSource.Command)
+                if (m_eSettingsSource == SettingsSource.ManualSettings || m_eSettingsSource == SettingsSource.Command)
                 {
                     System.Threading.Thread.CurrentThread.CurrentUICulture = App.AppCultureOverride;
 
@@ -458,56 +463,56 @@ namespace Converter
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 0,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_1)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_1)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 1,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_2)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_2)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 2,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_4)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_4)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 3,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_8)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_8)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 4,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_16)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_16)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 5,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_32)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_32)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 6,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_64)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_64)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 7,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_128)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_128)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 8,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_256)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_256)
                     });
                     zoomlevelList.Add(new ZoomlevelData()
                     {
                         level = 9,
-                        label = GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_512)
+                        label = XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelPropertyZoomlevelResolution_1_512)
                     });
 
                     switchZoomlevel.ItemsSource = zoomlevelList;
-                    switchZoomlevel.SelectedIndex = DefaultParameters.Mrxs.Default.ZoomlevelResolution;
+                    switchZoomlevel.SelectedIndex = DefaultParameters.MrxsInput.Default.MrxsInput_zoomlevelresolution;
 
                     m_bZoomLevelsRead = true;
                 }

@@ -1,11 +1,5 @@
 using Converter.DefaultParameters;
-using DdhDAL.DAO;
-using DirMon.Core;
 using SlideConverterManagedInterface;
-using DirMon.DirMonObjects;
-using DirMon.Helpers.ModalDialogHelpers;
-using DirMon.Managers;
-using DirMon.Structures;
 using Microsoft.Win32;
 using System;
 using System.Globalization;
@@ -14,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Media;
 using System.Windows.Threading;
-using TdhLogging = _fenlaVik.AbstarctionFW.CoreDLL.TdhLogging;
 
 namespace Converter
 {
@@ -27,8 +20,8 @@ namespace Converter
         {
             switch (eSlideFormat)
             {
-                case SlideFormat.eSfMRXS:
-                    if (getOutputFormat() == SlideFormat.eSfMRXS && chbxServerOutput.IsChecked == true)
+                case SlideFormat.MRXS:
+                    if (getOutputFormat() == SlideFormat.MRXS && chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
                         {
@@ -47,18 +40,18 @@ namespace Converter
                             DirMonMrxsInput.Default.DirMonMrxsInput_outputpassword = string.Empty;
                         }
 
-                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonMrxsInput.Default.DirMonMrxsInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
-                    else if (getOutputFormat() == SlideFormat.eSfDICM && chbxDicomServerOutput.IsChecked == true)
+                    else if (getOutputFormat() == SlideFormat.DICOM && chbxDicomServerOutput.IsChecked == true)
                     {
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomHostName = getDicomHostName();
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomScpAet = getDicomScpAet();
@@ -67,20 +60,20 @@ namespace Converter
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomSendingThreadLimit = getDicomSendingThreadLimit();
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomPerformHardStop = getDicomPerformHardStop();
 
-                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)eOutputTypes.Dicom;
+                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)FileType.FT_DICOM_SERVER;
                     }
-                    else if (getOutputFormat() == SlideFormat.eSfDICM && chbxDicomServerOutputStowRS.IsChecked == true)
+                    else if (getOutputFormat() == SlideFormat.DICOM && chbxDicomServerOutputStowRS.IsChecked == true)
                     {
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomStowRsURL = getDicomStowRsURL();
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomStowRsUserName = getDicomStowRsUserName();
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomStowRsPassword = Convert.ToBase64String(PasswordProtection.Protect(getDicomStowRsPassword()));
                         DirMonMrxsInput.Default.DirMonMrxsInput_DicomStowRsTimeout = getDicomStowRsTimeout();
 
-                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)eOutputTypes.StowRs;
+                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)FileType.FT_DICOM_SERVER_STOWRS;
                     }
                     else
                     {
-                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonMrxsInput.Default.DirMonMrxsInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonMrxsInput.Default.DirMonMrxsInput_outputformat = (int)getOutputFormat();
                     DirMonMrxsInput.Default.DirMonMrxsInput_outputfolder = getOutputFolder();
@@ -106,7 +99,7 @@ namespace Converter
                     DirMonMrxsInput.Default.DirMonMrxsInput_tiffcompressionrate = int.Parse(getTiffCompressionRateProperty());
                     DirMonMrxsInput.Default.DirMonMrxsInput_tiffcompressiontype = getTiffCompressionTypeProperty();
                     DirMonMrxsInput.Default.DirMonMrxsInput_tiledtiffcompressiontype = getTiledTiffCompressionTypeProperty();
-                    if (getTiledTiffCompressionTypeProperty() == (int)TdhOutputProperties.TiledTiffCompressionType.JPEG)
+                    if (getTiledTiffCompressionTypeProperty() == (int)TiledTiffCompressionType.TiledTiffCompressionJpeg)
                     {
                         DirMonMrxsInput.Default.DirMonMrxsInput_tiledtiffcompressionrate = int.Parse(getTiledTiffCompressionRateProperty());
                     }
@@ -129,7 +122,7 @@ namespace Converter
                     DirMonMrxsInput.Default.DirMonMrxsInput_SendDicomSeriesUID = getSendDicomSeriesUID();
                     DirMonMrxsInput.Default.Save();
                     break;
-                case SlideFormat.eSfDICM:
+                case SlideFormat.DICOM:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -149,20 +142,20 @@ namespace Converter
                             DirMonDicomInput.Default.DirMonDicomInput_outputpassword = string.Empty;
                         }
 
-                        DirMonDicomInput.Default.DirMonDicomInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonDicomInput.Default.DirMonDicomInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonDicomInput.Default.DirMonDicomInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonDicomInput.Default.DirMonDicomInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonDicomInput.Default.DirMonDicomInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonDicomInput.Default.DirMonDicomInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonDicomInput.Default.DirMonDicomInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonDicomInput.Default.DirMonDicomInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonDicomInput.Default.DirMonDicomInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonDicomInput.Default.DirMonDicomInput_outputformat = (int)getOutputFormat();
                     DirMonDicomInput.Default.DirMonDicomInput_outputfolder = getOutputFolder();
@@ -184,7 +177,7 @@ namespace Converter
                     DirMonDicomInput.Default.DirMonDicomInput_MaxNumberOfTransferredAnnotations = getMaxNrOfTransferredAnnotations();
                     DirMonDicomInput.Default.Save();
                     break;
-                case SlideFormat.eSfISYNTAX:
+                case SlideFormat.ISYNTAX:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -204,20 +197,20 @@ namespace Converter
                             DirMonISyntaxInput.Default.DirMonISyntaxInput_outpututilization = 0;
                         }
 
-                        DirMonISyntaxInput.Default.DirMonISyntaxInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonISyntaxInput.Default.DirMonISyntaxInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonISyntaxInput.Default.DirMonISyntaxInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonISyntaxInput.Default.DirMonISyntaxInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonISyntaxInput.Default.DirMonISyntaxInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonISyntaxInput.Default.DirMonISyntaxInput_outputformat = (int)getOutputFormat();
                     DirMonISyntaxInput.Default.DirMonISyntaxInput_outputfolder = getOutputFolder();
@@ -235,7 +228,7 @@ namespace Converter
                     DirMonISyntaxInput.Default.DirMonISyntaxInput_AnonymizeSlide = getAnonymizeSlideProperty();
                     DirMonISyntaxInput.Default.Save();
                     break;
-                case SlideFormat.eSfAPERIO:
+                case SlideFormat.SVS:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -255,20 +248,20 @@ namespace Converter
                             DirMonAperioInput.Default.DirMonAperioInput_outpututilization = 0;
                         }
 
-                        DirMonAperioInput.Default.DirMonAperioInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonAperioInput.Default.DirMonAperioInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonAperioInput.Default.DirMonAperioInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonAperioInput.Default.DirMonAperioInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonAperioInput.Default.DirMonAperioInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonAperioInput.Default.DirMonAperioInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonAperioInput.Default.DirMonAperioInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonAperioInput.Default.DirMonAperioInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonAperioInput.Default.DirMonAperioInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonAperioInput.Default.DirMonAperioInput_outputformat = (int)getOutputFormat();
                     DirMonAperioInput.Default.DirMonAperioInput_outputfolder = getOutputFolder();
@@ -286,7 +279,7 @@ namespace Converter
                     DirMonAperioInput.Default.DirMonAperioInput_AnonymizeSlide = getAnonymizeSlideProperty();
                     DirMonAperioInput.Default.Save();
                     break;
-                case SlideFormat.eSfHAMAMATSU:
+                case SlideFormat.NDPI:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -306,20 +299,20 @@ namespace Converter
                             DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outpututilization = 0;
                         }
 
-                        DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputformat = (int)getOutputFormat();
                     DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputfolder = getOutputFolder();
@@ -340,7 +333,7 @@ namespace Converter
                     DirMonHamamatsuInput.Default.DirMonHamamatsuInput_AnonymizeSlide = getAnonymizeSlideProperty();
                     DirMonHamamatsuInput.Default.Save();
                     break;
-                case SlideFormat.eSfOMETIFF:
+                case SlideFormat.OME_TIFF:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -360,20 +353,20 @@ namespace Converter
                             DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outpututilization = 0;
                         }
 
-                        DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputformat = (int)getOutputFormat();
                     DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputfolder = getOutputFolder();
@@ -391,7 +384,7 @@ namespace Converter
                     DirMonOmeTiffInput.Default.DirMonOmeTiffInput_ExtendedFocusOnly = getExtendedFocusOnlyProperty();
                     DirMonOmeTiffInput.Default.Save();
                     break;
-                case SlideFormat.eSfUMTIFF:
+                case SlideFormat.ROCHE:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -411,20 +404,20 @@ namespace Converter
                             DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outpututilization = 0;
                         }
 
-                        DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputformat = (int)getOutputFormat();
                     DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputfolder = getOutputFolder();
@@ -441,7 +434,7 @@ namespace Converter
                     DirMonRocheTiffInput.Default.DirMonRocheTiffInput_AnonymizeSlide = getAnonymizeSlideProperty();
                     DirMonRocheTiffInput.Default.Save();
                     break;
-                case SlideFormat.eSfTIFF:
+                case SlideFormat.TIFF:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -461,20 +454,20 @@ namespace Converter
                             DirMonTiffInput.Default.DirMonTiffInput_outpututilization = 0;
                         }
 
-                        DirMonTiffInput.Default.DirMonTiffInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonTiffInput.Default.DirMonTiffInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonTiffInput.Default.DirMonTiffInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonTiffInput.Default.DirMonTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonTiffInput.Default.DirMonTiffInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonTiffInput.Default.DirMonTiffInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonTiffInput.Default.DirMonTiffInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonTiffInput.Default.DirMonTiffInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonTiffInput.Default.DirMonTiffInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonTiffInput.Default.DirMonTiffInput_outputformat = (int)getOutputFormat();
                     DirMonTiffInput.Default.DirMonTiffInput_outputfolder = getOutputFolder();
@@ -493,7 +486,7 @@ namespace Converter
                     DirMonTiffInput.Default.DirMonTiffInput_JpegInMrxsCompressionRate = int.Parse(getSelectedOutputCompressionFactor());
                     DirMonTiffInput.Default.Save();
                     break;
-                case SlideFormat.eSfJPEG:
+                case SlideFormat.JPG:
                     if (chbxServerOutput.IsChecked == true)
                     {
                         if (m_connectionSelectedOutput != null)
@@ -513,20 +506,20 @@ namespace Converter
                             DirMonImageInput.Default.DirMonImageInput_outpututilization = 0;
                         }
 
-                        DirMonImageInput.Default.DirMonImageInput_outputtype = (int)eOutputTypes.Center;
+                        DirMonImageInput.Default.DirMonImageInput_outputtype = (int)FileType.FT_CC_SERVER;
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
-                            DirMonImageInput.Default.DirMonImageInput_outputservertype = (int)eOutputTypes.Folder;
+                            DirMonImageInput.Default.DirMonImageInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
                             DirMonImageInput.Default.DirMonImageInput_outputserverfolder = m_folderdataSelected.id;
                         }
                         else
                         {
-                            DirMonImageInput.Default.DirMonImageInput_outputservertype = (int)eOutputTypes.Dataset;
+                            DirMonImageInput.Default.DirMonImageInput_outputservertype = (int)ServerFolderType.SFT_CCBARCODEPARSE;
                         }
                     }
                     else
                     {
-                        DirMonImageInput.Default.DirMonImageInput_outputtype = (int)eOutputTypes.Folder;
+                        DirMonImageInput.Default.DirMonImageInput_outputtype = (int)FileType.FT_LOCAL;
                     }
                     DirMonImageInput.Default.DirMonImageInput_outputformat = (int)getOutputFormat();
                     DirMonImageInput.Default.DirMonImageInput_outputfolder = getOutputFolder();

@@ -15,9 +15,7 @@ using ClCHand.wrapper;
 using SlideIO.wrapper;
 using SlideConverterManagedInterface;
 
-using Converter.DirectConvert;
 using ConverterService;
-using ConverterService.LocateMPPX20;
 using ErrorLog;
 using System.Runtime.InteropServices;
 using Converter.Common;
@@ -74,7 +72,7 @@ namespace Converter
             }
 
             //check if casecenter output and metadata read, than unify metadata
-            if (c.InputType == FileType.FT_LOCAL && (c.OutputFormat == SlideConverterManagedInterface.SlideFormat.SF_CompatibilityMode || c.OutputFormat == SlideConverterManagedInterface.SlideFormat.SF_DICOM))
+            if (c.InputType == FileType.FT_LOCAL && (c.OutputFormat == SlideConverterManagedInterface.SlideFormat.MRXS || c.OutputFormat == SlideConverterManagedInterface.SlideFormat.DICOM))
             {
                 ReadFromXmlAndUnifyCCMetadata(c);
             }
@@ -96,7 +94,7 @@ namespace Converter
                 int layerWithAdditionalParametersCount = 9;
 
                 string scannerHardwareId = string.Empty;
-                if (c.InputFormat == SlideFormat.SF_CompatibilityMode)
+                if (c.InputFormat == SlideFormat.MRXS)
                 {
                     //save the scanner hardware id, only available for TDH scans
                     //slide size is available only for TDH and SDPC slides
@@ -168,7 +166,7 @@ namespace Converter
                 layers[0, 5] = (int)ConstLayerParams.LAYERPARAM_SMBARCODE;
 
                 string slideBarcode = string.Empty;
-                if (c.InputFormat == SlideFormat.SF_CompatibilityMode)
+                if (c.InputFormat == SlideFormat.MRXS)
                 {
                     if (c.InputType == FileType.FT_CC_SERVER)
                     {
@@ -177,7 +175,7 @@ namespace Converter
                             : c.InputSlide.ccdata.barcode;
                     }
                     else
-                    if (c.OutputBarcodeSource == BarcodeSource.Slide || c.OutputServerFolderType == ServerFolderType.SFT_INDIVIDUAL)
+                    if (c.OutputBarcodeSource == BarcodeSource.BCS_BARCODE || c.OutputServerFolderType == ServerFolderType.SFT_INDIVIDUAL)
                     {
                         if (c.InputSlide.ccdata != null)
                         {
@@ -217,11 +215,11 @@ namespace Converter
                         }
                     }
                 }
-                else if (c.InputFormat == SlideFormat.SF_DICOM)
+                else if (c.InputFormat == SlideFormat.DICOM)
                 {
                     if (c.OutputServerFolderType == ServerFolderType.SFT_CCBARCODEPARSE)
                     {
-                        if (c.OutputBarcodeSource == BarcodeSource.Slide)
+                        if (c.OutputBarcodeSource == BarcodeSource.BCS_BARCODE)
                         {
                             //use last slide barcode if possible
                             if (c.InputSlide.ccdata != null)
@@ -374,7 +372,7 @@ namespace Converter
                 try
                 {
                     string parentFolderId = c.OutputServerFolderType == ServerFolderType.SFT_INDIVIDUAL ? uploadHandle : string.Empty;
-                    if (c.InputFormat == SlideFormat.SF_DICOM)
+                    if (c.InputFormat == SlideFormat.DICOM)
                     {
                         if (c.SendDicomSeriesUID)
                         {

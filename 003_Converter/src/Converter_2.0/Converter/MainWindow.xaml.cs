@@ -14,11 +14,9 @@ using System.Windows.Media.Animation;
 using ClCHand;
 using Converter.XliffEnums;
 using ConverterService;
-using ConverterService.ConnectionPool;
-using ConverterService.IpcChannelLocalConvertToMrxs;
+using static ConverterService.ConnectionPool;
 using Microsoft.Win32;
 using SlideConverterManagedInterface;
-using XliffTranslateEnums;
 
 namespace Converter
 {
@@ -463,7 +461,7 @@ namespace Converter
                         if (sFormat == "roche tiff") {
                             foreach (string sPath in System.IO.Directory.GetFiles(sDir, sfilter, SearchOption.TopDirectoryOnly).ToList()) {
                                 FileInfo file = new FileInfo(sPath);
-                                if (file.Extension.ToLower() == sfilter.Replace(@"*", "") && m_FormatChecker.GetTiffFormat(sPath) == SlideFormat.RocheTiff && sPath.ToLower().Contains("$recycle.bin") == false) {
+                                if (file.Extension.ToLower() == sfilter.Replace(@"*", "") && m_FormatChecker.GetTiffFormat(sPath) == SlideFormat.ROCHE && sPath.ToLower().Contains("$recycle.bin") == false) {
                                     // NO THUMBNAIL cache here
                                     SlideData slideData = new SlideData();
                                     slideData.inputtype = FileType.FT_LOCAL;
@@ -478,7 +476,7 @@ namespace Converter
                         else if (sFormat == "ome-tiff") {
                             foreach (string sPath in System.IO.Directory.GetFiles(sDir, sfilter, SearchOption.TopDirectoryOnly).ToList()) {
                                 FileInfo file = new FileInfo(sPath);
-                                if (file.Extension.ToLower() == sfilter.Replace(@"*", "") && m_FormatChecker.GetTiffFormat(sPath) == SlideFormat.OmeTiff && sPath.ToLower().Contains("$recycle.bin") == false) {
+                                if (file.Extension.ToLower() == sfilter.Replace(@"*", "") && m_FormatChecker.GetTiffFormat(sPath) == SlideFormat.OME_TIFF && sPath.ToLower().Contains("$recycle.bin") == false) {
                                     // NO THUMBNAIL cache here
                                     SlideData slideData = new SlideData();
                                     slideData.inputtype = FileType.FT_LOCAL;
@@ -495,7 +493,7 @@ namespace Converter
                                 FileInfo file = new FileInfo(sPath);
                                 if (file.Extension.ToLower() == sfilter.Replace(@"*", "") && sPath.ToLower().Contains("$recycle.bin") == false) {
                                     SlideFormat f = m_FormatChecker.GetTiffFormat(sPath);
-                                    if ((f == SlideFormat.Irini || f == SlideFormat.IriniNoZero)) {
+                                    if ((f == SlideFormat.TIFF || f == SlideFormat.SIMPLE_TIFF)) {
                                         // NO THUMBNAIL cache here
                                         SlideData slideData = new SlideData();
                                         slideData.inputtype = FileType.FT_LOCAL;
@@ -505,7 +503,7 @@ namespace Converter
                                         slideData.displayname = sPath;
                                         slideDataList.Add(slideData);
                                     }
-                                    else if (f == SlideFormat.Undefined) {
+                                    else if (f == SlideFormat.NOT_IMPLEMENTED) {
                                         SlideData slideData = new SlideData();
                                         slideData.inputtype = FileType.FT_LOCAL;
                                         slideData.name = file.Name;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using SlideConverterManagedInterface;
-using Xliff.Localization;
 using static Converter.Properties.Settings;
 
 namespace Converter
@@ -128,8 +127,8 @@ namespace Converter
             setTiledTiffFileGenerationProperty(Default.TiledTiffFileGeneration);
 
             setChangeOutputCompression(Default.ChangeOutputMrxsCompression);
-            setSelectedOutputCompressionType(eInputFormat == SlideFormat.DICOMCT && eOutputFormat == SlideFormat.DICOM ? Default.SelectedOutputDicomCTCompressionType : Default.SelectedOutputMrxsCompressionType);
-            setSelectedOutputCompressionFactor(eInputFormat == SlideFormat.DICOMCT && eOutputFormat == SlideFormat.DICOM ? Default.SelectedOutputDicomCTCompressionFactor : Default.JpegInMrxsCompressionRate);
+            setSelectedOutputCompressionType(eInputFormat == SlideFormat.MICRO_CT && eOutputFormat == SlideFormat.DICOM ? Default.SelectedOutputDicomCTCompressionType : Default.SelectedOutputMrxsCompressionType);
+            setSelectedOutputCompressionFactor(eInputFormat == SlideFormat.MICRO_CT && eOutputFormat == SlideFormat.DICOM ? Default.SelectedOutputDicomCTCompressionFactor : Default.JpegInMrxsCompressionRate);
             setAnonymizeSlideProperty(Default.AnonymizeSlide);
             setOutputTileSizeProperty(Default.TileSize);
             setMaxNrOfTransferredAnnotations(Default.MaxNumberOfTransferredAnnotations);
@@ -186,14 +185,14 @@ namespace Converter
             // Tiff
             // Compression
             Default.TiffCompressionChange = getTiffCompressionProperty();
-            if (getTiffCompressionTypeProperty() == Converter.TIFFTYPECOMPRESSION.OTHER)
+            if (getTiffCompressionTypeProperty() == (int)TiffCompressionType.TiffCompressionJpeg)
             {
                 Default.TiffCompressionRate = int.Parse(getTiffCompressionRateProperty());
             }
             Default.TiffCompressionType = getTiffCompressionTypeProperty();
 
             Default.TiledTiffCompressionType = getTiledTiffCompressionTypeProperty();
-            if (getTiledTiffCompressionTypeProperty() == Converter.TILEDTIFFTYPECOMPRESSION.JPEG)
+            if (getTiledTiffCompressionTypeProperty() == (int)TiledTiffCompressionType.TiledTiffCompressionJpeg)
             {
                 Default.TiledTiffCompressionRate = int.Parse(getTiledTiffCompressionRateProperty());
             }
@@ -213,7 +212,7 @@ namespace Converter
             Default.CopyOrganStaining = getCopyOrganStainingProperty();
 
             Default.ChangeOutputMrxsCompression = getChangeOutputCompression();
-            if (eInputFormat == SlideFormat.DICOMCT && eOutputFormat == SlideFormat.DICOM)
+            if (eInputFormat == SlideFormat.MICRO_CT && eOutputFormat == SlideFormat.DICOM)
             {
                 Default.SelectedOutputDicomCTCompressionType = getSelectedOutputCompressionType();
                 Default.SelectedOutputDicomCTCompressionFactor = int.Parse(getSelectedOutputCompressionFactor());

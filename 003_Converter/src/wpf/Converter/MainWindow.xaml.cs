@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Converter.DataTree;
 using System.Xml.Linq;
 namespace Converter
 {
@@ -53,7 +52,7 @@ namespace Converter
                     }
                 }
                 //Output is file
-                if (switches.m_cmdEdit.OutputType == FileType.FT_FILE)
+                if (switches.m_cmdEdit.OutputType == FileType.FT_LOCAL)
                 {
                     string sep = switches.m_cmdEdit.InputType == FileType.FT_CC_SERVER ? "/" : "\\";
                     string foldername = switches.m_cmdEdit.OutputFolder;
@@ -62,7 +61,7 @@ namespace Converter
                     string sfullfilename = Path.Combine(foldername, filename);
 
                     c_new.OutputFolder = foldername;
-                    if ((c_new.InputFormat != SlideFormat.FF_MRXS) && (switches.m_cmdEdit.OutputFormat == SlideFormat.FF_MRXS))
+                    if ((c_new.InputFormat != SlideFormat.MRXS) && (switches.m_cmdEdit.OutputFormat == SlideFormat.MRXS))
                     {
                         if ((c_new.InputSlide.annotationdata != null))
                         {
@@ -336,7 +335,7 @@ namespace Converter
 
             if (!m_bIsManualExpand)
             {
-                var selectedserverfolderbeforerefresh = this.selectedserverfolderbeforerefresh;
+                var selectedserverfolderbeforerefresh = MainWindow.selectedserverfolderbeforerefresh;
                 loader.Visibility = Visibility.Visible;
                 treeviewServerFolder.IsEnabled = false;
                 treeviewServerFolder.Opacity = 0.2;
@@ -397,7 +396,7 @@ namespace Converter
             FolderData takenselectedfolder = (e.Argument as object[])[0] as FolderData;
             FolderData root = (e.Argument as object[])[1] as FolderData;
 
-            this.m_bIsManualExpand = false;
+            m_bIsManualExpand = false;
             if (takenselectedfolder != null)
             {
                 List<FolderData> treepathreversed = new List<FolderData>();
@@ -467,7 +466,7 @@ namespace Converter
 
             InitSelectAll();
 
-            if (inputFormat == SlideFormat.FF_MRXS)
+            if (inputFormat == SlideFormat.MRXS)
             {
                 outDicom.Visibility = Visibility.Visible;
                 if (m_Licence.MrxsToDicom)
@@ -488,7 +487,7 @@ namespace Converter
                 outTiledTiff.Visibility = Visibility.Visible;
                 outAnnotationXML.Visibility = Visibility.Visible;
             }
-            else if (inputFormat == SlideFormat.FF_CC_DCM)
+            else if (inputFormat == SlideFormat.MICRO_CT)
             {
                 outDicom.Visibility = Visibility.Visible;
                 if (m_Licence.MicroCtToDicom)
@@ -521,7 +520,7 @@ namespace Converter
             this.HandleAnonymizeSlideCheckboxVisibilityState();
             this.UpdateActionForInputSlideEnabledState();
 
-            if (((inputFormat == SlideFormat.FF_MRXS) || (inputFormat == SlideFormat.FF_DCM)))
+            if (((inputFormat == SlideFormat.MRXS) || (inputFormat == SlideFormat.DICOM)))
             {
                 if ((bool)this.checkboxAnonymizeSlide.IsChecked)
                 {
@@ -544,7 +543,7 @@ namespace Converter
             Properties.Settings.Default.Save();
 
             //Reset to first output
-            if (!(((inputFormat == SlideFormat.FF_MRXS) || (inputFormat == SlideFormat.FF_CC_DCM)) && (outputFormat == SlideFormat.FF_DCM)))
+            if (!(((inputFormat == SlideFormat.MRXS) || (inputFormat == SlideFormat.MICRO_CT)) && (outputFormat == SlideFormat.DICOM)))
                 comboboxOutputFormat.SelectedIndex = 0;
         }
 
@@ -552,7 +551,7 @@ namespace Converter
         {
             SlideFormat outputFormat = OutputDropdownStringToFormat((e.AddedItems[0] as ComboBoxItem).Name);
 
-            if (outputFormat == SlideFormat.FF_MRXS)
+            if (outputFormat == SlideFormat.MRXS)
             {
                 containerOutputServerFolder.Visibility = Visibility.Visible;
                 containerOutputDicomServer.Visibility = Visibility.Collapsed;
@@ -573,12 +572,12 @@ namespace Converter
                     chbxServerOutput.IsChecked = true;
                 }
             }
-            else if (outputFormat == SlideFormat.FF_DCM)
+            else if (outputFormat == SlideFormat.DICOM)
             {
                 containerOutputFolder.Visibility = Visibility.Visible;
                 containerOutputServerFolder.Visibility = Visibility.Collapsed;
 
-                if (GetInputFormat() == SlideFormat.FF_CC_DCM)
+                if (GetInputFormat() == SlideFormat.MICRO_CT)
                 {
                     containerOutputDicomServer.Visibility = Visibility.Collapsed;
                     containerOutputDicomServerStowRS.Visibility = Visibility.Collapsed;
@@ -599,7 +598,7 @@ namespace Converter
                 }
 
             }
-            else if (outputFormat == SlideFormat.FF_ANNOTATIONARCHIVE)
+            else if (outputFormat == SlideFormat.ANNOTATION_XML)
             {
                 containerOutputFolder.Visibility = Visibility.Visible;
                 btnProperties.Visibility = Visibility.Collapsed;

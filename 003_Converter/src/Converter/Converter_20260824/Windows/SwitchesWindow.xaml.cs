@@ -9,15 +9,12 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using Converter.GUIExtension;
 using SlideConverterManaged;
 using SlideConverterManagedInterface;
 
-using Slide3DHClientSlideConverter;
 using System.Runtime.ExceptionServices;
 using ErrorLog;
 using System.Runtime.CompilerServices;
-using Converter.GUIExtension.Callback;
 using Microsoft.Extensions.Localization;
 using Converter.XliffEnums;
 
@@ -339,7 +336,7 @@ namespace Converter
                     this.switchAnonymizeSlide.IsEnabled = true;
                     this.switchCopyOrganStaining.IsEnabled = true;
 
-                    if (m_eInputFormat == SlideFormat.FORMAT_MRXS)
+                    if (m_eInputFormat == SlideFormat.MRXS)
                     {
                         setVisible(this.groupboxMrxsCompression);
                         setHidden(this.groupboxServerCommunication);
@@ -353,7 +350,7 @@ namespace Converter
                     this.btnSelectOutputServerFolder.Visibility = Visibility.Collapsed;
                     this.switchCopyOrganStaining.IsChecked = false;
                     this.switchCopyOrganStaining.IsEnabled = false;
-                    if (m_eInputFormat == SlideFormat.FORMAT_MRXS)
+                    if (m_eInputFormat == SlideFormat.MRXS)
                     {
                         setVisible(this.groupboxServerCommunication);
                     }
@@ -475,14 +472,14 @@ namespace Converter
                 this.switchExportAnnotationMetadata.IsEnabled = true;
             }
 
-            if (this.getOutputFormat() == SlideFormat.FORMAT_TIFF)
+            if (this.getOutputFormat() == SlideFormat.TIFF)
             {
                 this.switchAnonymizeSlide.IsEnabled = true;
                 this.switchCopyOrganStaining.IsEnabled = true;
 
             }
 
-            if (m_eInputFormat == SlideFormat.FORMAT_MRXS)
+            if (m_eInputFormat == SlideFormat.MRXS)
             {
                 setVisible(this.groupboxMrxsCompression);
                 setHidden(this.groupboxServerCommunication);
@@ -552,18 +549,18 @@ namespace Converter
         {
             switch (input)
             {
-                case SlideFormat.FORMAT_TIFF:
-                case SlideFormat.FORMAT_HISTECH:
-                case SlideFormat.FORMAT_DICOM:
-                case SlideFormat.FORMAT_MRXS:
-                case SlideFormat.FORMAT_PHILIPS:
+                case SlideFormat.TIFF:
+                case SlideFormat.SVS:
+                case SlideFormat.DICOM:
+                case SlideFormat.MRXS:
+                case SlideFormat.ISYNTAX:
                     {
                         switch (output)
                         {
-                            case SlideFormat.FORMAT_TIFF: //17.03.2020
-                            case SlideFormat.FORMAT_HISTECH:
-                            case SlideFormat.FORMAT_DICOM:
-                            case SlideFormat.FORMAT_MRXS:
+                            case SlideFormat.TIFF: //17.03.2020
+                            case SlideFormat.SVS:
+                            case SlideFormat.DICOM:
+                            case SlideFormat.MRXS:
                                 {
                                     setVisible(this.switchAnonymizeSlide);
                                 }
@@ -631,7 +628,7 @@ namespace Converter
                 this.switchExtendedFocusOnly.IsChecked = false;
                 this.switchExtendedFocusOnly.IsEnabled = false;
 
-                if (m_eInputFormat == SlideFormat.FORMAT_TIFF || (m_eInputFormat == SlideFormat.FORMAT_WSI_DICOM && m_eOutputFormat == SlideFormat.FORMAT_MRXS))
+                if (m_eInputFormat == SlideFormat.TIFF || (m_eInputFormat == SlideFormat.DICOM && m_eOutputFormat == SlideFormat.MRXS))
                 {
                     this.switchChangeOutputCompression.IsChecked = false;
                     this.switchChangeOutputCompression.IsEnabled = false;
@@ -642,7 +639,7 @@ namespace Converter
                 this.switchArchiveAnnotations.IsEnabled = true;
                 this.switchExtendedFocusOnly.IsEnabled = true;
 
-                if (m_eInputFormat == SlideFormat.FORMAT_TIFF || (m_eInputFormat == SlideFormat.FORMAT_WSI_DICOM && m_eOutputFormat == SlideFormat.FORMAT_MRXS))
+                if (m_eInputFormat == SlideFormat.TIFF || (m_eInputFormat == SlideFormat.DICOM && m_eOutputFormat == SlideFormat.MRXS))
                 {
                     this.switchChangeOutputCompression.IsEnabled = true;
                 }

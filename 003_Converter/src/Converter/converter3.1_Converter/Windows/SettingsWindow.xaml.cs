@@ -10,7 +10,6 @@ using CommandLine;
 using System.Globalization;
 using ConverterService;
 using SlideConverterManagedInterface;
-using ClCHandWrapper;
 using Converter.Properties;
 using Microsoft.Extensions.DependencyInjection;
 using Converter.XliffEnums;
@@ -104,49 +103,49 @@ namespace Converter
 
             switch ((SlideFormat)Properties.Settings.Default.PreferredMonitoredFormat)
             {
-                case SlideFormat.Dicom:
+                case SlideFormat.DICOM:
                     if (inDicom.IsEnabled)
                         comboboxInputFormat.SelectedItem = inDicom;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.ISyntax:
+                case SlideFormat.ISYNTAX:
                     if (inISyntax.IsEnabled)
                         comboboxInputFormat.SelectedItem = inISyntax;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.Aperio:
+                case SlideFormat.SVS:
                     if (inAperio.IsEnabled)
                         comboboxInputFormat.SelectedItem = inAperio;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.Hamamatsu:
+                case SlideFormat.NDPI:
                     if (inHamamatsu.IsEnabled)
                         comboboxInputFormat.SelectedItem = inHamamatsu;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.OmeTiff:
+                case SlideFormat.OME_TIFF:
                     if (inOmeTiff.IsEnabled)
                         comboboxInputFormat.SelectedItem = inOmeTiff;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.RocheTiff:
+                case SlideFormat.ROCHE:
                     if (inRocheTiff.IsEnabled)
                         comboboxInputFormat.SelectedItem = inRocheTiff;
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.Image:
+                case SlideFormat.JPG:
                     if (inImage.IsEnabled)
                         comboboxInputFormat.SelectedValue = "inImage";
                     else
-                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.Mrxs;
+                        Properties.Settings.Default.PreferredMonitoredFormat = (int)SlideFormat.MRXS;
                     break;
-                case SlideFormat.Mrxs:
+                case SlideFormat.MRXS:
                 default:
                     break;
             }
@@ -600,18 +599,18 @@ namespace Converter
         SlideFormat GetInputFormat()
         {
             if (comboboxInputFormat == null)
-                return SlideFormat.Undefined;
+                return SlideFormat.NOT_IMPLEMENTED;
             switch (comboboxInputFormat.SelectedValue as string)
             {
-                case "inMrxs": return SlideFormat.Mrxs;
-                case "inDicom": return SlideFormat.Dicom;
-                case "inISyntax": return SlideFormat.ISyntax;
-                case "inHamamatsu": return SlideFormat.Hamamatsu;
-                case "inAperio": return SlideFormat.Aperio;
-                case "inOmeTiff": return SlideFormat.OmeTiff;
-                case "inRocheTiff": return SlideFormat.RocheTiff;
-                case "inImage": return SlideFormat.Image;
-                default: return SlideFormat.Undefined;
+                case "inMrxs": return SlideFormat.MRXS;
+                case "inDicom": return SlideFormat.DICOM;
+                case "inISyntax": return SlideFormat.ISYNTAX;
+                case "inHamamatsu": return SlideFormat.NDPI;
+                case "inAperio": return SlideFormat.SVS;
+                case "inOmeTiff": return SlideFormat.OME_TIFF;
+                case "inRocheTiff": return SlideFormat.ROCHE;
+                case "inImage": return SlideFormat.JPG;
+                default: return SlideFormat.NOT_IMPLEMENTED;
             }
         }
 
@@ -860,7 +859,7 @@ namespace Converter
 
         private void btnSetMrxsInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.Mrxs)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.MRXS)
             {
                 Owner = Owner as MainWindow
             }
@@ -869,7 +868,7 @@ namespace Converter
 
         private void btnSetDicomInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.Dicom)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.DICOM)
             {
                 Owner = Owner as MainWindow
             }
@@ -878,7 +877,7 @@ namespace Converter
 
         private void btnSetISyntaxInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.ISyntax)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.ISYNTAX)
             {
                 Owner = Owner as MainWindow
             }
@@ -887,7 +886,7 @@ namespace Converter
 
         private void btnSetAperioMrxs_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.Aperio)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.SVS)
             {
                 Owner = Owner as MainWindow
             }
@@ -897,7 +896,7 @@ namespace Converter
 
         private void btnSetHamamatsuInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.Hamamatsu)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.NDPI)
             {
                 Owner = Owner as MainWindow
             }
@@ -906,7 +905,7 @@ namespace Converter
 
         private void btnSetOmeTiffInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.OmeTiff)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.OME_TIFF)
             {
                 Owner = Owner as MainWindow
             }
@@ -915,7 +914,7 @@ namespace Converter
 
         private void btnSetRocheTiffInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.RocheTiff)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.ROCHE)
             {
                 Owner = Owner as MainWindow
             }
@@ -924,7 +923,7 @@ namespace Converter
 
         private void btnSetImageInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.Image)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.JPG)
             {
                 Owner = Owner as MainWindow
             }
@@ -933,7 +932,7 @@ namespace Converter
 
         private void btnSetMicroCTInput_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.MicroCtVolume)
+            new Switches(Switches.SettingsSource.ExternalCallSettings, m_Licence, null, SlideFormat.MICRO_CT)
             {
                 Owner = Owner as MainWindow
             }
@@ -942,7 +941,7 @@ namespace Converter
 
         private void btnSetMrxsInputServerLinkRX_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ServerLinkSettingsRX, m_Licence, null, SlideFormat.Mrxs)
+            new Switches(Switches.SettingsSource.ServerLinkSettingsRX, m_Licence, null, SlideFormat.MRXS)
             {
                 Owner = Owner as MainWindow
             }
@@ -951,7 +950,7 @@ namespace Converter
 
         private void btnSetMrxsInputServerLinkDX_Click(object sender, RoutedEventArgs e)
         {
-            new Switches(Switches.SettingsSource.ServerLinkSettingsDX, m_Licence, null, SlideFormat.Mrxs)
+            new Switches(Switches.SettingsSource.ServerLinkSettingsDX, m_Licence, null, SlideFormat.MRXS)
             {
                 Owner = Owner as MainWindow
             }

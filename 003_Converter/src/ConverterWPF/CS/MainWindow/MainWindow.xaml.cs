@@ -1,21 +1,14 @@
 using Accessibility;
 using CommandLine;
 using CommandLine.Text;
-using Converter.CommandList;
-using Converter.Commands;
 using Converter.DefaultParameters;
-using Converter.menuWindows;
-using Converter.Services;
 using Converter.SharedResources;
-using Converter.Windows.Dialogs;
+using Converter.XliffEnums;
 using ConverterService;
-using ConverterService.ConnectionPool;
-using Meziantou.Framework;
+using static ConverterService.ConnectionPool;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
-using SlideConverterManaged.DataBase;
 using SlideConverterManagedInterface;
-using SlideStackerNamespace;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -38,7 +31,6 @@ using Constants = Converter.SharedResources.Constants;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
-using TextBoxModifiable = Converter.Services.TextBoxModifiable;
 
 namespace Converter
 {
@@ -141,8 +133,6 @@ namespace Converter
                 msgCaseViewerInput.Source = new BitmapImage(new Uri(uri));
             }
 
-            btnSource.DataContext = this;
-
             if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "cnv_switch_to_local.png")))
             {
                 switch_to_local = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "cnv_switch_to_local.png");
@@ -169,6 +159,8 @@ namespace Converter
             {
                 switch_to_viewer = @"Resources/Icons/Buttons/cnv_switch_to_cv.png";
             }
+
+            btnSource.DataContext = this;
 
             listFilesSelected.ItemsSource = m_Commands; 
             CollectionViewSource.GetDefaultView(listFilesSelected.ItemsSource).SortDescriptions.Add(new SortDescription("ID", ListSortDirection.Ascending));
@@ -211,7 +203,7 @@ namespace Converter
                 {
                     chbxLocalOutput.IsChecked = true;
                 }
-                else if (Properties.Settings.Default.DefaultOutputType == 1 && GetOutputFormat() == SlideFormat.eSdcsMrxs)
+                else if (Properties.Settings.Default.DefaultOutputType == 1 && GetOutputFormat() == SlideFormat.MRXS)
                 {
                     chbxServerOutput.IsChecked = true;
                 }
@@ -223,7 +215,7 @@ namespace Converter
                 {
                     chbxDicomServerOutputStowRS.IsChecked = true;
                 }
-                else if (GetOutputFormat() != SlideFormat.eSdcsMrxs)
+                else if (GetOutputFormat() != SlideFormat.MRXS)
                 {
                     chbxLocalOutput.IsChecked = true;
                 }
@@ -330,7 +322,7 @@ namespace Converter
 
                 this.Title = "SlideMaster";
 
-                if (!m_Licence.ConvertToLocalMrxs && GetOutputFormat() == SlideFormat.eSdcsMrxs)
+                if (!m_Licence.ConvertToLocalMrxs && GetOutputFormat() == SlideFormat.MRXS)
                 {
                     containerOutputFolder.Visibility = Visibility.Collapsed;
                     chbxServerOutput.IsChecked = true;
@@ -350,25 +342,25 @@ namespace Converter
             switch (value)
             {
                 case "inMrxs":
-                    return SlideFormat.eSdcsMrxs;
+                    return SlideFormat.MRXS;
                 case "inDicom":
-                    return SlideFormat.eDicom;
+                    return SlideFormat.DICOM;
                 case "inISyntax":
-                    return SlideFormat.eIsyntax;
+                    return SlideFormat.ISYNTAX;
                 case "inHamamatsu":
-                    return SlideFormat.eHamamatsuVms;
+                    return SlideFormat.NDPI;
                 case "inAperio":
-                    return SlideFormat.eAperioSvs;
+                    return SlideFormat.SVS;
                 case "inOmeTiff":
-                    return SlideFormat.eOmeTiff;
+                    return SlideFormat.OME_TIFF;
                 case "inRocheTiff":
-                    return SlideFormat.eTiledTiff;
+                    return SlideFormat.ROCHE;
                 case "inImage":
-                    return SlideFormat.eImageFormat;
+                    return SlideFormat.JPG;
                 case "inMicroCT":
-                    return SlideFormat.eMicroCT;
+                    return SlideFormat.MICRO_CT;
                 default:
-                    return SlideFormat.eSdcsMrxs;
+                    return SlideFormat.MRXS;
             }
         }
 
@@ -377,19 +369,19 @@ namespace Converter
             switch (value)
             {
                 case "outMrxs":
-                    return SlideFormat.eSdcsMrxs;
+                    return SlideFormat.MRXS;
                 case "outDicom":
-                    return SlideFormat.eDicom;
+                    return SlideFormat.DICOM;
                 case "outTiledTiff":
-                    return SlideFormat.eTiffUncompressed;
+                    return SlideFormat.TIFF;
                 case "outAperio":
-                    return SlideFormat.eAperioSvs;
+                    return SlideFormat.SVS;
                 case "outRoche":
-                    return SlideFormat.eTiledTiff;
+                    return SlideFormat.ROCHE;
                 case "outAnnotationXML":
-                    return SlideFormat.eAnnotationsXML;
+                    return SlideFormat.ANNOTATION_XML;
                 default:
-                    return SlideFormat.eSdcsMrxs;
+                    return SlideFormat.MRXS;
             }
         }
 
@@ -409,56 +401,56 @@ namespace Converter
         {
             switch (inputformat)
             {
-                case SlideFormat.eDicom:
+                case SlideFormat.DICOM:
                     if (inDicom.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inDicom";
                         break;
                     }
                     break;
-                case SlideFormat.eIsyntax:
+                case SlideFormat.ISYNTAX:
                     if (inISyntax.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inISyntax";
                         break;
                     }
                     break;
-                case SlideFormat.eAperioSvs:
+                case SlideFormat.SVS:
                     if (inAperio.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inAperio";
                         break;
                     }
                     break;
-                case SlideFormat.eHamamatsuVms:
+                case SlideFormat.NDPI:
                     if (inHamamatsu.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inHamamatsu";
                         break;
                     }
                     break;
-                case SlideFormat.eOmeTiff:
+                case SlideFormat.OME_TIFF:
                     if (inOmeTiff.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inOmeTiff";
                         break;
                     }
                     break;
-                case SlideFormat.eTiledTiff:
+                case SlideFormat.ROCHE:
                     if (inRocheTiff.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inRocheTiff";
                         break;
                     }
                     break;
-                case SlideFormat.eImageFormat:
+                case SlideFormat.JPG:
                     if (inImage.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inImage";
                         break;
                     }
                     break;
-                case SlideFormat.eMicroCT:
+                case SlideFormat.MICRO_CT:
                     if (inMicroCT.IsEnabled)
                     {
                         comboboxInputFormat.SelectedValue = "inMicroCT";
@@ -467,7 +459,7 @@ namespace Converter
                     break;
                 default:
                     comboboxInputFormat.SelectedValue = "inMrxs";
-                    Properties.Settings.Default.PreferredInputFormat = (int)SlideFormat.eSdcsMrxs;
+                    Properties.Settings.Default.PreferredInputFormat = (int)SlideFormat.MRXS;
                     Properties.Settings.Default.Save();
                     break;
             }
@@ -484,35 +476,35 @@ namespace Converter
             {
                 switch (outputformat)
                 {
-                    case SlideFormat.eDicom:
+                    case SlideFormat.DICOM:
                         if (outDicom.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outDicom";
                             break;
                         }
                         break;
-                    case SlideFormat.eAperioSvs:
+                    case SlideFormat.SVS:
                         if (outAperio.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outAperio";
                             break;
                         }
                         break;
-                    case SlideFormat.eTiledTiff:
+                    case SlideFormat.ROCHE:
                         if (outRoche.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outRoche";
                             break;
                         }
                         break;
-                    case SlideFormat.eTiffUncompressed:
+                    case SlideFormat.TIFF:
                         if (outTiledTiff.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outTiledTiff";
                             break;
                         }
                         break;
-                    case SlideFormat.eAnnotationsXML:
+                    case SlideFormat.ANNOTATION_XML:
                         if (outAnnotationXML.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outAnnotationXML";
@@ -521,7 +513,7 @@ namespace Converter
                         break;
                     default:
                         comboboxOutputFormat.SelectedValue = "outMrxs";
-                        Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.eSdcsMrxs;
+                        Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.MRXS;
                         Properties.Settings.Default.Save();
                         break;
                 }   
@@ -530,7 +522,7 @@ namespace Converter
             {
                 switch (outputformat)
                 {
-                    case SlideFormat.eDicom:
+                    case SlideFormat.DICOM:
                         if (outDicom.IsEnabled)
                         {
                             comboboxOutputFormat.SelectedValue = "outDicom";
@@ -540,14 +532,14 @@ namespace Converter
                     
                     default:
                         comboboxOutputFormat.SelectedValue = "outMrxs";
-                        Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.eSdcsMrxs;
+                        Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.MRXS;
                         Properties.Settings.Default.Save();
                         break;
                 }
             }
             else
             {
-                Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.eSdcsMrxs;
+                Properties.Settings.Default.PreferredOutputFormat = (int)SlideFormat.MRXS;
                 Properties.Settings.Default.Save();
             }
         }

@@ -1,3 +1,5 @@
+using SlideConverterManagedInterface;
+
 namespace Converter
 {
     public class AnnotationData

@@ -1,7 +1,6 @@
 using CommandLine;
 using CommandLine.Text;
 using Converter.DefaultParameters;
-using Converter.General;
 using _calvoNor.Localization.Xliff;
 using SlideAC.wrapper;
 using SlideConverter2.wrapper;
@@ -24,12 +23,8 @@ using MessageBox = System.Windows.MessageBox;
 using ProgressBar = System.Windows.Controls.ProgressBar;
 using RichTextBox = System.Windows.Controls.RichTextBox;
 using TextBox = System.Windows.Controls.TextBox;
-using static Converter.General.Enums;
-using static Converter.Switches.ApiSession;
 using Binding = System.Windows.Data.Binding;
 using System.Windows.Threading;
-using SimpleThreadMessage = Converter.Helpers.SimpleThreadMessage;
-using Converter.Helpers;
 using Path = System.IO.Path;
 using SlideFormat = SlideConverterManagedInterface.SlideFormat;
 
@@ -99,7 +94,7 @@ namespace Converter
                         Converter.DefaultParameters.AperioInput.Default.Save();
                     }
                     break;
-                case SlideFormat.HAM:
+                case SlideFormat.NDPI:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -156,7 +151,7 @@ namespace Converter
                         Converter.DefaultParameters.HamamatsuInput.Default.Save();
                     }
                     break;
-                case SlideFormat.OME:
+                case SlideFormat.OME_TIFF:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -210,7 +205,7 @@ namespace Converter
                         Converter.DefaultParameters.OmeTiffInput.Default.Save();
                     }
                     break;
-                case SlideFormat.Roche:
+                case SlideFormat.ROCHE:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -263,7 +258,7 @@ namespace Converter
                         Converter.DefaultParameters.RocheTiffInput.Default.Save();
                     }
                     break;
-                case SlideFormat.TIF:
+                case SlideFormat.TIFF:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -318,7 +313,7 @@ namespace Converter
                         Converter.DefaultParameters.TiffInput.Default.Save();
                     }
                     break;
-                case SlideFormat.IntermediateFormat:
+                case SlideFormat.JPG:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -481,7 +476,7 @@ namespace Converter
                         Converter.DefaultParameters.MrxsInput.Default.Save();
                     }
                     break;
-                case SlideFormat.ISyntax:
+                case SlideFormat.ISYNTAX:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {
@@ -595,7 +590,7 @@ namespace Converter
                         Converter.DefaultParameters.DicomInput.Default.Save();
                     }
                     break;
-                case SlideFormat.MicroCT:
+                case SlideFormat.MICRO_CT:
                     {
                         if (chbxServerOutput.IsChecked == true)
                         {

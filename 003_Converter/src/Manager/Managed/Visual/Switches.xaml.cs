@@ -547,7 +547,7 @@ namespace Converter
         public bool CheckDicomFrameNumberIsError()
         {
             bool bHasError = false;
-            if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM)
+            if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.DICOM)
             {
                 int iFrames;
                 bool success = int.TryParse(getMaxFrameProperty(), out iFrames);
@@ -749,12 +749,12 @@ namespace Converter
             }
 
             // Dicom CT MaxFrameCountPerInstance
-            if (m_eInputFormat == SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MICROCT && getOutputFormat() == SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM)
+            if (m_eInputFormat == SlideConverterManagedInterface.SlideFormat.MICRO_CT && getOutputFormat() == SlideConverterManagedInterface.SlideFormat.DICOM)
                 if (containerCTDicomMaxFrameCountPerInstance.Visibility == Visibility.Visible)
                     if (!CheckCTDicomMaxFrameCountPerInstanceEditBox()) return false;
 
             // Dicom frame number is error
-            if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM)
+            if (getOutputFormat() == SlideConverterManagedInterface.SlideFormat.DICOM)
             {
                 if (CheckDicomFrameNumberIsError()) return false;
             }
@@ -774,7 +774,7 @@ namespace Converter
             }
 
             // This check should be performed only generic slides as input (coming from user code ...)
-            if ( eInputFormat == SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_GENERIC)
+            if ( eInputFormat == SlideConverterManagedInterface.SlideFormat.JPG)
             {
                 if (CheckResolutionIsError()) return false;
             }
@@ -802,25 +802,25 @@ namespace Converter
             switch (strValue)
             {
                 case "inMrxs":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MIRAX;
+                    return SlideConverterManagedInterface.SlideFormat.MRXS;
                 case "inDicom":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM;
+                    return SlideConverterManagedInterface.SlideFormat.DICOM;
                 case "inISyntax":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_ISYNTAX;
+                    return SlideConverterManagedInterface.SlideFormat.ISYNTAX;
                 case "inHamamatsu":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_HAMAMATSU;
+                    return SlideConverterManagedInterface.SlideFormat.NDPI;
                 case "inAperio":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_APERIO;
+                    return SlideConverterManagedInterface.SlideFormat.SVS;
                 case "inOmeTiff":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_OME;
+                    return SlideConverterManagedInterface.SlideFormat.OME_TIFF;
                 case "inRocheTiff":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_15;
+                    return SlideConverterManagedInterface.SlideFormat.ROCHE;
                 case "inImage":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_GENERIC;
+                    return SlideConverterManagedInterface.SlideFormat.JPG;
                 case "inMicroCT":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MICROCT;
+                    return SlideConverterManagedInterface.SlideFormat.MICRO_CT;
                 default:
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MIRAX;
+                    return SlideConverterManagedInterface.SlideFormat.MRXS;
             }
         }
 
@@ -830,19 +830,19 @@ namespace Converter
             switch (strValue)
             {
                 case "outMrxs":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MIRAX;
+                    return SlideConverterManagedInterface.SlideFormat.MRXS;
                 case "outDicom":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM;
+                    return SlideConverterManagedInterface.SlideFormat.DICOM;
                 case "outTiledTiff":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_13;
+                    return SlideConverterManagedInterface.SlideFormat.TIFF;
                 case "outAperio":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_APERIO;
+                    return SlideConverterManagedInterface.SlideFormat.SVS;
                 case "outRoche":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_15;
+                    return SlideConverterManagedInterface.SlideFormat.ROCHE;
                 case "outAnnotationXML":
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_ANNOTATION_ONLY;
+                    return SlideConverterManagedInterface.SlideFormat.ANNOTATION_XML;
                 default:
-                    return SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MIRAX;
+                    return SlideConverterManagedInterface.SlideFormat.MRXS;
             }
         }
 
@@ -851,17 +851,17 @@ namespace Converter
         {
             switch (eOutputFormat)
             {
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_MIRAX:
+                case SlideConverterManagedInterface.SlideFormat.MRXS:
                     return "outMrxs";
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_DICOM:
+                case SlideConverterManagedInterface.SlideFormat.DICOM:
                     return "outDicom";
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_15:
+                case SlideConverterManagedInterface.SlideFormat.ROCHE:
                     return "outRoche";
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_APERIO:
+                case SlideConverterManagedInterface.SlideFormat.SVS:
                     return "outAperio";
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_13:
+                case SlideConverterManagedInterface.SlideFormat.TIFF:
                     return "outTiledTiff";
-                case SlideConverterManagedInterface.SlideFormat.SLIDE_FORMAT_CONVERTED_SLIDE_ANNOTATION_ONLY:
+                case SlideConverterManagedInterface.SlideFormat.ANNOTATION_XML:
                     return "outAnnotationXML";
                 default:
                     return "outMrxs";

@@ -251,9 +251,9 @@ namespace Converter
             log.Add(new XElement(OUTPUT_FORMAT, c.OutputFormat));
 
             XElement properties = new XElement(PROPERTIES);
-            if (c.OutputFormat == SlideFormat.TIFF_CONVERTER_MASTER
-             || c.OutputFormat == SlideFormat.SCANSCOPE
-             || c.OutputFormat == SlideFormat.TIFF_READER
+            if (c.OutputFormat == SlideFormat.ROCHE
+             || c.OutputFormat == SlideFormat.SVS
+             || c.OutputFormat == SlideFormat.TIFF
              )
             {
                 XElement tiffcompression = new XElement(TIFF_COMPRESSION);
@@ -262,7 +262,7 @@ namespace Converter
                 tiffcompression.Add(new XElement(COMPRESSION_RATE, c.swTiffCompressionRate.ToString()));
                 properties.Add(tiffcompression);
             }
-            if (c.OutputFormat == SlideFormat.TIFF_READER)
+            if (c.OutputFormat == SlideFormat.TIFF)
             {
                 properties.Add(new XElement(TIFF_TYPE, c.swTiffType.ToString()));
                 properties.Add(new XElement(TIFF_ZERO_BASED_INDEX, c.swTiffZeroBasedIndex.ToString()));
@@ -270,7 +270,7 @@ namespace Converter
                 properties.Add(new XElement(NONTILED_TIFF_AUTO_SELECT_ZOOM_LEVEL, c.swNonTiledTiffAutoSelectZoomLevel.ToString()));
             }
 
-            if (c.InputFormat == SlideFormat.HAMAMATSU)
+            if (c.InputFormat == SlideFormat.NDPI)
             {
                 XElement hamamatsucolor = new XElement(HAMAMATSU_COLOR);
                 hamamatsucolor.Add(new XElement(BRIGHTNESS, c.swHamaBrightness.ToString()));
@@ -279,7 +279,7 @@ namespace Converter
                 properties.Add(hamamatsucolor);
             }
 
-            if (c.InputFormat == SlideFormat.VOLUME)
+            if (c.InputFormat == SlideFormat.MICRO_CT)
             {
                 XElement volume = new XElement(VOLUME);
                 switch (c.swVolumeSlicingDirection)
@@ -328,7 +328,7 @@ namespace Converter
                 properties.Add(dicom);
             }
             
-            if (c.InputFormat == SlideFormat.MEDIAMACRO_XML)
+            if (c.InputFormat == SlideFormat.JPG)
             {
                 XElement imageresolution = new XElement(IMAGE_RESOLUTION);
                 imageresolution.Add(new XElement(IMAGE_RESOLUTION_X, c.swXResolution.ToString()));
@@ -338,14 +338,14 @@ namespace Converter
 
             XElement other = new XElement(OTHER);
             other.Add(new XElement(TRANSFER_ONLY, c.swTransferOnly.ToString()));
-            if (c.InputFormat == SlideFormat.MIRAX
+            if (c.InputFormat == SlideFormat.MRXS
              || c.InputFormat == SlideFormat.DICOM
-             || c.InputFormat == SlideFormat.VENTANASAPHIRE
+             || c.InputFormat == SlideFormat.OME_TIFF
              )
             {
-                if (c.OutputFormat == SlideFormat.MIRAX
+                if (c.OutputFormat == SlideFormat.MRXS
                  || c.OutputFormat == SlideFormat.DICOM
-                 || c.OutputFormat == SlideFormat.TIFF_READER
+                 || c.OutputFormat == SlideFormat.TIFF
                  || c.OutputFormat == SlideFormat.TIFF
                 )
                 {
@@ -354,14 +354,14 @@ namespace Converter
             }
             other.Add(new XElement(DELETE_INPUT, (c.swActionForInputSlideOfFinishedConversions == 1).ToString()));
             other.Add(new XElement(ANONYMIZE_SLIDE, c.swAnonymizeSlide.ToString())); 
-            if (c.InputFormat == SlideFormat.HAMAMATSU
-             || c.InputFormat == SlideFormat.SCANSCOPE
+            if (c.InputFormat == SlideFormat.NDPI
+             || c.InputFormat == SlideFormat.SVS
             )
             {
                 other.Add(new XElement(ROTATE, c.swRotate.ToString()));
             }
-            if (c.InputFormat == SlideFormat.MIRAX
-             || c.OutputFormat == SlideFormat.MIRAX
+            if (c.InputFormat == SlideFormat.MRXS
+             || c.OutputFormat == SlideFormat.MRXS
              )
             {
                 other.Add(new XElement(CHANGE_OUTPUT_COMPRESSION, c.swChangeOutputCompression.ToString()));

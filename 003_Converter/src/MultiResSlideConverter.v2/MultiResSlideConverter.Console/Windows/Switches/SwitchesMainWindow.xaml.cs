@@ -1,5 +1,4 @@
 using Converter.XliffEnums;
-using Converter.XliffEnums.Localizers;
 using SlideConverterManagedInterface;
 using System.Collections.Generic;
 using System.Linq;
@@ -313,7 +312,7 @@ namespace Converter
                         m_cmdEdit.OutputServerPath = m_cmdEdit.OutputServerFolder.serverpath;
 
                         m_cmdEdit.OutputServerFolderType = ServerFolderType.SFT_CCBARCODEPARSE;
-                        m_cmdEdit.OutputBarcodeSource = checkboxUseSlideNameAsBarcode.IsChecked.Value ? BarcodeSource.BARCODESOURCE_SLIDENAME : BarcodeSource.BARCODESOURCE_SLIDECONTENT;
+                        m_cmdEdit.OutputBarcodeSource = checkboxUseSlideNameAsBarcode.IsChecked.Value ? BarcodeSource.BCS_SLIDENAME : BarcodeSource.BCS_BARCODE;
                     }
                 }
                 else if (chbxDicomServerOutput.IsChecked.GetValueOrDefault())
@@ -334,14 +333,14 @@ namespace Converter
         {
             switch (value)
             {
-                case SlideFormat.sfMRXs: return "inMrxs";
-                case SlideFormat.sfDICOM: return "inDicom";
-                case SlideFormat.sfISyntax: return "inISyntax";
-                case SlideFormat.sfHamamatsu: return "inHamamatsu";
-                case SlideFormat.sfAperio: return "inAperio";
-                case SlideFormat.sfOmeTiff: return "inOmeTiff";
-                case SlideFormat.sfRoche:  return "inRocheTiff";
-                case SlideFormat.sfImage: return "inImage";
+                case SlideFormat.MRXS: return "inMrxs";
+                case SlideFormat.DICOM: return "inDicom";
+                case SlideFormat.ISYNTAX: return "inISyntax";
+                case SlideFormat.NDPI: return "inHamamatsu";
+                case SlideFormat.SVS: return "inAperio";
+                case SlideFormat.OME_TIFF: return "inOmeTiff";
+                case SlideFormat.ROCHE:  return "inRocheTiff";
+                case SlideFormat.JPG: return "inImage";
                 default: return "inNotImplemented";
             }
         }

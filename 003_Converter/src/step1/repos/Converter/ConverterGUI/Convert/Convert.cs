@@ -18,7 +18,7 @@ using SlideReaderTDH.wrapper;
 using SlideConverter2.wrapper;
 using SlideAC.wrapper;
 using Converter.Common;
-using Converter.DCM;
+using Converter.XliffEnums;
 using CommandLine;
 using ClCHand.wrapper;
 using Microsoft.Extensions.Localization;
@@ -44,7 +44,7 @@ namespace Converter
         {
             CaseCenterSlideData ccdata = c.InputSlide.ccdata;
             bool slideopenresult;
-            if (c.InputFormat == SlideFormat.FT_KONFOCAL_CT)
+            if (c.InputFormat == SlideFormat.MICRO_CT)
             {
                 slideopenresult = CaseCenterMetadata.ReadCTSlideData(c.InputSlide.inputtype, c.InputSlide.path, c.swAnonymizeSlide, ref ccdata);
             }
@@ -69,7 +69,7 @@ namespace Converter
         {
             if (c.swAnonymizeSlide)
             {
-                if (c.OutputType == FileType.FT_DCM || c.OutputType == FileType.FT_DICOM_SERVER || c.OutputType == FileType.FT_DICOM_SERVER_STOWRS)
+                if (c.OutputType == FileType.FT_LOCAL || c.OutputType == FileType.FT_DICOM_SERVER || c.OutputType == FileType.FT_DICOM_SERVER_STOWRS)
                 {
                     ccdata = new CaseCenterSlideData();
                     converter.BarcodeValueOverride = string.Empty;
@@ -84,7 +84,7 @@ namespace Converter
                     }
                     else
                     {
-                        string barcode = Regex.Match(c.InputFormat == SlideFormat.FT_XTIFF || c.InputFormat == SlideFormat.FT_DICOM_IMAGE ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
+                        string barcode = Regex.Match(c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
                         ccdata = new CaseCenterSlideData();
                         converter.BarcodeValueOverride = barcode;
                         ccdata.barcode = barcode;
@@ -99,7 +99,7 @@ namespace Converter
                 return;
             }
             string slidebarcode;
-            if (c.InputFormat == SlideFormat.FT_XTIFF)
+            if (c.InputFormat == SlideFormat.MRXS)
             {
                 // Barcode value have priority compare to name value in ScanDataLayer
                 try
@@ -116,7 +116,7 @@ namespace Converter
                     slidebarcode = string.Empty;
                 }
             }
-            else if (c.InputFormat == SlideFormat.FT_DICOM_IMAGE)
+            else if (c.InputFormat == SlideFormat.DICOM)
             {
                 slidebarcode = string.Empty;
                 try
@@ -163,7 +163,7 @@ namespace Converter
                         }
                         else
                         {
-                            string barcode = Regex.Match(c.InputFormat == SlideFormat.FT_XTIFF || c.InputFormat == SlideFormat.FT_DICOM_IMAGE ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
+                            string barcode = Regex.Match(c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
                             if (ccdata == null)
                             {
                                 ccdata = new CaseCenterSlideData();
@@ -193,7 +193,7 @@ namespace Converter
                 {
                     if (c.OutputBarcodeSource == BarcodeSource.BCS_SLIDENAME)
                     {
-                        string barcode = Regex.Match(c.InputFormat == SlideFormat.FT_XTIFF || c.InputFormat == SlideFormat.FT_DICOM_IMAGE ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
+                        string barcode = Regex.Match(c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM ? c.InputSlide.name : Path.GetFileNameWithoutExtension(c.InputSlide.name), c.swBarcodeParseRegex).Groups[0].ToString();
                         ccdata = new CaseCenterSlideData();
                         converter.BarcodeValueOverride = barcode;
                         ccdata.barcode = barcode;
@@ -262,7 +262,7 @@ namespace Converter
             string failedString = App.ResourceLocalizer.GetString(Converter.XliffEnums.RESOURCES.labelConvertStatusFailed);
             command.FolderInfo = finishedString + ": 0 " + failedString + ": 0";
 
-            if (command.InputType == FileType.FT_FOLDER)
+            if (command.InputType == FileType.FT_LOCAL)
             {
                 ConvertLocalFolder(command);
             }
@@ -331,7 +331,7 @@ namespace Converter
         public void ConvertLocalFolder(Command c)
         {
             string parentoutput = "";
-            if (c.OutputType == FileType.FT_FOLDER)
+            if (c.OutputType == FileType.FT_LOCAL)
             {
                 parentoutput = c.OutputFolder;
             }
@@ -367,7 +367,7 @@ namespace Converter
         public void ConvertServerFolder(Command c)
         {
             string parentoutput = string.Empty;
-            if (c.OutputType == FileType.FT_FOLDER)
+            if (c.OutputType == FileType.FT_LOCAL)
             {
                 parentoutput = c.OutputFolder;
             }
@@ -404,15 +404,15 @@ namespace Converter
 
                 string separator = c.OutputType == FileType.FT_CC_SERVER ? "/" : "\\";
                 string directoryPath = CreateOutputDirectoryPath(sDir, c, parentoutput);
-                bool checkMasterFilesInDirectory = c.InputFormat == SlideFormat.FT_MRXS && SlideIsDirectory;
+                bool checkMasterFilesInDirectory = c.InputFormat == SlideFormat.OME_TIFF && SlideIsDirectory;
 
-                if (c.InputFormat != SlideFormat.FT_XTIFF && c.InputFormat != SlideFormat.FT_DICOM_IMAGE && !checkMasterFilesInDirectory)
+                if (c.InputFormat != SlideFormat.MRXS && c.InputFormat != SlideFormat.DICOM && !checkMasterFilesInDirectory)
                 {
-                    if ((c.InputFormat == SlideFormat.FT_MRXS) && !SlideIsDirectory)
+                    if ((c.InputFormat == SlideFormat.OME_TIFF) && !SlideIsDirectory)
                     {
                         // Try to identify more than one slide object within the directory structure
                         object masterfiles;
-                        m_FormatChecker.GetMasterFilesOfSlidesInDirectory(sDir, SlideFormat.FT_MRXS, ExpectDedicatedMasterFiles, out masterfiles);
+                        m_FormatChecker.GetMasterFilesOfSlidesInDirectory(sDir, SlideFormat.OME_TIFF, ExpectDedicatedMasterFiles, out masterfiles);
                         object[,] masterfilesarray = masterfiles as object[,];
                         if (masterfilesarray != null)
                         {
@@ -468,10 +468,10 @@ namespace Converter
 
                             // Fix the identification of Hamamatsu slides with explicit .NDPI file extension
                             // since the Hamamatsu slide format internally is based on the Aperio slide format.
-                            if (c.InputFormat == SlideFormat.FT_NDPI)
+                            if (c.InputFormat == SlideFormat.JPG)
                             {
-                                if (IsSlideValid(subslidepath, SlideFormat.FT_APERIO) == false &&
-                                    IsSlideValid(subslidepath, SlideFormat.FT_NDPI))
+                                if (IsSlideValid(subslidepath, SlideFormat.ROCHE) == false &&
+                                    IsSlideValid(subslidepath, SlideFormat.JPG))
                                 {
                                     SlideData inputSlideItem = new SlideData();
                                     inputSlideItem.path = subslidepath;
@@ -531,7 +531,7 @@ namespace Converter
                     string subpath = m_strOutputFolder = m_strOutputFolder + separator + fInfo.Name;
                     m_strOutputFolderCorrected = m_strOutputFolder;
 
-                    if ((c.InputFormat == SlideFormat.FT_XTIFF) || (c.InputFormat == SlideFormat.FT_DICOM_IMAGE))
+                    if ((c.InputFormat == SlideFormat.MRXS) || (c.InputFormat == SlideFormat.DICOM))
                     {
                         // just search one time, if it is right TIFF dir
                         if (IsSlideValid(direc, c.InputFormat))
@@ -551,7 +551,7 @@ namespace Converter
 
                         // Fetch and analyze array
                         object masterfiles;
-                        m_FormatChecker.GetMasterFilesOfSlidesInDirectory(direc, SlideFormat.FT_MRXS, ExpectDedicatedMasterFiles, out masterfiles);
+                        m_FormatChecker.GetMasterFilesOfSlidesInDirectory(direc, SlideFormat.OME_TIFF, ExpectDedicatedMasterFiles, out masterfiles);
                         int length = 0;
                         object[,] masterfilesarray = masterfiles as object[,];
                         if (masterfilesarray != null)
@@ -587,7 +587,7 @@ namespace Converter
                     strDir = sDir;
                 }
                 SubCommand failcommand = new SubCommand();
-                failcommand.format = SlideFormat.FT_UNKNOWN;
+                failcommand.format = SlideFormat.NOT_IMPLEMENTED;
                 failcommand.path = strDir;
                 failcommand.errormessage = App.ResourceLocalizer.GetString(Converter.XliffEnums.RESOURCES.labelErrorCreationFailed);
                 failcommand.status = ConvertStatus.Error;
@@ -618,7 +618,7 @@ namespace Converter
             catch
             {
                 SubCommand failcommand = new SubCommand();
-                failcommand.format = SlideFormat.FT_UNKNOWN;
+                failcommand.format = SlideFormat.NOT_IMPLEMENTED;
                 failcommand.path = (folder == null) ? string.Empty : folder.path;
                 failcommand.errormessage = App.ResourceLocalizer.GetString(Converter.XliffEnums.RESOURCES.labelErrorCreationFailed);
                 failcommand.status = ConvertStatus.Error;
@@ -637,7 +637,7 @@ namespace Converter
 
             switch (tDH_FILE_FORMAT)
             {
-                case SlideFormat.FT_XTIFF:
+                case SlideFormat.MRXS:
                     DirectoryInfo dirinfo1 = new DirectoryInfo(path);
                     if (dirinfo1.Exists)
                     {
@@ -654,18 +654,18 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_DICOM_IMAGE:
+                case SlideFormat.DICOM:
                     var dirinfo = new DirectoryInfo(path);
                     if (dirinfo.Exists)
                     {
                         var format = m_FormatChecker.GetSlideFormat(path);
-                        if(format == SlideFormat.FT_DICOM_IMAGE) 
+                        if(format == SlideFormat.DICOM) 
                         {
                             bRet = true;
                         }
                     }
                     break;
-                case SlideFormat.FT_XIPL_ULTRAVISTA:
+                case SlideFormat.ISYNTAX:
                     if (new FileInfo(path).Exists)
                     {
                         string extvalue = Path.GetExtension(path).ToLower();
@@ -675,7 +675,7 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_OLYMPUS_COSMO:
+                case SlideFormat.NDPI:
                     if (new FileInfo(path).Exists)
                     {
                         string extvalue = Path.GetExtension(path).ToLower();
@@ -685,7 +685,7 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_HAMAMATSU:
+                case SlideFormat.SVS:
                     if (new FileInfo(path).Exists)
                     {
                         string extvalue = Path.GetExtension(path).ToLower();
@@ -695,7 +695,7 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_FLAT_TIFF:
+                case SlideFormat.TIFF:
                     if (new FileInfo(path).Exists)
                     {
                         string extvalue = Path.GetExtension(path).ToLower();
@@ -705,7 +705,7 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_NDPI:
+                case SlideFormat.JPG:
                     if (new FileInfo(path).Exists)
                     {
                         string extvalue = Path.GetExtension(path).ToLower();
@@ -715,14 +715,14 @@ namespace Converter
                         }
                     }
                     break;
-                case SlideFormat.FT_MRXS:
+                case SlideFormat.OME_TIFF:
                     if (SlideIsDirectory)
                     {
                         var dirinfo2 = new DirectoryInfo(path);
                         if (dirinfo2.Exists)
                         {
                             var format = m_FormatChecker.GetSlideFormat(path);
-                            if(format == SlideFormat.FT_MRXS) 
+                            if(format == SlideFormat.OME_TIFF) 
                             {
                                 bRet = true;
                             }
@@ -733,26 +733,26 @@ namespace Converter
                         if (new FileInfo(path).Exists)
                         {
                             var format = m_FormatChecker.GetTiffFormat(path);
-                            if(format == SlideFormat.FT_MRXS) 
+                            if(format == SlideFormat.OME_TIFF) 
                             {
                                 bRet = true;
                             }
                         }
                     }
                     break;
-                case SlideFormat.FT_APERIO:
+                case SlideFormat.ROCHE:
                     if (new FileInfo(path).Exists)
                     {
                         var format = m_FormatChecker.GetTiffFormat(path);
-                        if(format == SlideFormat.FT_APERIO)
+                        if(format == SlideFormat.ROCHE)
                             bRet = true;
                     }
                     break;
-                case SlideFormat.FT_KONFOCAL_CT:
+                case SlideFormat.MICRO_CT:
                     if (new FileInfo(path).Exists)
                     {
                         var format = m_FormatChecker.GetSlideFormat(path);
-                        if(format == SlideFormat.FT_KONFOCAL_CT) 
+                        if(format == SlideFormat.MICRO_CT) 
                         {
                             bRet = true;
                         }

@@ -1,0 +1,8 @@
+namespace Converter
+{
+    public enum ActionForInputSlideOfConversion
+    {
+        KeepOnSuccess,
+        DeleteOnSuccess
+    }
+}

@@ -1,0 +1,8 @@
+namespace Converter
+{
+    public enum BarcodeSource
+    {
+        BCS_SLIDENAME,
+        BCS_BARCODE
+    }
+}

@@ -1,0 +1,8 @@
+namespace Converter
+{
+    public enum FolderType
+    {
+        FT_NULL,
+        FT_FOLDER
+    }
+}

@@ -1,0 +1,10 @@
+namespace Converter
+{
+    public enum ServerScanningState
+    {
+        Scanning,
+        Scanned,
+        Failed,
+        ConversionFailure
+    }
+}

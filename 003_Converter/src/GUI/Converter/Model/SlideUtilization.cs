@@ -1,0 +1,7 @@
+namespace Converter
+{
+    public enum SlideUtilization
+    {
+        Edit
+    }
+}
