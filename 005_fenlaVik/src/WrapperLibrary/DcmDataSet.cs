@@ -18,7 +18,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using FellowOakDicom.Imaging;
-using FellowOakDicom.Memory;
 
 namespace FellowOakDicomAPIWrapper
 {
@@ -308,7 +307,7 @@ namespace FellowOakDicomAPIWrapper
             {
                 if (Value is Array)
                 {
-                    ExceptionUtilities.WrapException(() => Dataset.AddOrUpdate<string>(tag, (Value as string)), tag.ToString());
+                    ExceptionUtilities.WrapException(() => Dataset.AddOrUpdate<object>(tag, ((Array)(object)Value).Cast<object>().ToArray()), tag.ToString());
                 }
                 else
                 {
@@ -443,6 +442,10 @@ namespace FellowOakDicomAPIWrapper
 
         public T Get<T>(Keyword Tag)
         {
+            if (typeof(T) == typeof(IDcmSequence))
+            {
+                return (T)GetWrappedSequence(Tag);
+            }
             T value;
             Dataset.TryGetValue<T>((DicomTag)(uint)Tag, 0, out value);
             return value;

@@ -459,7 +459,7 @@ namespace FellowOakDicomAPIWrapper
         {
             if (!Deep)
                 return this.MemberwiseClone();
-            DcmSequence ClonedSequence = new DcmSequence(m_WrappedSQ);
+            DcmSequence ClonedSequence = new DcmSequence((Keyword)(uint)m_WrappedSQ.Tag);
             DeepCopyTo(ClonedSequence);
             return ClonedSequence;
         }
@@ -469,6 +469,8 @@ namespace FellowOakDicomAPIWrapper
             CheckState();
             Item.OnDeletedFrom(this);
             bool Result = m_Items.Remove(Item as DcmDataSet);
+            if (m_WrappedSQ != null)
+                Result = m_WrappedSQ.Items.Remove(Item as DcmDataSet) || Result;
             if (Result)
                 OnSizeDecreased(Item.AccumulatedSizeChanges);
             return Result;
@@ -548,12 +550,7 @@ namespace FellowOakDicomAPIWrapper
         {
             if (m_WrappedSQ != null)
                 m_WrappedSQ.Items.Clear();
-            else
-            {
-                for (int i = GetCount() - 1; i >= 0; i--)
-                    m_Items.RemoveAt(i);
-                m_Items.Clear();
-            }
+            m_Items.Clear();
             OnSizeDecreased(OverEstimatedSize - c_OverEstimatedAttributeOverheadSize);
             OverEstimatedSize = c_OverEstimatedAttributeOverheadSize;
         }
@@ -574,8 +571,12 @@ namespace FellowOakDicomAPIWrapper
         protected internal void DeepCopyTo(DcmSequence NewSequence)
         {
             NewSequence.OverEstimatedSize = OverEstimatedSize;
+            // every item of the wrapped sequence, through the wrapper it was added with where there is one
+            var added = new Dictionary<DicomDataset, DcmDataSet>();
             foreach (DcmDataSet item in m_Items)
-                NewSequence.Add(item, DeepCopy: true);
+                added.TryAdd(item, item);
+            foreach (DicomDataset item in m_WrappedSQ.Items)
+                NewSequence.Add(added.TryGetValue(item, out DcmDataSet wrapper) ? wrapper : new DcmDataSet(item), DeepCopy: true);
         }
 
         #endregion Internal
