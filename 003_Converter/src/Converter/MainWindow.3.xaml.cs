@@ -806,7 +806,7 @@ namespace Converter
             {
                 case SlideFormat.SVS:
                     return ".svs";
-                case SlideFormat.TIFF:
+                case SlideFormat.ROCHE:
                     return ".tif";
                 case SlideFormat.ANNOTATION_XML:
                     return ".xml";
