@@ -781,7 +781,7 @@ namespace Converter
                 c.errormessage = AppendErrorCode(c.errormessage, ex.HResult);
                 return false;
             }
-            string sSeriesUID = ((object[,])pParams)[1, 0].ToString();
+            string sSeriesUID = ((object[,])pParams)[1, ptagArray[0]].ToString();
 
             if (string.Empty != sSeriesUID)
             {

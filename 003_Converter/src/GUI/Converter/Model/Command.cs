@@ -29,6 +29,7 @@ namespace Converter
         private SlideData m_InputSlide;
         private string m_strOutputFile;
         private string m_strOutputFolder;
+        private Command m_ProgressCommand;
 
         // job state shown in the job list
         public int ID { get { return m_iID; } set { m_iID = value; OnPropertyChanged(); } }
@@ -69,7 +70,7 @@ namespace Converter
         public bool isFolderAdd { get; set; }
         public bool isSubFolderConverting { get; set; }
         public int subfoldercount { get; set; }
-        public Command progressCommand { get; set; }
+        public Command progressCommand { get { return m_ProgressCommand; } set { m_ProgressCommand = value; OnPropertyChanged(); } }
         public List<SubCommand> failed_commands { get; set; }
         public List<Tuple<string, int>> finished_commands { get; set; }
 
