@@ -64,7 +64,7 @@ namespace SlideConverter.Tests
         public void TellsTheFormatOfASlideFromItsFilesAndFromTheirNamesWhenChecksAreFast()
         {
             File.WriteAllBytes(Path("grey.jpg"), TestJpeg.Encode(24, 16, 1));
-            File.WriteAllBytes(Path("named.jpg"), new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A, 0, 0 });
+            TestTiff.Write(Path("named.jpg"), Tags((TestTiff.ImageDescription, "Aperio Image Library")), Tags());
             TestTiff.Write(Path("scan.svs"), Tags((TestTiff.ImageDescription, "Aperio Image Library")), Tags());
             Directory.CreateDirectory(Path("mirax"));
             File.WriteAllText(Path("mirax/Slidedat.ini"), "[GENERAL]\nSLIDE_VERSION = 1.9\n");
@@ -78,7 +78,7 @@ namespace SlideConverter.Tests
             using var checker = new FormatChecker();
             checker.FastFormatChecking(false);
             Assert.Equal(SlideFormat.JPG, checker.GetSlideFormat(Path("grey.jpg")));
-            Assert.Equal(SlideFormat.PNG, checker.GetSlideFormat(Path("named.jpg")));
+            Assert.Equal(SlideFormat.SVS, checker.GetSlideFormat(Path("named.jpg")));
             Assert.Equal(SlideFormat.SVS, checker.GetSlideFormat(Path("scan.svs")));
             Assert.Equal(SlideFormat.MRXS, checker.GetSlideFormat(Path("mirax")));
             Assert.Equal(SlideFormat.MRXS, checker.GetSlideFormat(Path("mirax.mrxs")));
@@ -94,6 +94,41 @@ namespace SlideConverter.Tests
             checker.FormatCheckFocus(SlideFormat.MRXS);
             Assert.Equal(SlideFormat.MRXS, checker.GetSlideFormat(Path("mirax")));
             Assert.Equal(SlideFormat.NOT_IMPLEMENTED, checker.GetSlideFormat(Path("grey.jpg")));
+        }
+
+        [Theory]
+        [InlineData("hamamatsu.vms", true, SlideFormat.NDPI)]
+        [InlineData("hamamatsu.ndpis", false, SlideFormat.NDPI)]
+        [InlineData("image.png", false, SlideFormat.JPG)]
+        [InlineData("image.tif", false, SlideFormat.JPG)]
+        [InlineData("ome", true, SlideFormat.OME_TIFF)]
+        [InlineData("volume.raw", false, SlideFormat.MICRO_CT)]
+        [InlineData("orphan.raw", true, SlideFormat.NOT_IMPLEMENTED)]
+        public void AnswersTheFormatThatStandsForTheInputGroupOfASlide(string slide, bool fast, SlideFormat expected)
+        {
+            string path = Path(slide);
+            switch (slide)
+            {
+                case "hamamatsu.vms": File.WriteAllText(path, "[Virtual Microscope Specimen]\nNoLayers=1\n"); break;
+                case "hamamatsu.ndpis": File.WriteAllText(path, "[NanoZoomer Digital Pathology Image Set]\nNoImages=1\n"); break;
+                case "image.png": File.WriteAllBytes(path, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A, 0, 0 }); break;
+                case "image.tif": TestTiff.Write(path, Tags()); break;
+                case "ome":
+                    Directory.CreateDirectory(path);
+                    TestTiff.Write(System.IO.Path.Combine(path, "tissue.ome.tif"), Tags((TestTiff.ImageDescription, Ome(OmeImage((string)null!)))), Tags());
+                    break;
+                case "volume.raw":
+                    File.WriteAllBytes(path, new byte[16]);
+                    File.WriteAllText(Path("volume.xml"), "<MicroCT><Organ>lung</Organ></MicroCT>");
+                    break;
+                case "orphan.raw": File.WriteAllBytes(path, new byte[16]); break;
+            }
+
+            // the group's format is what the callers focus on and queue the slide as
+            using var checker = new FormatChecker();
+            checker.FastFormatChecking(fast);
+            checker.FormatCheckFocus(expected);
+            Assert.Equal(expected, checker.GetSlideFormat(path));
         }
 
         [Fact]

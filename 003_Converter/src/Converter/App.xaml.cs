@@ -224,7 +224,8 @@ namespace Converter
                         return (false, 0);
 
                     if (string.IsNullOrEmpty(c.OutputFile))
-                        c.OutputFile = Path.Combine(c.OutputFolder, GetOutputSlideName(c, bSlideIsDirectory, true));
+                        c.OutputFile = Path.Combine(c.OutputFolder, GetOutputSlideName(c, bSlideIsDirectory, true))
+                            + ((Converter.MainWindow)Current.MainWindow).SetOutputExtension(c.OutputFormat);
                     return (true, 0);
             }
         }

@@ -54,13 +54,16 @@ namespace SlideConverterManaged
         }
 
         /// <summary>
-        /// Tells the format of the slide at a path (a file or a directory).
+        /// Tells the format of the slide at a path (a file or a directory). A format of a group is told as the one
+        /// that stands for the group: <see cref="SlideFormat.NDPI"/> for the Hamamatsu formats (VMS, VMU, NDPIS),
+        /// <see cref="SlideFormat.JPG"/> for the images (PNG, BMP, JPEG 2000, JPEG XR, TIFF); the exact format
+        /// follows from the file extension.
         /// </summary>
         /// <param name="strPath">Path of the slide.</param>
         /// <returns>The format, or <see cref="SlideFormat.NOT_IMPLEMENTED"/> if it isn't a slide of a known format.</returns>
         public SlideFormat GetSlideFormat(string strPath)
         {
-            SlideFormat eFormat = Directory.Exists(strPath) ? GetDirectoryFormat(strPath) : GetFileFormat(strPath);
+            SlideFormat eFormat = Directory.Exists(strPath) ? GetDirectoryFormat(strPath) : GetGroupFormat(GetFileFormat(strPath));
 
             if (m_eFormatCheckFocus != SlideFormat.NOT_IMPLEMENTED && eFormat != m_eFormatCheckFocus)
             {
@@ -247,6 +250,12 @@ namespace SlideConverterManaged
             {
                 return SlideFormat.DICOM;
             }
+
+            // A directory holding an OME-TIFF slide: an OME companion file or OME-TIFF files.
+            if (GetTiffFormat(strDirectory) == SlideFormat.OME_TIFF)
+            {
+                return SlideFormat.OME_TIFF;
+            }
             return Files.Any(x => GetFileFormat(x) == SlideFormat.ISYNTAX) ? SlideFormat.ISYNTAX : SlideFormat.NOT_IMPLEMENTED;
         }
 
@@ -262,6 +271,11 @@ namespace SlideConverterManaged
             {
                 string strIndexFile = Path.Combine(Path.ChangeExtension(strPath, null), c_strMrxsIndexFile);
                 return File.Exists(strIndexFile) && (m_bFastFormatChecking || IsMrxsIndexFile(strIndexFile)) ? SlideFormat.MRXS : SlideFormat.NOT_IMPLEMENTED;
+            }
+            if (strExtension == ".raw")
+            {
+                // A MicroCT slide: the volume data and beside it its XML metadata (<name>.xml, or <name>.raw.xml).
+                return File.Exists(Path.ChangeExtension(strPath, ".xml")) || File.Exists(strPath + ".xml") ? SlideFormat.MICRO_CT : SlideFormat.NOT_IMPLEMENTED;
             }
 
             if (m_bFastFormatChecking)
@@ -342,6 +356,26 @@ namespace SlideConverterManaged
                 return SlideFormat.NDPIS;
             }
             return SlideFormat.NOT_IMPLEMENTED;
+        }
+
+        private static SlideFormat GetGroupFormat(SlideFormat eFormat)
+        {
+            switch (eFormat)
+            {
+                case SlideFormat.VMS:
+                case SlideFormat.VMU:
+                case SlideFormat.NDPIS:
+                    return SlideFormat.NDPI;
+                case SlideFormat.PNG:
+                case SlideFormat.BMP:
+                case SlideFormat.JP2:
+                case SlideFormat.JPEGXR:
+                case SlideFormat.SIMPLE_TIFF:
+                case SlideFormat.TIFF:
+                    return SlideFormat.JPG;
+                default:
+                    return eFormat;
+            }
         }
 
         private static bool IsMrxsIndexFile(string strIndexFile)
