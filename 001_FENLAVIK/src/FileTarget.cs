@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using _fenlaVik.Interfaces;
-using FellowOakDicom;
+using _fenlaVik.VRs;
 
 namespace _fenlaVik 
 {
@@ -312,7 +312,7 @@ namespace _fenlaVik
 
             try
             {
-                Data.Write(FilePath, DicomTransferSyntax.ExplicitVRLittleEndian.UID.UID, true, false, true);
+                Data.Write(FilePath, TypeHelper.ExplicitVRLittleEndian, true, false, true);
                 Data.Dispose();
             }
             catch

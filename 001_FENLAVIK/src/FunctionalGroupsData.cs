@@ -51,7 +51,7 @@ namespace _fenlaVik
 
             m_XOffsetinSlideCoordinateSystem = XOffsetinSlideCoordinateSystem;
             m_YOffsetinSlideCoordinateSystem = YOffsetinSlideCoordinateSystem;
-            ZOffsetinSlideCoordinateSystem = ZOffsetinSlideCoordinateSystem;
+            m_ZOffsetinSlideCoordinateSystem = ZOffsetinSlideCoordinateSystem;
             if (ColumnPositionInTotalImagePixelMatrix < c_MinIndexValue || RowPositionInTotalImagePixelMatrix < c_MinIndexValue)
             {
                 throw new ArgumentException("Dicom pixel coords start with 1");

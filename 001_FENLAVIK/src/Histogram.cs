@@ -1,5 +1,4 @@
 using _fenlaVik.Interfaces;
-using FellowOakDicom;
 
 namespace _fenlaVik
 {

@@ -54,8 +54,8 @@ namespace _fenlaVik {
         /// <param name="Uri"></param>
         /// <param name="Username"></param>
         /// <param name="Password"></param>
-        public DicomHttpTarget(int WriteID,string Uri, string Username, string Password, int SendingThreadLimit, bool bPerformHardStop, bool OmitBOT, bool bUseExtendedOffsetTable,
-            NetworkSendingProgressCallbackType delegateSendingProgressCallback) : this(bUseExtendedOffsetTable) {
+        public DicomHttpTarget(int WriteID,string Uri, string Username, string Password, int SendingThreadLimit = 3, bool bPerformHardStop = false, bool OmitBOT = false, bool bUseExtendedOffsetTable = false,
+            NetworkSendingProgressCallbackType delegateSendingProgressCallback = null) : this(bUseExtendedOffsetTable) {
             // If drive when Uri is like this file:///X:/. Last character on file path is "/" will messup the FilePath joing logic
             // In http mode its mainly file paths which may resolve with leading "/"
             this.Uri = Uri;

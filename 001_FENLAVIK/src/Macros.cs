@@ -58,12 +58,12 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence PixelMeasures = __WrapperFactory.Instance.NewDcmSequence((Keyword)(TagDescription.PixelMeasuresSequence));
+                IDcmSequence PixelMeasures = __WrapperFactory.Instance.NewDcmSequence(Keyword.PixelMeasuresSequence);
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set((Keyword)(TagDescription.PixelSpacing), new double[] { this.SpacingX, this.SpacingY });
-                item.Set((Keyword)(TagDescription.SliceThickness), this.SpacingZ);
+                item.Set(Keyword.PixelSpacing, new double[] { this.SpacingX, this.SpacingY });
+                item.Set(Keyword.SliceThickness, this.SpacingZ);
                 PixelMeasures.Add(item);
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.PixelMeasuresSequence, PixelMeasures);
+                dicomItems.Set<IDcmSequence>(Keyword.PixelMeasuresSequence, PixelMeasures);
             }
 
             private void CheckParameters()
@@ -116,12 +116,12 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetModule(IDcmDataSet dicomItems)
             {
-                IDcmSequence seq = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.PlaneOrientationSequence);
+                IDcmSequence seq = __WrapperFactory.Instance.NewDcmSequence(Keyword.PlaneOrientationSequence);
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set((Keyword)TagDescription.ImageOrientationPatient, directionCosines);
+                item.Set(Keyword.ImageOrientationPatient, directionCosines);
                 seq.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.PlaneOrientationSequence, seq);
+                dicomItems.Set<IDcmSequence>(Keyword.PlaneOrientationSequence, seq);
             }
         }
 
@@ -188,13 +188,13 @@ namespace _fenlaVik.CTDicom.DICOMModules
             }
             public void SetModule(IDcmDataSet dicomItems)
             {
-                IDcmSequence anatomy = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.FrameAnatomySequence);
+                IDcmSequence anatomy = __WrapperFactory.Instance.NewDcmSequence(Keyword.FrameAnatomySequence);
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<FrameLateralityTypes>((Keyword)TagDescription.FrameLaterality, FrameLaterality);
+                item.Set<FrameLateralityTypes>(Keyword.FrameLaterality, FrameLaterality);
                 AnatomicRegionSequence.SetModule(item);
                 anatomy.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.FrameAnatomySequence, anatomy);
+                dicomItems.Set<IDcmSequence>(Keyword.FrameAnatomySequence, anatomy);
             }
 
             public void InitModule()
@@ -248,10 +248,10 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetModule(IDcmDataSet dicomItems)
             {
-                IDcmSequence anatomyOrSourceRegion = __WrapperFactory.Instance.NewDcmSequence((Keyword)(TagDescription.AnatomicRegionSequence));
+                IDcmSequence anatomyOrSourceRegion = __WrapperFactory.Instance.NewDcmSequence(Keyword.AnatomicRegionSequence);
                 IDcmDataSet item = regionCodeSequence.CreateDicomDataset();
                 anatomyOrSourceRegion.Add(item);
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.AnatomicRegionSequence, anatomyOrSourceRegion);
+                dicomItems.Set<IDcmSequence>(Keyword.AnatomicRegionSequence, anatomyOrSourceRegion);
             }
 
             public void InitModule()
@@ -302,12 +302,12 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetModule(IDcmDataSet dicomItems)
             {
-                IDcmSequence irradiationEventID = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.IrradiationEventIdentificationSequence);
+                IDcmSequence irradiationEventID = __WrapperFactory.Instance.NewDcmSequence(Keyword.IrradiationEventIdentificationSequence);
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<string>((Keyword)TagDescription.IrradiationEventUID, this.IrradiationEventUID);
+                item.Set<string>(Keyword.IrradiationEventUID, this.IrradiationEventUID);
                 irradiationEventID.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.IrradiationEventIdentificationSequence, irradiationEventID);
+                dicomItems.Set<IDcmSequence>(Keyword.IrradiationEventIdentificationSequence, irradiationEventID);
             }
         }
 
@@ -345,17 +345,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence FrameType = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTImageFrameTypeSequence);
+                IDcmSequence FrameType = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTImageFrameTypeSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<string>((Keyword)TagDescription.FrameType, this.EnhancedCTImageModule.ImageTypeString);
-                item.Set<PixelPresentationTypes>((Keyword)TagDescription.PixelPresentation, this.EnhancedCTImageModule.PixelPresentation);
-                item.Set<VolumetricPropertiesType>((Keyword)TagDescription.VolumetricProperties, this.EnhancedCTImageModule.VolumetricProperties);
-                item.Set<VolumeBasedCalculationTechniqueTypes>((Keyword)TagDescription.VolumeBasedCalculationTechnique, this.EnhancedCTImageModule.VolumeBasedCalculationTechnique);
+                item.Set<string>(Keyword.FrameType, this.EnhancedCTImageModule.ImageTypeString);
+                item.Set<PixelPresentationTypes>(Keyword.PixelPresentation, this.EnhancedCTImageModule.PixelPresentation);
+                item.Set<VolumetricPropertiesType>(Keyword.VolumetricProperties, this.EnhancedCTImageModule.VolumetricProperties);
+                item.Set<VolumeBasedCalculationTechniqueTypes>(Keyword.VolumeBasedCalculationTechnique, this.EnhancedCTImageModule.VolumeBasedCalculationTechnique);
 
                 FrameType.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTImageFrameTypeSequence, FrameType);
+                dicomItems.Set<IDcmSequence>(Keyword.CTImageFrameTypeSequence, FrameType);
             }
 
             private void CheckParameters()
@@ -418,16 +418,16 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence PixelValueTransformation = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.PixelValueTransformationSequence);
+                IDcmSequence PixelValueTransformation = __WrapperFactory.Instance.NewDcmSequence(Keyword.PixelValueTransformationSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set((Keyword)TagDescription.RescaleSlope, RescaleSlope);
-                item.Set((Keyword)TagDescription.RescaleIntercept, RescaleIntercept);
-                item.Set<string>((Keyword)TagDescription.RescaleType, RescaleType.ToString());
+                item.Set(Keyword.RescaleSlope, RescaleSlope);
+                item.Set(Keyword.RescaleIntercept, RescaleIntercept);
+                item.Set<string>(Keyword.RescaleType, RescaleType.ToString());
 
                 PixelValueTransformation.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.PixelValueTransformationSequence, PixelValueTransformation);
+                dicomItems.Set<IDcmSequence>(Keyword.PixelValueTransformationSequence, PixelValueTransformation);
             }
 
             private void CheckParameters()
@@ -496,18 +496,18 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTAcquisationType = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTAcquisationTypeSequence);
+                IDcmSequence CTAcquisationType = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTAcquisitionTypeSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<AcquisitionTypes>((Keyword)TagDescription.AcquisitionType, AcquisitionType);
-                item.Set<string>((Keyword)TagDescription.ConstantVolumeFlag, TypeHelper.YesNo(IsConstantVolume));
-                item.Set<string>((Keyword)TagDescription.FluoroscopyFlag, TypeHelper.YesNo(IsFluoroscopy));
+                item.Set<AcquisitionTypes>(Keyword.AcquisitionType, AcquisitionType);
+                item.Set<string>(Keyword.ConstantVolumeFlag, TypeHelper.YesNo(IsConstantVolume));
+                item.Set<string>(Keyword.FluoroscopyFlag, TypeHelper.YesNo(IsFluoroscopy));
                 if (TubeAngle != double.NegativeInfinity)
-                    item.Set((Keyword)TagDescription.TubeAngle, TubeAngle);
+                    item.Set(Keyword.TubeAngle, TubeAngle);
 
                 CTAcquisationType.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTAcquisationTypeSequence, CTAcquisationType);
+                dicomItems.Set<IDcmSequence>(Keyword.CTAcquisitionTypeSequence, CTAcquisationType);
             }
 
             private void CheckParameters()
@@ -575,20 +575,20 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTAcquisationDetails = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTAcquisitionDetailsSequence);
+                IDcmSequence CTAcquisationDetails = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTAcquisitionDetailsSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<RotaionDirectionTypes>((Keyword)TagDescription.RotationDirection, IsClockwiseRotation ? RotaionDirectionTypes.CW : RotaionDirectionTypes.CC);
-                item.Set((Keyword)TagDescription.RevolutionTime, RevolutionTime);
-                item.Set((Keyword)TagDescription.SingleCollimationWidth, SingleCollimationWidth);
-                item.Set((Keyword)TagDescription.TotalCollimationWidth, TotalCollimationWidth);
-                item.Set((Keyword)TagDescription.TableHeight, TableHeight);
-                item.Set((Keyword)TagDescription.GantryDetectorTilt, GantryDetectorTilt);
-                item.Set((Keyword)TagDescription.DataCollectionDiameter, DataCollectionDiameter);
+                item.Set<RotaionDirectionTypes>(Keyword.RotationDirection, IsClockwiseRotation ? RotaionDirectionTypes.CW : RotaionDirectionTypes.CC);
+                item.Set(Keyword.RevolutionTime, RevolutionTime);
+                item.Set(Keyword.SingleCollimationWidth, SingleCollimationWidth);
+                item.Set(Keyword.TotalCollimationWidth, TotalCollimationWidth);
+                item.Set(Keyword.TableHeight, TableHeight);
+                item.Set(Keyword.GantryDetectorTilt, GantryDetectorTilt);
+                item.Set(Keyword.DataCollectionDiameter, DataCollectionDiameter);
 
                 CTAcquisationDetails.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTAcquisitionDetailsSequence, CTAcquisationDetails);
+                dicomItems.Set<IDcmSequence>(Keyword.CTAcquisitionDetailsSequence, CTAcquisationDetails);
             }
 
             private void CheckParameters()
@@ -668,20 +668,20 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
                 CheckParameters(cTAcquisitionTypeSequence.AcquisitionType);
 
-                IDcmSequence CTTableDynamics = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTTableDynamicsSequence);
+                IDcmSequence CTTableDynamics = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTTableDynamicsSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
                 if (cTAcquisitionTypeSequence.AcquisitionType == AcquisitionTypes.CONSTANT_ANGLE ||
                     cTAcquisitionTypeSequence.AcquisitionType == AcquisitionTypes.SPIRAL)
-                    item.Set((Keyword)TagDescription.TableSpeed, TableSpeed);
+                    item.Set(Keyword.TableSpeed, TableSpeed);
                 if (cTAcquisitionTypeSequence.AcquisitionType == AcquisitionTypes.SPIRAL)
                 {
-                    item.Set((Keyword)TagDescription.TableFeedPerRotation, TableFeedPerRotation);
-                    item.Set((Keyword)TagDescription.SpiralPitchFactor, SpiralPitchFactor);
+                    item.Set(Keyword.TableFeedPerRotation, TableFeedPerRotation);
+                    item.Set(Keyword.SpiralPitchFactor, SpiralPitchFactor);
                 }
                 CTTableDynamics.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTTableDynamicsSequence, CTTableDynamics);
+                dicomItems.Set<IDcmSequence>(Keyword.CTTableDynamicsSequence, CTTableDynamics);
             }
 
             private void CheckParameters(AcquisitionTypes AcquisitionType)
@@ -751,17 +751,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTGeometry = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTGeometrySequence);
+                IDcmSequence CTGeometry = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTGeometrySequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
                 if (ReferencedPathIndex != null)
-                    item.Set<ushort[]>((Keyword)TagDescription.ReferencedPathIndices, ReferencedPathIndex);
-                item.Set((Keyword)TagDescription.DistanceSourceToDetector, DistanceSourceToDetector);
-                item.Set((Keyword)TagDescription.DistanceSourceToDataCollectionCenter, DistanceSourceToDataCollectionCenter);
+                    item.Set<ushort[]>(Keyword.ReferencedPathIndex, ReferencedPathIndex);
+                item.Set(Keyword.DistanceSourceToDetector, DistanceSourceToDetector);
+                item.Set(Keyword.DistanceSourceToDataCollectionCenter, DistanceSourceToDataCollectionCenter);
 
                 CTGeometry.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTGeometrySequence, CTGeometry);
+                dicomItems.Set<IDcmSequence>(Keyword.CTGeometrySequence, CTGeometry);
             }
 
             private void CheckParameters()
@@ -864,23 +864,23 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTReconstruction = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTReconstructionSequence);
+                IDcmSequence CTReconstruction = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTReconstructionSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set<string>((Keyword)TagDescription.ReconstructionAlgorithm, ReconstructionAlgorithm.ToString());
-                item.Set<string>((Keyword)TagDescription.ConvolutionKernelGroup, ConvolutionKernelGroup.ToString());
-                item.Set<string>((Keyword)TagDescription.ConvolutionKernel, ConvolutionKernel);
+                item.Set<string>(Keyword.ReconstructionAlgorithm, ReconstructionAlgorithm.ToString());
+                item.Set<string>(Keyword.ConvolutionKernelGroup, ConvolutionKernelGroup.ToString());
+                item.Set<string>(Keyword.ConvolutionKernel, ConvolutionKernel);
                 if (ReconstructionDiameter != double.NegativeInfinity)
-                    item.Set((Keyword)TagDescription.ReconstructionDiameter, ReconstructionDiameter);
+                    item.Set(Keyword.ReconstructionDiameter, ReconstructionDiameter);
                 if (ReconstructionFieldOfView[0] != double.NegativeInfinity)
-                    item.Set((Keyword)TagDescription.ReconstructionFieldOfView, ReconstructionFieldOfView);
-                item.Set((Keyword)TagDescription.ReconstructionPixelSpacing, ReconstructionPixelSpacing);
-                item.Set((Keyword)TagDescription.ReconstructionAngle, ReconstructionAngle);
-                item.Set<string>((Keyword)TagDescription.ImageFilter, ImageFilter);
+                    item.Set(Keyword.ReconstructionFieldOfView, ReconstructionFieldOfView);
+                item.Set(Keyword.ReconstructionPixelSpacing, ReconstructionPixelSpacing);
+                item.Set(Keyword.ReconstructionAngle, ReconstructionAngle);
+                item.Set<string>(Keyword.ImageFilter, ImageFilter);
 
                 CTReconstruction.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTReconstructionSequence, CTReconstruction);
+                dicomItems.Set<IDcmSequence>(Keyword.CTReconstructionSequence, CTReconstruction);
             }
 
             private void CheckParameters()
@@ -957,19 +957,19 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTExposure = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTExposureSequence);
+                IDcmSequence CTExposure = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTExposureSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set((Keyword)TagDescription.XRayTubeCurrentInmA, XRayTubeCurrentInmA);
-                item.Set((Keyword)TagDescription.ExposureInmAs, ExposureInmAs);
-                item.Set<ExposureModulationTypes>((Keyword)TagDescription.ExposureModulationType, ExposureModulationType);
-                item.Set((Keyword)TagDescription.CTDIvol, CTDIvol);
+                item.Set(Keyword.XRayTubeCurrentInmA, XRayTubeCurrentInmA);
+                item.Set(Keyword.ExposureInmAs, ExposureInmAs);
+                item.Set<ExposureModulationTypes>(Keyword.ExposureModulationType, ExposureModulationType);
+                item.Set(Keyword.CTDIvol, CTDIvol);
                 if (ExposureTimeInms != double.NegativeInfinity)
-                    item.Set((Keyword)TagDescription.ExposureTimeInms, ExposureTimeInms);
+                    item.Set(Keyword.ExposureTimeInms, ExposureTimeInms);
 
                 CTExposure.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTExposureSequence, CTExposure);
+                dicomItems.Set<IDcmSequence>(Keyword.CTExposureSequence, CTExposure);
             }
 
             private void CheckParameters()
@@ -1047,21 +1047,21 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 CheckParameters();
 
-                IDcmSequence CTXRayDetails = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTXRayDetailsSequence);
+                IDcmSequence CTXRayDetails = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTXRayDetailsSequence);
 
                 IDcmDataSet item = __WrapperFactory.Instance.NewDcmDataSet();
-                item.Set((Keyword)TagDescription.KVP, KVP);
-                item.Set<string>((Keyword)TagDescription.FilterType, string.Join("+", this.FilterTypes.ToArray()));
+                item.Set(Keyword.KVP, KVP);
+                item.Set<string>(Keyword.FilterType, string.Join("+", this.FilterTypes.ToArray()));
                 if (FocalSpots[1] != double.NegativeInfinity)
-                    item.Set((Keyword)TagDescription.FocalSpots, FocalSpots);
+                    item.Set(Keyword.FocalSpots, FocalSpots);
                 else
-                    item.Set((Keyword)TagDescription.FocalSpots, FocalSpots[0]);
+                    item.Set(Keyword.FocalSpots, FocalSpots[0]);
                 if (FilterMaterials.Count > 0)
-                    item.Set<string>((Keyword)TagDescription.FilterMaterial, string.Join("\\", this.FilterMaterials.ToArray()));
+                    item.Set<string>(Keyword.FilterMaterial, string.Join("\\", this.FilterMaterials.ToArray()));
 
                 CTXRayDetails.Add(item);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTXRayDetailsSequence, CTXRayDetails);
+                dicomItems.Set<IDcmSequence>(Keyword.CTXRayDetailsSequence, CTXRayDetails);
             }
 
             private void CheckParameters()
@@ -1113,14 +1113,14 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetModule(IDcmDataSet dicomItems)
             {
-                IDcmSequence frameVOILUT = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.FrameVOILUTSequence);
+                IDcmSequence frameVOILUT = __WrapperFactory.Instance.NewDcmSequence(Keyword.FrameVOILUTSequence);
 
                 IDcmDataSet windowItems = __WrapperFactory.Instance.NewDcmDataSet();
-                windowItems.Set((Keyword)TagDescription.WindowCenter, this.WindowCenter.ToArray());
-                windowItems.Set((Keyword)TagDescription.WindowWidth, this.WindowWidth.ToArray());
+                windowItems.Set(Keyword.WindowCenter, this.WindowCenter.ToArray());
+                windowItems.Set(Keyword.WindowWidth, this.WindowWidth.ToArray());
                 frameVOILUT.Add(windowItems);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.FrameVOILUTSequence, frameVOILUT);
+                dicomItems.Set<IDcmSequence>(Keyword.FrameVOILUTSequence, frameVOILUT);
             }
         }
 
@@ -1146,25 +1146,25 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetFrameContentSequence(IDcmDataSet dicomItems)
             {
-                IDcmSequence frameContent = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.FrameContentSequence);
+                IDcmSequence frameContent = __WrapperFactory.Instance.NewDcmSequence(Keyword.FrameContentSequence);
 
                 IDcmDataSet frameItems = __WrapperFactory.Instance.NewDcmDataSet();
 
-                frameItems.Set<string>((Keyword)TagDescription.FrameAcquisitionDateTime, TypeHelper.ConvertDateTimeOffsetToDT(FrameAcquisitionDateTime));
+                frameItems.Set<string>(Keyword.FrameAcquisitionDateTime, TypeHelper.ConvertDateTimeOffsetToDT(FrameAcquisitionDateTime));
 
-                frameItems.Set<string>((Keyword)TagDescription.FrameReferenceDateTime, TypeHelper.ConvertDateTimeOffsetToDT(FrameReferenceDateTime));
+                frameItems.Set<string>(Keyword.FrameReferenceDateTime, TypeHelper.ConvertDateTimeOffsetToDT(FrameReferenceDateTime));
 
-                frameItems.Set((Keyword)TagDescription.FrameAcquisitionDuration, FrameAcquisitionDuration);
+                frameItems.Set(Keyword.FrameAcquisitionDuration, FrameAcquisitionDuration);
 
-                frameItems.Set<string>((Keyword)TagDescription.StackID, StackID);
+                frameItems.Set<string>(Keyword.StackID, StackID);
 
-                frameItems.Set<uint>((Keyword)TagDescription.InStackPositionNumber, InStackPositionNumber);
+                frameItems.Set<uint>(Keyword.InStackPositionNumber, InStackPositionNumber);
 
-                frameItems.Set<uint[]>((Keyword)TagDescription.DimensionIndexValues, new uint[] { 1, InStackPositionNumber });
+                frameItems.Set<uint[]>(Keyword.DimensionIndexValues, new uint[] { 1, InStackPositionNumber });
 
                 frameContent.Add(frameItems);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.FrameContentSequence, frameContent);
+                dicomItems.Set<IDcmSequence>(Keyword.FrameContentSequence, frameContent);
             }
         }
 
@@ -1186,15 +1186,15 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetPlanePositionSequence(IDcmDataSet dicomItems)
             {
-                IDcmSequence planePosition = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.PlanePositionSequence);
+                IDcmSequence planePosition = __WrapperFactory.Instance.NewDcmSequence(Keyword.PlanePositionSequence);
 
                 IDcmDataSet planeItems = __WrapperFactory.Instance.NewDcmDataSet();
 
-                planeItems.Set((Keyword)TagDescription.ImagePositionPatient, ImagePositionPatient);
+                planeItems.Set(Keyword.ImagePositionPatient, ImagePositionPatient);
 
                 planePosition.Add(planeItems);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.PlanePositionSequence, planePosition);
+                dicomItems.Set<IDcmSequence>(Keyword.PlanePositionSequence, planePosition);
             }
         }
 
@@ -1230,17 +1230,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             public void SetCTPositionSequence(IDcmDataSet dicomItems)
             {
-                IDcmSequence ctPosition = __WrapperFactory.Instance.NewDcmSequence((Keyword)TagDescription.CTPositionSequence);
+                IDcmSequence ctPosition = __WrapperFactory.Instance.NewDcmSequence(Keyword.CTPositionSequence);
 
                 IDcmDataSet ctItems = __WrapperFactory.Instance.NewDcmDataSet();
 
-                ctItems.Set((Keyword)TagDescription.DataCollectionCenterPatient, DataCollectionCenterPatient);
-                ctItems.Set((Keyword)TagDescription.ReconstructionTargetCenterPatient, ReconstructionTargetCenterPatient);
-                ctItems.Set((Keyword)TagDescription.TablePosition, TablePosition);
+                ctItems.Set(Keyword.DataCollectionCenterPatient, DataCollectionCenterPatient);
+                ctItems.Set(Keyword.ReconstructionTargetCenterPatient, ReconstructionTargetCenterPatient);
+                ctItems.Set(Keyword.TablePosition, TablePosition);
 
                 ctPosition.Add(ctItems);
 
-                dicomItems.Set<IDcmSequence>((Keyword)TagDescription.CTPositionSequence, ctPosition);
+                dicomItems.Set<IDcmSequence>(Keyword.CTPositionSequence, ctPosition);
             }
 
         }

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
-using MultiResolutionNavigationModule;
+using static _fenlaVik.MultiResolutionNavigationModule;
 
 
 namespace _fenlaVik.MapHandlers
@@ -116,7 +116,7 @@ namespace _fenlaVik.MapHandlers
 
     private UInt32 m_XYMultiplier = 1;
     private UInt32 m_ChannelMultiplier = 1;
-    private UInt32 m_HigherChannelMultiplier = 1;
+    private UInt32 m_HigherChannelMultiplier = 0;
     private UInt32 m_ZMultiplier = 1;
 
     private MortonQuadTree m_MortonTree = new MortonQuadTree();
@@ -223,7 +223,7 @@ namespace _fenlaVik.MapHandlers
                           IDcmDataSet MapItem, UInt16 SamplesPerPixel, TDHScanmap ScanMap, out Boolean IsMapExisting)
     {
       IsMapExisting = false;
-      IDcmPrivateBlock lMapDataBlock = DcmItem.Instance.NewDcmPrivateBlock(OptimizedMap.c_MapData, OptimizedMap.c_MapDataBlock, MapItem, true);
+      IDcmPrivateBlock lMapDataBlock = __WrapperFactory.Instance.NewDcmPrivateBlock(OptimizedMap.c_MapData, OptimizedMap.c_MapDataBlock, MapItem, true);
 
       if (ScanMap != null && !ScanMap.IsCreated)
       {
@@ -339,6 +339,8 @@ namespace _fenlaVik.MapHandlers
         if (LargerMap.m_TiledFullRectangle != null)
           m_TiledFullRectangle = new RectangleRegionList(LargerMap.m_TiledFullRectangle, LevelDifference);
         m_RectangleList = new RectangleRegionList(LargerMap.m_RectangleList, LevelDifference);
+        if (ScanMap != null)
+          m_RectangleList.GetScanmap(ScanMap);
       }
     }
 
@@ -669,38 +671,38 @@ namespace _fenlaVik.MapHandlers
 
     internal void MergeTo(IDcmDataSet Item, UInt32 TotalRowCount, UInt32 TotalColCount)
     {
-      IDcmPrivateBlock lMapDataBlock = DcmItem.Instance.NewDcmPrivateBlock(OptimizedMap.c_MapData, OptimizedMap.c_MapDataBlock);
-      lMapDataBlock.Set<UInt32[]>(OptimizedMap.c_RelatedZoomLevelSizeElement, new UInt32[2] { TotalColCount, TotalRowCount }, VRs.UL, false);
+      IDcmPrivateBlock lMapDataBlock = __WrapperFactory.Instance.NewDcmPrivateBlock(OptimizedMap.c_MapData, OptimizedMap.c_MapDataBlock);
+      lMapDataBlock.Set<UInt32[]>(OptimizedMap.c_RelatedZoomLevelSizeElement, new UInt32[2] { TotalColCount, TotalRowCount }, VRs.VRs.UL, false);
 
       if (m_ZDimIdx >= 0)
       {
-        lMapDataBlock.Set<Int32>(c_ZDimIndex, m_ZDimIdx, VRs.SL, false);
-        lMapDataBlock.Set<UInt32>(c_ZDimCount, m_DimDiffValueCount[m_ZDimIdx], VRs.UL, false);
+        lMapDataBlock.Set<Int32>(c_ZDimIndex, m_ZDimIdx, VRs.VRs.SL, false);
+        lMapDataBlock.Set<UInt32>(c_ZDimCount, m_DimDiffValueCount[m_ZDimIdx], VRs.VRs.UL, false);
       }
 
       if (m_OpticalPathDimIdx >= 0)
       {
-        lMapDataBlock.Set<Int32>(c_OpticalPathDimIndex, m_OpticalPathDimIdx, VRs.SL, false);
-        lMapDataBlock.Set<UInt32>(c_OpticalPathCount, m_DimDiffValueCount[m_OpticalPathDimIdx], VRs.UL, false);
+        lMapDataBlock.Set<Int32>(c_OpticalPathDimIndex, m_OpticalPathDimIdx, VRs.VRs.SL, false);
+        lMapDataBlock.Set<UInt32>(c_OpticalPathCount, m_DimDiffValueCount[m_OpticalPathDimIdx], VRs.VRs.UL, false);
       }
 
       if (m_HigherOpticalPathDimIdx >= (-1))
       {
-        lMapDataBlock.Set<Int32>(c_HigherOpticalPathDimIndex, m_HigherOpticalPathDimIdx, VRs.SL, false);
-        lMapDataBlock.Set<UInt32>(c_HigherOpticalPathCount, m_HigherOpticalPathDimDiffValueCount, VRs.UL, false);
+        lMapDataBlock.Set<Int32>(c_HigherOpticalPathDimIndex, m_HigherOpticalPathDimIdx, VRs.VRs.SL, false);
+        lMapDataBlock.Set<UInt32>(c_HigherOpticalPathCount, m_HigherOpticalPathDimDiffValueCount, VRs.VRs.UL, false);
       }
 
-      lMapDataBlock.Set<Int32>(c_XDimIndex, m_XDimIdx, VRs.SL, false);
-      lMapDataBlock.Set<Int32>(c_YDimIndex, m_YDimIdx, VRs.SL, false);
+      lMapDataBlock.Set<Int32>(c_XDimIndex, m_XDimIdx, VRs.VRs.SL, false);
+      lMapDataBlock.Set<Int32>(c_YDimIndex, m_YDimIdx, VRs.VRs.SL, false);
 
       UInt32 lXYDimPairCount = ((m_XDimIdx < 0) && (m_YDimIdx < 0)) ? 1 : ((UInt32)m_NumberOfFramesInOneXYPlane);
-      lMapDataBlock.Set<UInt32>(c_XYDimPairCount, lXYDimPairCount, VRs.UL, false);
+      lMapDataBlock.Set<UInt32>(c_XYDimPairCount, lXYDimPairCount, VRs.VRs.UL, false);
 
       if (m_ZCoordsSet == null)
         return;
 
       Double[] lZCoords = m_ZDirection < 0 ? m_ZCoordsSet.Reverse().ToArray() : m_ZCoordsSet.ToArray();
-      lMapDataBlock.Set<Double[]>(c_ZCoords, lZCoords, VRs.DS, false);
+      lMapDataBlock.Set<Double[]>(c_ZCoords, lZCoords, VRs.VRs.DS, false);
 
       if (m_ExtendedFocusInstanceTileCounts != null && m_ExtendedFocusInstanceTileCounts.Count > 0)
         MergeTileCountsTo(lMapDataBlock, c_ExtFocusInstanceTileCounts, m_ExtendedFocusInstanceTileCounts);
@@ -711,26 +713,26 @@ namespace _fenlaVik.MapHandlers
       if (m_NeedCompleteMapStored)
       {
         if (m_Order == Orders.Morton)
-          lMapDataBlock.Set<UInt32>(c_QuadMapLevelCount, m_MortonTree.LevelCount, VRs.UL, false);
+          lMapDataBlock.Set<UInt32>(c_QuadMapLevelCount, m_MortonTree.LevelCount, VRs.VRs.UL, false);
         else if (m_Order == Orders.NormalXY)
         {
           if (m_MapRegionWithFillerTilesStream != null)
           {
-            lMapDataBlock.Set<UInt32>(c_RectangleRegionWithFillerTilesCount, (UInt32)m_RectangleList.Count, VRs.UL, false);
-            lMapDataBlock.Set<Byte[]>(c_MapStreamWithFillerTilesElement, m_MapRegionWithFillerTilesStream, VRs.OB, false);
+            lMapDataBlock.Set<UInt32>(c_RectangleRegionWithFillerTilesCount, (UInt32)m_RectangleList.Count, VRs.VRs.UL, false);
+            lMapDataBlock.Set<Byte[]>(c_MapStreamWithFillerTilesElement, m_MapRegionWithFillerTilesStream, VRs.VRs.OB, false);
 
             m_RectangleList = new RectangleRegionList();
             m_RectangleList.AddTiledFullRegion(0, 0, (Int32)(TotalColCount / m_TileWidth), (Int32)(TotalRowCount / m_TileHeight));
-            lMapDataBlock.Set<UInt32>(c_RectangleRegionCount, (UInt32)m_RectangleList.Count, VRs.UL, false);
+            lMapDataBlock.Set<UInt32>(c_RectangleRegionCount, (UInt32)m_RectangleList.Count, VRs.VRs.UL, false);
 
             m_MapRegionStream = m_RectangleList.Serialize().ToArray();
             PadStream(ref m_MapRegionStream);
           }
           else
-            lMapDataBlock.Set<UInt32>(c_RectangleRegionCount, (UInt32)m_RectangleList.Count, VRs.UL, false);
+            lMapDataBlock.Set<UInt32>(c_RectangleRegionCount, (UInt32)m_RectangleList.Count, VRs.VRs.UL, false);
         }
 
-        lMapDataBlock.Set<Byte[]>(c_MapStreamElement, m_MapRegionStream, VRs.OB, false);
+        lMapDataBlock.Set<Byte[]>(c_MapStreamElement, m_MapRegionStream, VRs.VRs.OB, false);
       }
 
       lMapDataBlock.MergeTo(Item, false);
@@ -796,16 +798,16 @@ namespace _fenlaVik.MapHandlers
       if (TileCounts == null && TileCounts.Count < 1)
         return;
 
-      IDcmSequence lCounts = DcmItem.Instance.NewDcmSequence(MapStream.GetKeyword(TileCountElem));
+      IDcmSequence lCounts = __WrapperFactory.Instance.NewDcmSequence(MapStream.GetKeyword(TileCountElem));
 
       for (Int32 i = 0; i < TileCounts.Count; i++)
       {
-        IDcmDataSet lCount = DcmItem.Instance.NewDcmDataSet();
+        IDcmDataSet lCount = __WrapperFactory.Instance.NewDcmDataSet();
         lCount.Set<String>(Keyword.ReferencedSOPInstanceUID, TileCounts[i].Key, false);
         lCount.Set<Int32>(Keyword.NumberOfFrames, (Int32)TileCounts[i].Value, false);
         lCounts.Add(lCount, false);
       }
-      MapStream.Set<IDcmSequence>(TileCountElem, lCounts, VRs.SQ, false);
+      MapStream.Set<IDcmSequence>(TileCountElem, lCounts, VRs.VRs.SQ, false);
     }
 
     private void AnalyzeDimensions(FrameReference CurrentTile)

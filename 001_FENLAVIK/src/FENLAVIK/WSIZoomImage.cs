@@ -27,6 +27,7 @@ public class WSIZoomImage : WSIImageBase
 
     private int m_ZoomLevel;
     private bool m_IsExtendedFocus;
+    private bool NotSupportedInDicom; // set for TILED_FULL zoom levels: no per-frame functional groups are written
 
     private System.Collections.Generic.SortedSet<int> m_ReferencedOpticalPathIDs;
     private bool m_AutoIndexingMode = false;

@@ -23,7 +23,7 @@ namespace _fenlaVik.MapHandlers
 
         readonly object m_SearchStateSyncObj = new object();
 
-        internal RectangleRegionList(byte[] MapRegionStream, uint RectCount, bool AreMapsGZipCompressed, PELRITOScanmap ScanMap)
+        internal RectangleRegionList(byte[] MapRegionStream, uint RectCount, bool AreMapsGZipCompressed, TDHScanmap ScanMap)
         {
             MemoryStream strm;
             if (AreMapsGZipCompressed)
@@ -45,7 +45,7 @@ namespace _fenlaVik.MapHandlers
             m_PrevHitRegion = m_RegionList[m_PrevHitRegionIndex];
         }
 
-        internal PELRITOScanmap GetScanmap(PELRITOScanmap ScanMap)
+        internal TDHScanmap GetScanmap(TDHScanmap ScanMap)
         {
             foreach (var region in m_RegionList)
             {

@@ -13,6 +13,14 @@ namespace _fenlaVik
         public const int E_CNV_ERROR_DCM_CT_XML = unchecked((int) 0xB0000131);
 
         /// <summary>
+        /// An invalid CT XML content, with the error code <see cref="E_CNV_ERROR_DCM_CT_XML"/>.
+        /// </summary>
+        /// <param name="message">Reason of the failure</param>
+        public CTXmlContentException(string message) : this(message, null, E_CNV_ERROR_DCM_CT_XML)
+        {
+        }
+
+        /// <summary>
         /// Wraps an <see cref="Exception"/> that occurred while processing a CT XML content.
         /// </summary>
         /// <param name="message">Reason of the failure</param>

@@ -10,9 +10,9 @@ public static class ColorConverter
         var d1 = red / 255.0;
         var d2 = green / 255.0;
         var d3 = blue / 255.0;
-        var d4 = d1 > 0.04045 ? Math.Pow((d1 + 0.055) / 1.055, 2.2) : d1 / 12.92;
-        var d5 = d2 > 0.04045 ? Math.Pow((d2 + 0.055) / 1.055, 2.2) : d2 / 12.92;
-        var d6 = d3 > 0.04045 ? Math.Pow((d3 + 0.055) / 1.055, 2.2) : d3 / 12.92;
+        var d4 = d1 > 0.04045 ? Math.Pow((d1 + 0.055) / 1.055, 2.4) : d1 / 12.92;
+        var d5 = d2 > 0.04045 ? Math.Pow((d2 + 0.055) / 1.055, 2.4) : d2 / 12.92;
+        var d6 = d3 > 0.04045 ? Math.Pow((d3 + 0.055) / 1.055, 2.4) : d3 / 12.92;
         return new CIEXYZ((d4 * 0.4124) + (d5 * 0.3576) + (d6 * 0.1805), (d4 * 0.2126) + (d5 * 0.7152) + (d6 * 0.0722),
             (d4 * 0.0193) + (d5 * 0.1192) + (d6 * 0.9505));
     }
@@ -68,7 +68,7 @@ public static class ColorConverter
         var Z = xyz.Z;
         double[] numArray = new double[3];
         numArray[0] = (X * 3.2410) - (Y * 1.5374) - (Z * 0.4986);
-        numArray[1] = (-X * 0.9692) + (Y * 1.8760) - (Z * 0.0416);
+        numArray[1] = (-X * 0.9692) + (Y * 1.8760) + (Z * 0.0416);
         numArray[2] = (X * 0.0556) - (Y * 0.2040) + (Z * 1.0570);
         for (var index = 0; index < 3; ++index)
             numArray[index] = numArray[index] <= 0.0031308 ? 12.92 * numArray[index] : (1.055 * Math.Pow(numArray[index], 0.4166666666666667)) - 0.055;

@@ -30,26 +30,26 @@ namespace _fenlaVik
         protected internal override void InitSOPCommonModuleAttrs()
         {
             base.InitSOPCommonModuleAttrs();
-            DataSet.Set<string>(DcmKeyWords.Get(DcmKeyCodes.SOPClassUID), c_ExtensibleSRSOPClassUID, false);            
+            DataSet.Set<string>(Keyword.SOPClassUID, c_ExtensibleSRSOPClassUID, false);            
         }
         protected internal virtual void InitSRDocumentSeriesModuleAttrs()
         {
-            DataSet.Set<string>(DcmKeyWords.Get(DcmKeyCodes.Modality),"SR", false);        
-            DataSet.Set<string>(DcmKeyWords.Get(DcmKeyCodes.SeriesInstanceUID), TypeHelper.GetNewDicomUID(), false);
-            DataSet.Set<int>(DcmKeyWords.Get(DcmKeyCodes.SeriesNumber), 1, false);        
-            var v = __WrapperFactory.Instance.NewDcmSequence(DcmKeyWords.Get(DcmKeyCodes.ReferencedPerformedProcedureStepSequence));  
-            DataSet.Set<IDcmSequence>(DcmKeyWords.Get(DcmKeyCodes.ReferencedPerformedProcedureStepSequence), v, false);
+            DataSet.Set<string>(Keyword.Modality,"SR", false);        
+            DataSet.Set<string>(Keyword.SeriesInstanceUID, TypeHelper.GetNewDicomUID(), false);
+            DataSet.Set<int>(Keyword.SeriesNumber, 1, false);        
+            var v = __WrapperFactory.Instance.NewDcmSequence(Keyword.ReferencedPerformedProcedureStepSequence);  
+            DataSet.Set<IDcmSequence>(Keyword.ReferencedPerformedProcedureStepSequence, v, false);
         }
         protected internal virtual void InitSRDocumentGeneralModuleAttrs()
         {
-            DataSet.Set<int>(DcmKeyWords.Get(DcmKeyCodes.InstanceNumber), 1, false);         
-            DataSet.Set<string>(DcmKeyWords.Get(DcmKeyCodes.CompletionFlag), "PARTIAL", false);
-            DataSet.Set<string>(DcmKeyWords.Get(DcmKeyCodes.VerificationFlag), "UNVERIFIED", false);
-            var v = __WrapperFactory.Instance.NewDcmSequence(DcmKeyWords.Get(DcmKeyCodes.ReferencedRequestSequence));
-            DataSet.Set<IDcmSequence>(DcmKeyWords.Get(DcmKeyCodes.ReferencedRequestSequence), v, false);
+            DataSet.Set<int>(Keyword.InstanceNumber, 1, false);         
+            DataSet.Set<string>(Keyword.CompletionFlag, "PARTIAL", false);
+            DataSet.Set<string>(Keyword.VerificationFlag, "UNVERIFIED", false);
+            var v = __WrapperFactory.Instance.NewDcmSequence(Keyword.ReferencedRequestSequence);
+            DataSet.Set<IDcmSequence>(Keyword.ReferencedRequestSequence, v, false);
             var ContentDate = System.DateTime.Now;         
-            DataSet.Set<DateTime>(DcmKeyWords.Get(DcmKeyCodes.ContentDate), ContentDate, false);
-            DataSet.Set<DateTime>(DcmKeyWords.Get(DcmKeyCodes.ContentTime), ContentDate, false);
+            DataSet.Set<DateTime>(Keyword.ContentDate, ContentDate, false);
+            DataSet.Set<DateTime>(Keyword.ContentTime, ContentDate, false);
         }
         #endregion
     }

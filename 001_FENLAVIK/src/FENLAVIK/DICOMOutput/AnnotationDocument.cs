@@ -5,16 +5,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using _fenlaVik.BasisClasses;
-using _fenlaVik.BasisClasses.DICOMGraphs;
-using _fenlaVik.BasisClasses.DICOMReport;
-using _fenlaVik.BasisClasses.General;
-using _fenlaVik.BasisClasses.General.Enum;
 using _fenlaVik.VRs;
-using _fenlaVik.VRs.Interfaces;
 using Color = System.Drawing.Color;
-using ITarget = _fenlaVik.BasisClasses.ITarget;
-using WellKnownUIDs = _fenlaVik.VRs.WellKnownUIDs;
 
 namespace _fenlaVik
 {

@@ -1,9 +1,7 @@
 using _fenlaVik.Interfaces;
-using _fenlaVik.Tag;
 using _fenlaVik.VRs;
 using System.Collections.Concurrent;
 using System.Drawing;
-using _fenlaVik.Abstarction.Writers;
 using Size = System.Drawing.Size;
 
 namespace _fenlaVik

@@ -684,7 +684,7 @@ namespace _fenlaVik
                 IDcmPrivateBlock HistogramProps = __WrapperFactory.Instance.NewDcmPrivateBlock(c_HistogramProps, c_HistogramGroup);
                 IDcmSequence Sequence = __WrapperFactory.Instance.NewDcmSequence(HistogramProps.GetKeyword(c_HistogramModule));
                 IDcmDataSet M = __WrapperFactory.Instance.NewDcmDataSet();
-                M.Set(DCMParams.DCMTags.Histogam_ModuleID_UN, dcmSQItem.dcmSequenceHistogram);
+                M.Set(Keyword.HistogramSequence, dcmSQItem.dcmSequenceHistogram);
                 Sequence.Add(M);
                 HistogramProps.Set(c_HistogramModule, Sequence, VRs.VRs.SQ);
                 HistogramProps.MergeTo(DataSet);
@@ -1678,8 +1678,8 @@ namespace _fenlaVik
 
         private void RemoveUnnecessarilyAddedData()
         {
-            DataSet.Set(DICOM_Defines.c_ROWSWSI, (uint)Rows);
-            DataSet.Set(DICOM_Defines.c_COLUMNSWSI, (uint)Columns);
+            DataSet.Set(Keyword.Rows, (uint)Rows);
+            DataSet.Set(Keyword.Columns, (uint)Columns);
         }
 
         private void CleanUp()

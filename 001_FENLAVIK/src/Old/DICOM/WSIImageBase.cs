@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
-using iBoninObject;
 using _fenlaVik.VRs;
 
 namespace _fenlaVik
@@ -10,6 +9,7 @@ namespace _fenlaVik
     {
         public const string c_GreyscalePhotometricInterpretation = "MONOCHROME2";
         public const ushort c_FirstInConcatenationNumber = 1;
+        public const int c_FirstInstanceNumber = 1;
         public const ushort c_FirstConcatenationFrameOffsetNumber = 0;
         protected bool aw = false;
         private bool m_IsJFIFRemovalNeeded = false;
@@ -53,11 +53,11 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<string>(Keywords.StudyDescription);
+                return DataSet.Get<string>(Keyword.StudyDescription);
             }
         }
 
-        internal void SetDefaultImageType(ImageOriginTypes OriginType, ImageFlavorTypes FlavorType, DerivedPixelTypes DerivedPixelType)
+        internal void SetDefaultImageType(ImageOriginTypes OriginType, ImageFlavorTypes FlavorType, DerivedPixelTypes DerivedPixelType = DerivedPixelTypes.NONE)
         {
             ImageFlavorType = FlavorType;
             ImageOriginType = OriginType;
@@ -85,7 +85,7 @@ namespace _fenlaVik
             get
             {
                 double[] lOrientation = new double[6];
-                string[] OrientationStr = DataSet.GetValues<string>(Keywords.ImageOrientationSlide);
+                string[] OrientationStr = DataSet.GetValues<string>(Keyword.ImageOrientationSlide);
                 for (int n = 0; n < 6; n++)
                 {
                     lOrientation[n] = double.Parse(OrientationStr[n], CultureInfo.InvariantCulture);
@@ -102,7 +102,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<ushort>(Keywords.BitsStored);
+                return DataSet.Get<ushort>(Keyword.BitsStored);
             }
 
         }
@@ -110,21 +110,21 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<ushort>(Keywords.SamplesperPixel);
+                return DataSet.Get<ushort>(Keyword.SamplesPerPixel);
             }
         }
         public ushort Rows
         {
             get
             {
-                return DataSet.Get<ushort>(Keywords.Rows);
+                return DataSet.Get<ushort>(Keyword.Rows);
             }
         }
         public ushort Columns
         {
             get
             {
-                return DataSet.Get<ushort>(Keywords.Columns);
+                return DataSet.Get<ushort>(Keyword.Columns);
             }
         }
 
@@ -132,7 +132,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<string>(Keywords.PhotometricInterpretation);
+                return DataSet.Get<string>(Keyword.PhotometricInterpretation);
             }
 
         }
@@ -144,22 +144,22 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<uint>(Keywords.TotalPixelMatrixColumns);
+                return DataSet.Get<uint>(Keyword.TotalPixelMatrixColumns);
             }
             internal set
             {
-                DataSet.Set(Keywords.TotalPixelMatrixColumns, value);
+                DataSet.Set(Keyword.TotalPixelMatrixColumns, value);
             }
         }
         public uint TotalPixelMatrixRows
         {
             get
             {
-                return DataSet.Get<uint>(Keywords.TotalPixelMatrixRows);
+                return DataSet.Get<uint>(Keyword.TotalPixelMatrixRows);
             }
             internal set
             {
-                DataSet.Set(Keywords.TotalPixelMatrixRows, value);
+                DataSet.Set(Keyword.TotalPixelMatrixRows, value);
             }
         }
         protected internal object m_DataSetSyncForMetaItemThreadObj = new object();
@@ -173,7 +173,7 @@ namespace _fenlaVik
                 return 0;
             }
 
-            var AcquisitionTimeArray = (byte[])DataSet.GetRawData(Keywords.AcquisitionDateTime);
+            var AcquisitionTimeArray = (byte[])DataSet.GetRawData(Keyword.AcquisitionDateTime);
 
             string strDA = System.Text.Encoding.ASCII.GetString(AcquisitionTimeArray);
             int nYears = int.Parse(strDA.Substring(0, 4));
@@ -257,13 +257,13 @@ namespace _fenlaVik
                 {
                     return 0;
                 }
-                return DataSet.Get<double>(Keywords.AcquisitionDuration);
+                return DataSet.Get<double>(Keyword.AcquisitionDuration);
             }
         }
 
         public bool GetTimezoneOffsetFromUTCInMinutes(out int OffsetFromUTCInMinutes)
         {
-            string strTimezoneOffsetFromUTC = DataSet.Get<string>(Keywords.TimezoneOffsetFromUTC);
+            string strTimezoneOffsetFromUTC = DataSet.Get<string>(Keyword.TimezoneOffsetFromUTC);
             if (String.IsNullOrEmpty(strTimezoneOffsetFromUTC))
             {
                 OffsetFromUTCInMinutes = 0;
@@ -305,7 +305,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<string>(Keywords.FrameofReferenceUID);
+                return DataSet.Get<string>(Keyword.FrameOfReferenceUID);
             }
 
         }
@@ -314,7 +314,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<string>(Keywords.PositionReferenceIndicator);
+                return DataSet.Get<string>(Keyword.PositionReferenceIndicator);
             }
         }
         protected internal ulong AccumulatedApproximatedSize { get; set; } = 0;
@@ -325,13 +325,13 @@ namespace _fenlaVik
         {
             get
             {
-                return int.Parse(DataSet.Get<string>(Keywords.NumberOfFrames));
+                return int.Parse(DataSet.Get<string>(Keyword.NumberOfFrames));
             }
             set
             {
                 if ((value < 0) || (value > int.MaxValue))
                     throw new ArgumentException("Invalid number of frames");
-                DataSet.Set(Keywords.NumberOfFrames, value);
+                DataSet.Set(Keyword.NumberOfFrames, value);
             }
 
         }
@@ -339,13 +339,13 @@ namespace _fenlaVik
         {
             get
             {
-                return int.Parse(DataSet.Get<string>(Keywords.InstanceNumber));
+                return int.Parse(DataSet.Get<string>(Keyword.InstanceNumber));
             }
             set
             {
                 if (value < 1)
                     throw new ArgumentException("Instance Number cannot be less than " + c_FirstInstanceNumber.ToString());
-                DataSet.Set(Keywords.InstanceNumber, value);
+                DataSet.Set(Keyword.InstanceNumber, value);
             }
 
         }
@@ -358,7 +358,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.GetWrappedSequence(Keywords.DimensionOrganizationSequence);
+                return DataSet.GetWrappedSequence(Keyword.DimensionOrganizationSequence);
             }
         }
 
@@ -366,7 +366,7 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.GetWrappedSequence(Keywords.DimensionIndexSequence);
+                return DataSet.GetWrappedSequence(Keyword.DimensionIndexSequence);
             }
         }
 
@@ -374,36 +374,36 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<uint>(Keywords.ConcatenationFrameOffsetNumber);
+                return DataSet.Get<uint>(Keyword.ConcatenationFrameOffsetNumber);
             }
-            set { DataSet.Set(Keywords.ConcatenationFrameOffsetNumber, value); }
+            set { DataSet.Set(Keyword.ConcatenationFrameOffsetNumber, value); }
         }
         protected internal string ConcatenationUID
         {
             get
             {
-                return DataSet.Get<string>(Keywords.ConcatenationUID);
+                return DataSet.Get<string>(Keyword.ConcatenationUID);
             }
-            set { DataSet.Set(Keywords.ConcatenationUID, value); }
+            set { DataSet.Set(Keyword.ConcatenationUID, value); }
         }
         protected internal string SOPInstanceUIDofConcatenationSource
         {
             get
             {
-                return DataSet.Get<string>(Keywords.SOPInstanceUIDofConcatenationSource);
+                return DataSet.Get<string>(Keyword.SOPInstanceUIDOfConcatenationSource);
             }
-            set { DataSet.Set(Keywords.SOPInstanceUIDofConcatenationSource, value); }
+            set { DataSet.Set(Keyword.SOPInstanceUIDOfConcatenationSource, value); }
         }
 
         protected internal ushort InConcatenationNumber
         {
             get
             {
-                return DataSet.Get<ushort>(Keywords.InConcatenationNumber);
+                return DataSet.Get<ushort>(Keyword.InConcatenationNumber);
             }
             set
             {
-                DataSet.Set(Keywords.InConcatenationNumber, value);
+                DataSet.Set(Keyword.InConcatenationNumber, value);
             }
         }
 
@@ -467,32 +467,32 @@ namespace _fenlaVik
 
         private string PresentationLUTShape
         {
-            set { DataSet.Set<string>(Keywords.PresentationLUTShape, value); }
+            set { DataSet.Set<string>(Keyword.PresentationLUTShape, value); }
         }
 
         private double RescaleIntercept
         {
-            set { DataSet.Set(Keywords.RescaleIntercept, value); }
+            set { DataSet.Set(Keyword.RescaleIntercept, value); }
         }
 
         private double RescaleSlope
         {
-            set { DataSet.Set(Keywords.RescaleSlope, value); }
+            set { DataSet.Set(Keyword.RescaleSlope, value); }
         }
 
         private string VolumetricProperties
         {
-            set { DataSet.Set<string>(Keywords.VolumetricProperties, value); }
+            set { DataSet.Set<string>(Keyword.VolumetricProperties, value); }
         }
 
         private DateTime ContentDate
         {
-            set { DataSet.Set(Keywords.ContentDate, value); }
+            set { DataSet.Set(Keyword.ContentDate, value); }
         }
 
         private DateTime ContentTime
         {
-            set { DataSet.Set(Keywords.ContentTime, value); }
+            set { DataSet.Set(Keyword.ContentTime, value); }
         }
 
         internal protected _fenlaVik.Interfaces.IDcmDataSet Image
@@ -505,7 +505,7 @@ namespace _fenlaVik
 
         protected internal ISource Source { get; set; }
 
-        protected internal void UseFrameProps(ByteStream Frame, int lWidth, int lHeight, long lBitDepth, long lChannelsPerImage, string strPhotometricInterpretation, VRs.WSITransferSyntaxes eTransferSyntax, float OriginalCompression, string InputCompressionType)
+        protected internal void UseFrameProps(ByteStream Frame, int lWidth, int lHeight, long lBitDepth, long lChannelsPerImage, string strPhotometricInterpretation, VRs.WSITransferSyntaxes eTransferSyntax, float OriginalCompression, string InputCompressionType = null)
         {
             string pictureType;
             var lstrm = RemoveJPEGHeaders(Frame, out pictureType);
@@ -518,7 +518,7 @@ namespace _fenlaVik
             if ((ConcatenationUID == null) || (InConcatenationNumber == 1))
             {
                 PixelMeasuresData.MergeAttrsTo(SharedFunctionalGroupsSequence[0], PixelSizeFractionalDigitNumber);
-                DataSet.Set(Keywords.SharedFunctionalGroupsSequence, SharedFunctionalGroupsSequence);
+                DataSet.Set(Keyword.SharedFunctionalGroupsSequence, SharedFunctionalGroupsSequence);
             }
 
         }
@@ -538,7 +538,7 @@ namespace _fenlaVik
             for (int n = DimensionOrganizationSequence.Count - 1; n >= 0; n--)
             {
                 var lCurDO = DimensionOrganizationSequence[n];
-                string lCurrentUID = lCurDO.Get<string>(Keywords.DimensionOrganizationUID);
+                string lCurrentUID = lCurDO.Get<string>(Keyword.DimensionOrganizationUID);
                 if (lEncounteredOldUIDs.ContainsKey(lCurrentUID))
                 {
                     DimensionOrganizationSequence.Remove(lCurDO);
@@ -547,15 +547,15 @@ namespace _fenlaVik
 
                 string lNewUID = TypeHelper.GetNewDicomUID();
                 lEncounteredOldUIDs[lCurrentUID] = lNewUID;
-                lCurDO.Set(Keywords.DimensionOrganizationUID, lNewUID);
+                lCurDO.Set(Keyword.DimensionOrganizationUID, lNewUID);
             }
             if (DimensionIndexSequence != null)
             {
                 for (int n = 0; n < DimensionIndexSequence.Count; n++)
                 {
                     var lCurDI = DimensionIndexSequence[n];
-                    string lCurrentUID = lCurDI.Get<string>(Keywords.DimensionOrganizationUID);
-                    lCurDI.Set(Keywords.DimensionOrganizationUID, lEncounteredOldUIDs[lCurrentUID]);
+                    string lCurrentUID = lCurDI.Get<string>(Keyword.DimensionOrganizationUID);
+                    lCurDI.Set(Keyword.DimensionOrganizationUID, lEncounteredOldUIDs[lCurrentUID]);
                 }
 
             }
@@ -596,6 +596,7 @@ namespace _fenlaVik
                 case ImageFlavorTypes.LABEL:
                 case ImageFlavorTypes.OVERVIEW:
                 case ImageFlavorTypes.THUMBNAIL:
+                case ImageFlavorTypes.LOCALIZER:
                 case ImageFlavorTypes.WHOLE_SLIDE_IMAGE:
                 case ImageFlavorTypes.VOLUME:
                     tValue += ImageFlavorType.ToString();
@@ -616,12 +617,12 @@ namespace _fenlaVik
             }
 
             CS newTypeCS = new CS(tValue);
-            DataSet.Set<string>(Keywords.ImageType, (string)newTypeCS);
+            DataSet.Set<string>(Keyword.ImageType, (string)newTypeCS);
             _fenlaVik.Interfaces.IDcmDataSet lIT = __WrapperFactory.Instance.NewDcmDataSet();
-            lIT.Set<string>(Keywords.ImageTypeFunctional, (string)newTypeCS);
-            _fenlaVik.Interfaces.IDcmSequence litSeqType = __WrapperFactory.Instance.NewDcmSequence(Keywords.ImageTypeSequence);
+            lIT.Set<string>(Keyword.FrameType, (string)newTypeCS);
+            _fenlaVik.Interfaces.IDcmSequence litSeqType = __WrapperFactory.Instance.NewDcmSequence(Keyword.WholeSlideMicroscopyImageFrameTypeSequence);
             litSeqType.Add(lIT);
-            SharedFunctionalGroupsSequence[0].Set(Keywords.ImageTypeSequence, litSeqType);
+            SharedFunctionalGroupsSequence[0].Set(Keyword.WholeSlideMicroscopyImageFrameTypeSequence, litSeqType);
         }
 
         private void SetGeneralImageModuleAttrs()
@@ -635,9 +636,9 @@ namespace _fenlaVik
 
             VolumetricProperties = "VOLUME";
             if (SamplesperPixel > 1)
-                DataSet.Set<UInt16>(Keywords.PlanarConfiguration, 0);
+                DataSet.Set<UInt16>(Keyword.PlanarConfiguration, 0);
 
-            if (DataSet.Get<string>(Keywords.PhotometricInterpretation) == c_GreyscalePhotometricInterpretation)
+            if (DataSet.Get<string>(Keyword.PhotometricInterpretation) == c_GreyscalePhotometricInterpretation)
             {
                 PresentationLUTShape = "IDENTITY";
 
@@ -718,25 +719,25 @@ namespace _fenlaVik
         }
         protected internal void ReadFromDataset()
         {
-            SharedFunctionalGroupsSequence = DataSet.GetWrappedSequence(Keywords.SharedFunctionalGroupsSequence);
-            var lSharedFGMacro = SharedFunctionalGroupsSequence[0].GetWrappedSequence(Keywords.PixelMeasuresSequence)[0];
-            var lstrPixelSpacingAttr = lSharedFGMacro.GetValues<string>(Keywords.PixelSpacing);
+            SharedFunctionalGroupsSequence = DataSet.GetWrappedSequence(Keyword.SharedFunctionalGroupsSequence);
+            var lSharedFGMacro = SharedFunctionalGroupsSequence[0].GetWrappedSequence(Keyword.PixelMeasuresSequence)[0];
+            var lstrPixelSpacingAttr = lSharedFGMacro.GetValues<string>(Keyword.PixelSpacing);
             double lPixelSpacingRows = double.Parse(lstrPixelSpacingAttr[0], CultureInfo.InvariantCulture);
             double lPixelSpacingColumns = (lstrPixelSpacingAttr.Length > 1) ? double.Parse(lstrPixelSpacingAttr[1], CultureInfo.InvariantCulture) : lPixelSpacingRows;
-            double lSliceThickness = double.Parse(lSharedFGMacro.Get<string>(Keywords.SliceThickness), CultureInfo.InvariantCulture);
+            double lSliceThickness = double.Parse(lSharedFGMacro.Get<string>(Keyword.SliceThickness), CultureInfo.InvariantCulture);
             PixelMeasuresData = new PixelMeasuresData(lPixelSpacingRows, lPixelSpacingColumns, lSliceThickness);
         }
 
         private void CreateSharedFunctionalGroup()
         {
-            SharedFunctionalGroupsSequence = __WrapperFactory.Instance.NewDcmSequence(Keywords.SharedFunctionalGroupsSequence);
+            SharedFunctionalGroupsSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.SharedFunctionalGroupsSequence);
             var lSharedFGDataSet = __WrapperFactory.Instance.NewDcmDataSet();
             SharedFunctionalGroupsSequence.Add(lSharedFGDataSet);
         }
 
         private void RemoveNegligibleAttrs()
         {
-            DataSet.Remove(Keywords.ColorSpace);
+            DataSet.Remove(Keyword.ColorSpace);
         }
 
         private void CheckIfJPEGHeaderRemovalNeeded(String TransferSyntax)
@@ -926,7 +927,7 @@ namespace _fenlaVik
         {
             get
             {
-                string lTTL = DataSet.Get<string>(Keywords.DimensionOrganizationType);
+                string lTTL = DataSet.Get<string>(Keyword.DimensionOrganizationType);
                 return (lTTL != null) && (lTTL == "TILED_FULL");
             }
         }

@@ -1,6 +1,5 @@
 using _fenlaVik.Interfaces;
 using _fenlaVik.VRs;
-using iBoninObject;
 using System;
 
 namespace _fenlaVik
@@ -11,22 +10,22 @@ namespace _fenlaVik
         {
             get
             {
-                return DataSet.Get<string>(Keywords.BarcodeValue);
+                return DataSet.Get<string>(Keyword.BarcodeValue);
             }
             set
             {
-                DataSet.Set(Keywords.BarcodeValue, value);
+                DataSet.Set(Keyword.BarcodeValue, value);
             }
         }
         private string LabelText
         {
             get
             {
-                return DataSet.Get<string>(Keywords.LabelText);
+                return DataSet.Get<string>(Keyword.LabelText);
             }
             set
             {
-                DataSet.Set(Keywords.LabelText, value);
+                DataSet.Set(Keyword.LabelText, value);
             }
         }
 

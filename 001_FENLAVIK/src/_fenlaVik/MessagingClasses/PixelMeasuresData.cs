@@ -18,7 +18,7 @@ namespace _fenlaVik
 
         internal void MergeAttrsTo(IDcmDataSet SharedItemForAllFrames, int XYFractionalDigitNumber)
         {
-            if (Attributes.Count == 0 || !Attributes.ContainsKey(Keywords.PixelMeasuresSq))
+            if (Attributes.Count == 0 || !Attributes.ContainsKey(Keyword.PixelMeasuresSequence))
             {
                 CreatePixelMeasuresMacro(XYFractionalDigitNumber);
             }
@@ -41,17 +41,17 @@ namespace _fenlaVik
         #endregion
         private void CreatePixelMeasuresMacro(int XYFractionalDigitNumber)
         {
-            IDcmSequence PixelMeasuresSq = __WrapperFactory.Instance.NewDcmSequence(Keywords.PixelMeasuresSq);
+            IDcmSequence PixelMeasuresSq = __WrapperFactory.Instance.NewDcmSequence(Keyword.PixelMeasuresSequence);
             
             IDcmDataSet PixelMeasuresMacroItem = __WrapperFactory.Instance.NewDcmDataSet();
-            PixelMeasuresMacroItem.Set(Keywords.PixelSpacing, new double[] { Math.Round(AdjacentRowPixelSpacing, XYFractionalDigitNumber), Math.Round(AdjacentColPixelSpacing, XYFractionalDigitNumber) }); //Physical distance in the imaged volume between adjacent pixel rows
-            PixelMeasuresMacroItem.Set(Keywords.SliceThickness, SliceThickness);
+            PixelMeasuresMacroItem.Set(Keyword.PixelSpacing, new double[] { Math.Round(AdjacentRowPixelSpacing, XYFractionalDigitNumber), Math.Round(AdjacentColPixelSpacing, XYFractionalDigitNumber) }); //Physical distance in the imaged volume between adjacent pixel rows
+            PixelMeasuresMacroItem.Set(Keyword.SliceThickness, SliceThickness);
 
             if (SpacingBetweenSlices > 0)
-                PixelMeasuresMacroItem.Set(Keywords.SpacingBetweenSlices, Math.Round(SpacingBetweenSlices, 10));
+                PixelMeasuresMacroItem.Set(Keyword.SpacingBetweenSlices, Math.Round(SpacingBetweenSlices, 10));
 
             PixelMeasuresSq.Add(PixelMeasuresMacroItem);
-            Attributes.Add(Keywords.PixelMeasuresSq, PixelMeasuresSq);
+            Attributes.Add(Keyword.PixelMeasuresSequence, PixelMeasuresSq);
         }
     }
 }

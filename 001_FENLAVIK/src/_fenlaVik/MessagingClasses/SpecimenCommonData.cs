@@ -24,21 +24,21 @@ namespace _fenlaVik
             SortedList<Keyword, Object> SpecimenIdentifierItem = new SortedList<Keyword, object>();
             if (BarCode.Length > 0)
             {
-                Attributes[Keywords.ContainerIdentifier] = ReduceLOStringWithWM1(BarCode, "MD5ContainerIdentifier="); ;
-                SpecimenIdentifierItem.Add(Keywords.SpecimenIdentifier, ReduceLOStringWithWM1(BarCode, "MD5SpecimenIdentifier="));
+                Attributes[Keyword.ContainerIdentifier] = ReduceLOStringWithWM1(BarCode, "MD5ContainerIdentifier="); ;
+                SpecimenIdentifierItem.Add(Keyword.SpecimenIdentifier, ReduceLOStringWithWM1(BarCode, "MD5SpecimenIdentifier="));
             }
             else
             {
-                Attributes[Keywords.ContainerIdentifier] = "Unknown_" + CurrentTimeStamp;
-                SpecimenIdentifierItem.Add(Keywords.SpecimenIdentifier, "Unknown_0_" + CurrentTimeStamp);
+                Attributes[Keyword.ContainerIdentifier] = "Unknown_" + CurrentTimeStamp;
+                SpecimenIdentifierItem.Add(Keyword.SpecimenIdentifier, "Unknown_0_" + CurrentTimeStamp);
             }
-            Attributes.Add(Keywords.IssuerOfContainerIdentifierSq, AttrsList);
-            Attributes.Add(Keywords.ContainerTypeCodeSq, AttrsList);
-            SpecimenIdentifierItem.Add(Keywords.SpecimenUid, TypeHelper.GetNewDicomUID());
-            SpecimenIdentifierItem.Add(Keywords.IssuerOfSpecimenIdentitfierSq, AttrsList);
-            SpecimenIdentifierItem.Add(Keywords.SpecimenPreparationSequence, AttrsList);
+            Attributes.Add(Keyword.IssuerOfTheContainerIdentifierSequence, AttrsList);
+            Attributes.Add(Keyword.ContainerTypeCodeSequence, AttrsList);
+            SpecimenIdentifierItem.Add(Keyword.SpecimenUID, TypeHelper.GetNewDicomUID());
+            SpecimenIdentifierItem.Add(Keyword.IssuerOfTheSpecimenIdentifierSequence, AttrsList);
+            SpecimenIdentifierItem.Add(Keyword.SpecimenPreparationSequence, AttrsList);
             SpecimenItemList.Add(SpecimenIdentifierItem);
-            Attributes.Add(Keywords.SpecimenDescriptionSq, SpecimenItemList);
+            Attributes.Add(Keyword.SpecimenDescriptionSequence, SpecimenItemList);
         }
 
         void SetSpecimenFromXml(string XmlData, string BarCode)
@@ -53,7 +53,7 @@ namespace _fenlaVik
             XmlNode MainNode = xDoc.DocumentElement.SelectSingleNode("/file-format/data-set/element[@name='ContainerIdentifier']");
             if (MainNode != null && MainNode.InnerText.ToString().Length > 0)
             {
-                Attributes[Keywords.ContainerIdentifier] = ReduceLOStringWithWM1(MainNode.InnerText.ToString(), "MD5ContainerIdentifier=");
+                Attributes[Keyword.ContainerIdentifier] = ReduceLOStringWithWM1(MainNode.InnerText.ToString(), "MD5ContainerIdentifier=");
             }
             else if (MainNode != null && MainNode.InnerText.ToString().Length == 0)
             {
@@ -61,10 +61,10 @@ namespace _fenlaVik
             }
             else
             {
-                Attributes[Keywords.ContainerIdentifier] = "Unknown_" + CurrentTimeStamp;
+                Attributes[Keyword.ContainerIdentifier] = "Unknown_" + CurrentTimeStamp;
             }
-            Attributes.Add(Keywords.IssuerOfContainerIdentifierSq, EmptyAttrsList);
-            Attributes.Add(Keywords.ContainerTypeCodeSq, EmptyAttrsList);
+            Attributes.Add(Keyword.IssuerOfTheContainerIdentifierSequence, EmptyAttrsList);
+            Attributes.Add(Keyword.ContainerTypeCodeSequence, EmptyAttrsList);
             #endregion
 
             #region Specimen Description Module
@@ -77,7 +77,7 @@ namespace _fenlaVik
                 MainNode = Specimen.SelectSingleNode("element[@name='SpecimenIdentifier']");
                 if (MainNode != null && MainNode.InnerText.Length > 0)
                 {
-                    SpecimenItem.Add(Keywords.SpecimenIdentifier, ReduceLOStringWithWM1(MainNode.InnerText.ToString(), "MD5SpecimenIdentifier="));
+                    SpecimenItem.Add(Keyword.SpecimenIdentifier, ReduceLOStringWithWM1(MainNode.InnerText.ToString(), "MD5SpecimenIdentifier="));
                 }
                 else
                 {
@@ -86,13 +86,13 @@ namespace _fenlaVik
                 MainNode = Specimen.SelectSingleNode("element[@name='SpecimenUID']");
                 if (MainNode != null && MainNode.InnerText.Length > 0)
                 { 
-                    SpecimenItem.Add(Keywords.SpecimenUid, MainNode.InnerText.ToString());
+                    SpecimenItem.Add(Keyword.SpecimenUID, MainNode.InnerText.ToString());
                 }
                 else
                 {
                     throw new XmlContentException("Error: Patient data validation - Specimen UID cannot be empty.", null, -1342176981);
                 }
-                SpecimenItem.Add(Keywords.IssuerOfSpecimenIdentitfierSq, EmptyAttrsList);
+                SpecimenItem.Add(Keyword.IssuerOfTheSpecimenIdentifierSequence, EmptyAttrsList);
 
                 #region Specimen Preparation Module
                 XmlNodeList SpecimenPreparationSequenceList = Specimen.SelectNodes("sequence[@name='SpecimenPreparationSequence']/item");
@@ -177,15 +177,15 @@ namespace _fenlaVik
 
                         StepContentItemSequence.Add(ItemAttr);
                     }
-                    PreperationStepItem.Add(Keywords.SpecimenPreparationStepContentItemSq, StepContentItemSequence);
+                    PreperationStepItem.Add(Keyword.SpecimenPreparationStepContentItemSequence, StepContentItemSequence);
                     SpecimenPreparationSeqList.Add(PreperationStepItem);
                 }
-                SpecimenItem.Add(Keywords.SpecimenPreparationSequence, SpecimenPreparationSeqList);
+                SpecimenItem.Add(Keyword.SpecimenPreparationSequence, SpecimenPreparationSeqList);
                 #endregion
 
                 SpecifiedSpecimenItemList.Add(SpecimenItem);
             }
-            Attributes.Add(Keywords.SpecimenDescriptionSq, SpecifiedSpecimenItemList);
+            Attributes.Add(Keyword.SpecimenDescriptionSequence, SpecifiedSpecimenItemList);
             #endregion
 
 
@@ -205,7 +205,7 @@ namespace _fenlaVik
             }
         }
 
-        public static string ReduceLOStringWithWM1(string s, string extraText)
+        public static string ReduceLOStringWithWM1(string s, string extraText = "")
         {
             if (s.Contains("\\"))
             {
@@ -252,15 +252,15 @@ namespace _fenlaVik
 
         void SetContainerData(string ContainerIdentifier)
         {
-            Attributes.Add(Keywords.ContainerIdentifier, ReduceLOStringWithWM1(ContainerIdentifier, "MD5ContainerIdentifier="));
+            Attributes.Add(Keyword.ContainerIdentifier, ReduceLOStringWithWM1(ContainerIdentifier, "MD5ContainerIdentifier="));
             SetContainerEmptySequences();
         }
 
         void SetContainerEmptySequences()
         {
             List<IDictionary<Keyword, Object>> AttrsList = new List<IDictionary<Keyword, Object>>();
-            Attributes.Add(Keywords.IssuerOfContainerIdentifierSq, AttrsList);
-            Attributes.Add(Keywords.ContainerTypeCodeSq, AttrsList);
+            Attributes.Add(Keyword.IssuerOfTheContainerIdentifierSequence, AttrsList);
+            Attributes.Add(Keyword.ContainerTypeCodeSequence, AttrsList);
         }
 
         void SetSpecimenDescriptionSequence(int specifiedSpecimenNumber, string[] SpecimenIdentifiers, float[] LocationOfSpecimenXoffsets, float[] LocationOfSpecimenYoffsets, SNOMEDSpecimenStains[] VisualMarkingOfSpecimensByStains = null,
@@ -274,12 +274,12 @@ namespace _fenlaVik
                 string SpecimenID = (SpecimenIdentifiers == null || i > SpecimenIdentifiers.Length - 1 || string.IsNullOrEmpty(SpecimenIdentifiers[i]))
                                                          ? c_DefaultPISID
                                                          : SpecimenIdentifiers[i];
-                SpecimenItemSeq.Add(Keywords.SpecimenIdentifier, SpecimenID);
+                SpecimenItemSeq.Add(Keyword.SpecimenIdentifier, SpecimenID);
 
                 string UID = (SpecimenUIDs == null || i > SpecimenUIDs.Length - 1 || string.IsNullOrEmpty(SpecimenUIDs[i]))
                                                    ? TypeHelper.GetNewDicomUID()
                                                    : SpecimenUIDs[i];
-                SpecimenItemSeq.Add(Keywords.SpecimenUid, UID);
+                SpecimenItemSeq.Add(Keyword.SpecimenUID, UID);
 
                 List<IDictionary<Keyword, Object>> SpecimenPreparationStepContentItemSquence = new List<IDictionary<Keyword, Object>>();
                 if (PositionFrameOfReferences != null && i < PositionFrameOfReferences.Length && !string.IsNullOrEmpty(PositionFrameOfReferences[i]))
@@ -308,7 +308,7 @@ namespace _fenlaVik
                         LocationOfSpecimenYoffsets[i], MeasurementUnits.mm);
                     SpecimenPreparationStepContentItemSquence.Add(LocationOfSpecimenYoffsetItem);
                 }
-                if (VisualMarkingOfSpecimensByStains != null && i < VisualMarkingOfSpecimensByStains.Length && VisualMarkingOfSpecimensByStains[i] != SNOMEDSpecimenStains.Undefined)
+                if (VisualMarkingOfSpecimensByStains != null && i < VisualMarkingOfSpecimensByStains.Length && VisualMarkingOfSpecimensByStains[i] != SNOMEDSpecimenStains.NotSpecified)
                 {
                     IDictionary<Keyword, Object> VisualMarkingOfSpecimenByStainsItem =
                         ContentItemMacro<CodeSequence>.CreateDataset(ContentMapping.SpecimenLocalizationTable[SpecimenLocalizations.VisualMarkingofSpecimenByStains],
@@ -324,18 +324,18 @@ namespace _fenlaVik
                 }
                 if (SpecimenPreparationStepContentItemSquence.Count > 0)
                 {
-                    SpecimenItemSeq.Add(Keywords.SpecimenLocalizationContentItemSq, SpecimenPreparationStepContentItemSquence);
+                    SpecimenItemSeq.Add(Keyword.SpecimenLocalizationContentItemSequence, SpecimenPreparationStepContentItemSquence);
                 }
                 SpecimenDescriptionSequence.Add(SpecimenItemSeq);
             }
-            Attributes.Add(Keywords.SpecimenDescriptionSq, SpecimenDescriptionSequence);
+            Attributes.Add(Keyword.SpecimenDescriptionSequence, SpecimenDescriptionSequence);
         }
 
         void SetSpecimenEmptySequencesIn(IDictionary<Keyword, object> SpecimenItem)
         {
             List<IDictionary<Keyword, Object>> SpecimenEmptyData = new List<IDictionary<Keyword, Object>>();
-            SpecimenItem.Add(Keywords.IssuerOfSpecimenIdentitfierSq, SpecimenEmptyData);
-            SpecimenItem.Add(Keywords.SpecimenPreparationSequence, SpecimenEmptyData);
+            SpecimenItem.Add(Keyword.IssuerOfTheSpecimenIdentifierSequence, SpecimenEmptyData);
+            SpecimenItem.Add(Keyword.SpecimenPreparationSequence, SpecimenEmptyData);
         }
 
         void CheckIntegrity(int SpecifiedSpecimenNumber,

@@ -11,12 +11,12 @@ namespace _fenlaVik
         public double[] c_DefaultImageOrientation = new double[] { -1.0, 0.0, 0.0, 0.0, 1.0, 0.0 };
         public WholeSlideMicroscopyImageCommonData(float ImagedVolumeWidth, float ImagedVolumeHeight, float ImagedVolumeDepth, bool IsTiledFull = false, Double[] ImageOrientationSlide = null, Double AcquisitionDuration = 0)
         {
-            Attributes.Add(Keywords.ImagedVolumeWidth, ImagedVolumeWidth);
-            Attributes.Add(Keywords.ImagedVolumeHeight, ImagedVolumeHeight);
-            Attributes.Add(Keywords.ImagedVolumeDepth, ImagedVolumeDepth);
+            Attributes.Add(Keyword.ImagedVolumeWidth, ImagedVolumeWidth);
+            Attributes.Add(Keyword.ImagedVolumeHeight, ImagedVolumeHeight);
+            Attributes.Add(Keyword.ImagedVolumeDepth, ImagedVolumeDepth);
             if (IsTiledFull)
             {
-                Attributes.Add(Keywords.DimensionOrganizationType, "TILED_FULL");
+                Attributes.Add(Keyword.DimensionOrganizationType, "TILED_FULL");
             }
             if (ImageOrientationSlide == null)
             {
@@ -26,21 +26,21 @@ namespace _fenlaVik
             {
                 throw new ArgumentException("The Slide Image Orientation Direction Cosinuses matrix is corrupt!");
             }
-            Attributes.Add(Keywords.ImageOrientationSlide, ImageOrientationSlide);
+            Attributes.Add(Keyword.ImageOrientationSlide, ImageOrientationSlide);
             SetAcquisitionDateTime(DateTimeOffset.Now);
             this.AcquisitionDuration = AcquisitionDuration;
         }
 
         public void SetAcquisitionDateTime(Int64 UTCTicks, int OffsetFromUTCInMinutes)
         {
-            Attributes[Keywords.AcquisitionDateTime] = _fenlaVik.VRs.TypeHelper.ConvertTicksToDT(UTCTicks, OffsetFromUTCInMinutes);
+            Attributes[Keyword.AcquisitionDateTime] = _fenlaVik.VRs.TypeHelper.ConvertTicksToDT(UTCTicks, OffsetFromUTCInMinutes);
         }
 
         public void SetAcquisitionDateTime(DateTimeOffset DateTime)
         {
-            Attributes[Keywords.AcquisitionDateTime] = _fenlaVik.VRs.TypeHelper.ConvertDateTimeOffsetToDT(DateTime);
+            Attributes[Keyword.AcquisitionDateTime] = _fenlaVik.VRs.TypeHelper.ConvertDateTimeOffsetToDT(DateTime);
         }
 
-        public double AcquisitionDuration { set => Attributes[Keywords.AcquisitionDuration] = value; }
+        public double AcquisitionDuration { set => Attributes[Keyword.AcquisitionDuration] = value; }
     }
 }

@@ -92,12 +92,12 @@ namespace _fenlaVik.VRs
         /// <summary>
         /// The "YES" | "NO" etc. values are used in a number of cases for identifying the components for which optional data is send.
         /// </summary>
-        public static string YesNo(bool value)
+        public static string YesNo(this bool value)
         {
             return value ? "YES" : "NO";
         }
 
-        public static bool YesNo(string value)
+        public static bool YesNo(this string value)
         {
             return value == "YES";
         }

@@ -8,5 +8,9 @@ namespace _fenlaVik.VRs
 	{
 		GDigitalImageFormatAcquired = 24,
 		EDigitalImageFormatAcquired = 4131,
+
+		// Other names of the group and element above.
+		MinimumStainingInMinutes = GDigitalImageFormatAcquired,
+		HykaVersion = EDigitalImageFormatAcquired,
 	}
 }

@@ -78,24 +78,6 @@ public enum ImageFlavorTypes
     WHOLE_BODY
 }
 
-public enum WSITransferSyntaxes
-{
-    ImplicitVRLittleEndian = 0,
-    ExplicitVRLittleEndian = 1,
-    ExplicitVRBigEndian = 2,
-    JPEGBaseline = 3, // Process 1
-    JPEGExtended = 4, // Processes 2&4
-    JPEGLossless = 5, // Processes 14
-    JPEGLosslessFirstOrder = 6, // Processe s14SV1
-    JPEGLSLossless = 7, // Process 14 for JPEG-LS Loss less coding
-    JPEGLSLossy = 8, // JPEG-LS NEAR-Lossless coding
-    JPEG2000LosslessAndLossy = 9,
-    JPEG2000Lossless = 10,
-    JPEG2000Part2MulticomponentImageCompression = 11,
-    JPEG2000Part2MulticomponentImageCompressionLosslessOnly = 12,
-    JPIPReferenced = 13
-}
-
 // ExposureModulationType
 public enum ExposureModulationTypes
 {

@@ -109,7 +109,8 @@ internal enum ValueTypes
     COMPOSITE,
     IMAGE,
     WAVEFORM,
-    CONTAINER
+    CONTAINER,
+    Undefined = ByRef // a by-reference content item has no value type
 }
 
 internal enum ImageFlavorTypes
@@ -119,7 +120,8 @@ internal enum ImageFlavorTypes
     THUMBNAIL,
     REGIONLOCALIZER,
     LOCALIZER,
-    VOLUME
+    VOLUME,
+    WHOLE_SLIDE_IMAGE
 }
 
 public enum ImageOriginTypes

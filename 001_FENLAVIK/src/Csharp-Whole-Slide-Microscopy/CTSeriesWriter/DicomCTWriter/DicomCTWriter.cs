@@ -1,7 +1,6 @@
 using _fenlaVik.CTDicom;
 using _fenlaVik.CTDicom.DICOMModules;
 using _fenlaVik.CTDicom.Interfaces;
-using _fenlaVik.InterfaceIOD;
 using _fenlaVik.Interfaces;
 using _fenlaVik.VRs;
 using System.Xml;
@@ -182,14 +181,14 @@ namespace _fenlaVik
         case 3:
           isLossy = true;
           transferSyntax = WSITransferSyntaxes.ExplicitVRLittleEndian_LossyJPEG2000;
-          dicomItems = Wrapper.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_LossyJPEG2000);
+          dicomItems = __WrapperFactory.Instance.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_LossyJPEG2000);
           enhancedCTImageModule.LossyImageCompression = true;
           enhancedCTImageModule.LossyImageCompressionRatio = lOutputCompressionFactor;
           break;
         case 5:
           isLossy = true;
           transferSyntax = WSITransferSyntaxes.ExplicitVRLittleEndian_JPEG2000;
-          dicomItems = Wrapper.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_JPEG2000);
+          dicomItems = __WrapperFactory.Instance.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_JPEG2000);
           if (lOutputCompressionFactor == 0)
             enhancedCTImageModule.LossyImageCompression = false;
           else
@@ -200,7 +199,7 @@ namespace _fenlaVik
           break;
         case 6:
           transferSyntax = WSITransferSyntaxes.ExplicitVRLittleEndian_LosslessJPEG2000;
-          dicomItems = Wrapper.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_LosslessJPEG2000);
+          dicomItems = __WrapperFactory.Instance.NewDcmDataSet(WSITransferSyntaxes.ExplicitVRLittleEndian_LosslessJPEG2000);
           enhancedCTImageModule.LossyImageCompression = false;
           break;
 
@@ -418,7 +417,7 @@ namespace _fenlaVik
 
           ModulePreparation();
 
-          var DcmitemClone = Wrapper.NewDcmDataSet();                  
+          var DcmitemClone = __WrapperFactory.Instance.NewDcmDataSet();                  
 
           DcmitemClone = (IDcmDataSet)dicomItems.Clone(true); // right copy of modules for each concatenation instance image
             

@@ -305,17 +305,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
         public void SetModule(IDcmDataSet dicomItems)
         {
             CheckParameters();
-            dicomItems.Set((Keyword)Tag.ContentDate, ContentDate);
-            dicomItems.Set((Keyword)Tag.ContentTime, ContentTime);
-            dicomItems.Set((Keyword)Tag.NumberOfFrames, NumberOfFrames);
+            dicomItems.Set(Keyword.ContentDate, ContentDate);
+            dicomItems.Set(Keyword.ContentTime, ContentTime);
+            dicomItems.Set(Keyword.NumberOfFrames, NumberOfFrames);
 
             if (isConcatenation)
             {
-                dicomItems.Set((Keyword)Tag.ConcatenationFrameOffsetNumber, ConcatenationFrameOffsetNumber);
-                dicomItems.Set((Keyword)Tag.ConcatenationUID, ConcatenationUID);
-                dicomItems.Set((Keyword)Tag.SOPInstanceUIDOfConcatenationSource, SOPInstanceUIDOfConcatenationSource);
-                dicomItems.Set((Keyword)Tag.InConcatenationNumber, InConcatenationNumber);
-                if (concatenationInstancesNumber > 1) { dicomItems.Set((Keyword)Tag.InConcatenationTotalNumber, concatenationInstancesNumber); }
+                dicomItems.Set(Keyword.ConcatenationFrameOffsetNumber, ConcatenationFrameOffsetNumber);
+                dicomItems.Set(Keyword.ConcatenationUID, ConcatenationUID);
+                dicomItems.Set(Keyword.SOPInstanceUIDOfConcatenationSource, SOPInstanceUIDOfConcatenationSource);
+                dicomItems.Set(Keyword.InConcatenationNumber, InConcatenationNumber);
+                if (concatenationInstancesNumber > 1) { dicomItems.Set(Keyword.InConcatenationTotalNumber, concatenationInstancesNumber); }
             }
 
             SetSharedFunctionalGroupMacros(dicomItems);
@@ -327,17 +327,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
         /// <param name="dicomItems">Dicom attributes container</param>
         public void SetSharedFunctionalGroupMacros(IDcmDataSet dicomItems)
         {            
-            SharedFunctionalGroupSequence = __WrapperFactory.Instance.NewDcmSequence((Keyword)Tag.SharedFunctionalGroupsSequence);
+            SharedFunctionalGroupSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.SharedFunctionalGroupsSequence);
             IDcmDataSet SharedFunctionalGroupItem = __WrapperFactory.Instance.NewDcmDataSet();
 
             CTAcquisitionDetailsSequence.cTAcquisitionTypeSequence = CTAcquisitionTypeSequence;
             CTTableDynamicsSequence.cTAcquisitionTypeSequence = CTAcquisitionTypeSequence;
 
             foreach (var dicomModule in dicomModules) { dicomModule?.SetModule(SharedFunctionalGroupItem); }
-            foreach (var triggerTime in SharedFunctionalGroupSequenceList) { SharedFunctionalGroupItem.Set((Keyword)Tag.SharedFunctionalGroupsSequence, triggerTime); }
+            foreach (var triggerTime in SharedFunctionalGroupSequenceList) { SharedFunctionalGroupItem.Set(Keyword.SharedFunctionalGroupsSequence, triggerTime); }
 
             SharedFunctionalGroupSequence.Add(SharedFunctionalGroupItem);
-            dicomItems.Set((Keyword)Tag.SharedFunctionalGroupsSequence, SharedFunctionalGroupSequence);
+            dicomItems.Set(Keyword.SharedFunctionalGroupsSequence, SharedFunctionalGroupSequence);
         }
 
         /// <summary>

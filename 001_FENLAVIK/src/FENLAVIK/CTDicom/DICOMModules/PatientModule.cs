@@ -5,7 +5,6 @@ using _fenlaVik.CTDicom.Interfaces;
 using _fenlaVik.Interfaces;
 
 using System.Xml;
-using _fenlaVik.Data;
 
 namespace _fenlaVik.CTDicom.DICOMModules
 {
@@ -180,13 +179,13 @@ namespace _fenlaVik.CTDicom.DICOMModules
         /// <param name="dicomItems">Dicom attributes container</param>
         public void SetModule(IDcmDataSet dicomItems)
         {
-            dicomItems.Set((Keyword)Tag.PatientName, PatientName);
-            dicomItems.Set((Keyword)Tag.PatientID, PatientID);
-            dicomItems.Set((Keyword)Tag.PatientBirthDate, PatientBirthDate);
-            if (PatientSex == Sex.Female) dicomItems.Set((Keyword)Tag.PatientSex, "F");
-            else if (PatientSex == Sex.Male) dicomItems.Set((Keyword)Tag.PatientSex, "M");
-            else if (PatientSex == Sex.Other) dicomItems.Set((Keyword)Tag.PatientSex, "O");
-            else if (PatientSex == Sex.Unknown) dicomItems.Set((Keyword)Tag.PatientSex, "");
+            dicomItems.Set(Keyword.PatientName, PatientName);
+            dicomItems.Set(Keyword.PatientID, PatientID);
+            dicomItems.Set(Keyword.PatientBirthDate, PatientBirthDate);
+            if (PatientSex == Sex.Female) dicomItems.Set(Keyword.PatientSex, "F");
+            else if (PatientSex == Sex.Male) dicomItems.Set(Keyword.PatientSex, "M");
+            else if (PatientSex == Sex.Other) dicomItems.Set(Keyword.PatientSex, "O");
+            else if (PatientSex == Sex.Unknown) dicomItems.Set(Keyword.PatientSex, "");
         }
     }
 }

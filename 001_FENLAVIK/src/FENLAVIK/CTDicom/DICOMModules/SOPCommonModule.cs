@@ -114,17 +114,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
                     $"The Timezone Offset from UTC has to fall between {-840} and {840} minutes!");
             }
             if (TimezoneOffsetFromUTC >= 0)
-                dicomItems.Set((Keyword)Tag.TimezoneOffsetFromUTC, "+" + (TimezoneOffsetFromUTC / 60).ToString("D2") + ((TimezoneOffsetFromUTC % 60)).ToString("D2"));
+                dicomItems.Set(Keyword.TimezoneOffsetFromUTC, "+" + (TimezoneOffsetFromUTC / 60).ToString("D2") + ((TimezoneOffsetFromUTC % 60)).ToString("D2"));
             else
-                dicomItems.Set((Keyword)Tag.TimezoneOffsetFromUTC, "-" + (-TimezoneOffsetFromUTC / 60).ToString("D2") + ((-TimezoneOffsetFromUTC % 60)).ToString("D2"));
+                dicomItems.Set(Keyword.TimezoneOffsetFromUTC, "-" + (-TimezoneOffsetFromUTC / 60).ToString("D2") + ((-TimezoneOffsetFromUTC % 60)).ToString("D2"));
 
-            if (!string.IsNullOrEmpty(BarcodeValue)) { dicomItems.Set((Keyword)Tag.BarcodeValue, BarcodeValue); }
+            if (!string.IsNullOrEmpty(BarcodeValue)) { dicomItems.Set(Keyword.BarcodeValue, BarcodeValue); }
 
-            if(!string.IsNullOrEmpty(InstanceNumber)) { dicomItems.Set((Keyword)Tag.InstanceNumber, InstanceNumber); }
+            if(!string.IsNullOrEmpty(InstanceNumber)) { dicomItems.Set(Keyword.InstanceNumber, InstanceNumber); }
 
-            dicomItems.Set((Keyword)Tag.SOPClassUID, SOPClassUID);
-            dicomItems.Set((Keyword)Tag.SOPInstanceUID, SOPInstanceUID);
-            dicomItems.Set((Keyword)Tag.SpecificCharacterSet, SpecificCharacterSet);
+            dicomItems.Set(Keyword.SOPClassUID, SOPClassUID);
+            dicomItems.Set(Keyword.SOPInstanceUID, SOPInstanceUID);
+            dicomItems.Set(Keyword.SpecificCharacterSet, SpecificCharacterSet);
         }
     }
 }

@@ -116,13 +116,13 @@ namespace _fenlaVik.CTDicom.DICOMModules
         /// <param name="dicomItems">Dicom attributes container</param>
         public void SetModule(IDcmDataSet dicomItems)
         {
-            dicomItems.Set((Keyword)Tag.SeriesInstanceUID, SeriesInstanceUID);
-            dicomItems.Set((Keyword)Tag.Modality, Modality);
-            dicomItems.Set((Keyword)Tag.SeriesNumber, SeriesNumber);
-            dicomItems.Set((Keyword)Tag.PatientPosition, ""); // is type 2 and thus it gets an empty string if no value is defined
-            if (!string.IsNullOrEmpty(SeriesDate)) { dicomItems.Set((Keyword)Tag.SeriesDate, SeriesDate); } 
-            if (!string.IsNullOrEmpty(SeriesTime)) { dicomItems.Set((Keyword)Tag.SeriesTime, SeriesTime); } 
-            if (!string.IsNullOrEmpty(SeriesDescription)) { dicomItems.Set((Keyword)Tag.SeriesDescription, SeriesDescription); } 
+            dicomItems.Set(Keyword.SeriesInstanceUID, SeriesInstanceUID);
+            dicomItems.Set(Keyword.Modality, Modality);
+            dicomItems.Set(Keyword.SeriesNumber, SeriesNumber);
+            dicomItems.Set(Keyword.PatientPosition, ""); // is type 2 and thus it gets an empty string if no value is defined
+            if (!string.IsNullOrEmpty(SeriesDate)) { dicomItems.Set(Keyword.SeriesDate, SeriesDate); } 
+            if (!string.IsNullOrEmpty(SeriesTime)) { dicomItems.Set(Keyword.SeriesTime, SeriesTime); } 
+            if (!string.IsNullOrEmpty(SeriesDescription)) { dicomItems.Set(Keyword.SeriesDescription, SeriesDescription); } 
         }
     }
 }

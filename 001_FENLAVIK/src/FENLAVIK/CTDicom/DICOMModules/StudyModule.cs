@@ -134,12 +134,12 @@ namespace _fenlaVik.CTDicom.DICOMModules
         /// <param name="dicomItems">Dicom attributes container</param>
         public void SetModule(IDcmDataSet dicomItems)
         {
-            dicomItems.Set((Keyword)Tag.StudyInstanceUID, StudyInstanceUID);
-            dicomItems.Set((Keyword)Tag.StudyDate, StudyDate);
-            dicomItems.Set((Keyword)Tag.StudyTime, StudyTime);
-            dicomItems.Set((Keyword)Tag.ReferringPhysicianName, ReferringPhysicianName);
-            dicomItems.Set((Keyword)Tag.StudyID, StudyID);
-            dicomItems.Set((Keyword)Tag.AccessionNumber, AccessionNumber);
+            dicomItems.Set(Keyword.StudyInstanceUID, StudyInstanceUID);
+            dicomItems.Set(Keyword.StudyDate, StudyDate);
+            dicomItems.Set(Keyword.StudyTime, StudyTime);
+            dicomItems.Set(Keyword.ReferringPhysicianName, ReferringPhysicianName);
+            dicomItems.Set(Keyword.StudyID, StudyID);
+            dicomItems.Set(Keyword.AccessionNumber, AccessionNumber);
         }
     }
 }

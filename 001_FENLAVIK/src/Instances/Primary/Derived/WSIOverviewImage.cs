@@ -1,6 +1,5 @@
 using _fenlaVik.VRs;
 using _fenlaVik.Interfaces;
-using _fenlaVik.Primitives;
 
 namespace _fenlaVik
 {

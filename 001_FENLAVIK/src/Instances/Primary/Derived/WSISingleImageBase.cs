@@ -1,7 +1,5 @@
 using System;
-using _fenlaVik.Primitives;
 using _fenlaVik.Interfaces;
-using _fenlaVik.DataStreaming;
 using _fenlaVik.VRs;
 
 namespace _fenlaVik
@@ -66,7 +64,7 @@ namespace _fenlaVik
         private void CreatePerFrameFunctionalGroup()
         {
             PerFrameFunctionalGroupsSequence =
-                 __WrapperFactory.Instance.NewDcmSequence(DicomTags.PerFrameFunctionalGroupsSequence);
+                 __WrapperFactory.Instance.NewDcmSequence(Keyword.PerFrameFunctionalGroupsSequence);
 
         }
 
@@ -117,7 +115,7 @@ namespace _fenlaVik
                 DataSet, CommonImageData.OpticalData.OpticalPathIdentifiers, PlanePositionIsShared,
                 OpticalPathIdentificationIsShared, isFOVOffset, CommonImageData.IsSupportedDim(ExplicitDimensions.ZStack));
 
-            DataSet.Set(DicomTags.PerFrameFunctionalGroupsSequence, PerFrameFunctionalGroupsSequence);
+            DataSet.Set(Keyword.PerFrameFunctionalGroupsSequence, PerFrameFunctionalGroupsSequence);
         }
 
         private void SetWholeSlideMicroscopyImageModuleAttr()

@@ -549,7 +549,7 @@ namespace _fenlaVik
             }
             lock (m_SyncObject)
             {
-                return DataSet.Clone(Deep, OverWriteTransferSyntax);
+                return (IDcmDataSet)DataSet.Clone(Deep, OverWriteTransferSyntax);
             }
         }
 
@@ -629,7 +629,7 @@ namespace _fenlaVik
             {
                 return (PatientSpeciesCodeSequence != SNOMEDSpecies.homosapiens)
                             &&
-                       (PatientSpeciesCodeSequence != SNOMEDSpecies.unknown
+                       (PatientSpeciesCodeSequence != SNOMEDSpecies.Unknown
                          || PatientSpeciesDescription != null);
             }
         }
@@ -700,7 +700,7 @@ namespace _fenlaVik
 
             if (IsPatientAnimal)
             {
-                if (PatientSpeciesCodeSequence != SNOMEDSpecies.unknown)
+                if (PatientSpeciesCodeSequence != SNOMEDSpecies.Unknown)
                 {
                     var PatientSpeciesCodeSQClip = __WrapperFactory.Instance.NewDcmSequence(Keyword.PatientSpeciesCodeSequence);
                     PatientSpeciesCodeSQClip.Add(

@@ -31,9 +31,9 @@ namespace _fenlaVik
                              false, XYOffsetAccuracyInDecimalDigits);
 
       if(TotalPixelMatrixFocalPlanes > 0)
-        Attributes.Add(Tags.TotalPixelMatrixFocalPlanes, TotalPixelMatrixFocalPlanes);
+        Attributes.Add(Keyword.TotalPixelMatrixFocalPlanes, TotalPixelMatrixFocalPlanes);
       else
-        Attributes.Add(Tags.TotalPixelMatrixFocalPlanes, 1u);
+        Attributes.Add(Keyword.TotalPixelMatrixFocalPlanes, 1u);
     }
 
     /// <summary>
@@ -59,11 +59,11 @@ namespace _fenlaVik
         OriginalScanmapHeight, SpecimenLabelInImage, BurnedInAnnotation, FocusMethod, IsOriginalZoomLevel,
         true, XYOffsetAccuracyInDecimalDigits);
 
-      Attributes.Add(Tags.NumberOfFocalPlanes, NumberOfFocalPlanes);
-      Attributes.Add(Tags.DistanceBetweenFocalPlanes, DistanceBetweenFocalPlanes);
+      Attributes.Add(Keyword.NumberOfFocalPlanes, NumberOfFocalPlanes);
+      Attributes.Add(Keyword.DistanceBetweenFocalPlanes, DistanceBetweenFocalPlanes);
 
       // per instance UIDs always same:
-      Attributes.Add(Tags.TotalPixelMatrixFocalPlanes, 1u);
+      Attributes.Add(Keyword.TotalPixelMatrixFocalPlanes, 1u);
     }
 
     /// <summary>
@@ -71,21 +71,21 @@ namespace _fenlaVik
     /// X in Slide coordinate 
     /// </summary>
     internal float XOffsetInSlideCoordinateSystem => float.Parse(
-      (Attributes[Tags.ImageCenterPointCoordinatesSequence] as IDcmSequence)[0].Get<string>(Tags.XOffsetInSlideCoordinateSystem),
+      (Attributes[Keyword.ImageCenterPointCoordinatesSequence] as IDcmSequence)[0].Get<string>(Keyword.XOffsetInSlideCoordinateSystem),
       System.Globalization.CultureInfo.InvariantCulture);
 
     /// <summary>
     /// Y in Slide coordinate
     /// </summary>
     internal float YOffsetInSlideCoordinateSystem => float.Parse(
-      (Attributes[Tags.ImageCenterPointCoordinatesSequence] as IDcmSequence)[0].Get<string>(Tags.YOffsetInSlideCoordinateSystem),
+      (Attributes[Keyword.ImageCenterPointCoordinatesSequence] as IDcmSequence)[0].Get<string>(Keyword.YOffsetInSlideCoordinateSystem),
       System.Globalization.CultureInfo.InvariantCulture);
 
     /// <summary>
     /// focus method
     /// </summary>
     internal FocusMethods FocusMethod => 
-      (FocusMethods)System.Enum.Parse(typeof(FocusMethods), Attributes[Tags.FocusMethod] as string);
+      (FocusMethods)System.Enum.Parse(typeof(FocusMethods), Attributes[Keyword.FocusMethod] as string);
 
     /// <summary>
     /// this image is from original pyramidal layer or generated from processing
@@ -95,17 +95,17 @@ namespace _fenlaVik
     /// <summary>
     /// extended depth of field speaks about multishot focusing 
     /// </summary>
-    internal bool ExtendedDepthOfField => (Attributes[Tags.ExtendedDepthOfField] as string).YesNo();
+    internal bool ExtendedDepthOfField => (Attributes[Keyword.ExtendedDepthOfField] as string).YesNo();
 
     /// <summary>
     /// how many focal planes contains this 2d image. Was used in 2013 speification 
     /// </summary>
-    internal UInt16 NumberOfFocalPlanes => (UInt16)Attributes[Tags.NumberOfFocalPlanes];
+    internal UInt16 NumberOfFocalPlanes => (UInt16)Attributes[Keyword.NumberOfFocalPlanes];
 
     /// <summary>
     /// was used in 2013 specification
     /// </summary>
-    internal float DistanceBetweenFocalPlanes => (float)Attributes[Tags.DistanceBetweenFocalPlanes];
+    internal float DistanceBetweenFocalPlanes => (float)Attributes[Keyword.DistanceBetweenFocalPlanes];
 
     /// <summary>
     /// width of the scanmap
@@ -142,10 +142,10 @@ namespace _fenlaVik
 
       SetCoordOffsets(XOffsetInSlideCoordinateSystem, YOffsetInSlideCoordinateSystem, XYOffsetAccuracyInDecimalDigits);
 
-      Attributes.Add(Tags.SpecimenLabelInImage, SpecimenLabelInImage.YesNo());
-      Attributes.Add(Tags.BurnedInAnnotation, BurnedInAnnotation.YesNo());
-      Attributes.Add(Tags.FocusMethod, FocusMethod.ToString());
-      Attributes.Add(Tags.ExtendedDepthOfField, ExtendedDepthOfField.YesNo());
+      Attributes.Add(Keyword.SpecimenLabelInImage, SpecimenLabelInImage.YesNo());
+      Attributes.Add(Keyword.BurnedInAnnotation, BurnedInAnnotation.YesNo());
+      Attributes.Add(Keyword.FocusMethod, FocusMethod.ToString());
+      Attributes.Add(Keyword.ExtendedDepthOfField, ExtendedDepthOfField.YesNo());
 
       this.IsOriginalZoomLevel = IsNativeZoomLevel;
     }
@@ -157,15 +157,15 @@ namespace _fenlaVik
     /// <param name="YOffsetInSlideCoordinateSystem">Y center coord</param>
     private void SetCoordOffsets(float XOffsetInSlideCoordinateSystem, float YOffsetInSlideCoordinateSystem, ushort XYOffsetAccuracyInDecimalDigits)
     {
-      IDcmDataSet coordinatesSequenceRootDataSet = Wrapper.NewDcmDataSet();
+      IDcmDataSet coordinatesSequenceRootDataSet = __WrapperFactory.Instance.NewDcmDataSet();
 
       coordinatesSequenceRootDataSet.Set(Keyword.XOffsetInSlideCoordinateSystem, (float)Math.Round(XOffsetInSlideCoordinateSystem, XYOffsetAccuracyInDecimalDigits));
       coordinatesSequenceRootDataSet.Set(Keyword.YOffsetInSlideCoordinateSystem, (float)Math.Round(YOffsetInSlideCoordinateSystem, XYOffsetAccuracyInDecimalDigits));
 
-      IDcmSequence coordinatesSequence = Wrapper.NewDcmSequence(Keyword.ImageCenterPointCoordinatesSequence);
+      IDcmSequence coordinatesSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.ImageCenterPointCoordinatesSequence);
       coordinatesSequence.Add(coordinatesSequenceRootDataSet);
 
-      Attributes.Add(Tags.ImageCenterPointCoordinatesSequence, coordinatesSequence);
+      Attributes.Add(Keyword.ImageCenterPointCoordinatesSequence, coordinatesSequence);
     }
   }
 }

@@ -1,5 +1,4 @@
 using _fenlaVik.CTDicom.Interfaces;
-using Dicom;
 
 namespace _fenlaVik.CTDicom.DICOMModules
 {

@@ -1,7 +1,5 @@
-using _fenlaVik.CTDicom.DICOMModules.Sequences.ContentItemMacro;
 using _fenlaVik.CTDicom.Interfaces;
 using _fenlaVik.Interfaces;
-using Dicom;
 using System;
 using System.Globalization;
 using System.Xml;
@@ -46,7 +44,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for ImageFlavorType '" + sImageFlavorType + "' ");
+                    throw new CTXmlContentException("Invalid value for ImageFlavorType '" + sImageFlavorType + "' ");
                 }
             }
 
@@ -59,7 +57,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for ImageOriginType '" + sImageOriginType + "' ");
+                    throw new CTXmlContentException("Invalid value for ImageOriginType '" + sImageOriginType + "' ");
                 }
             }
 
@@ -72,7 +70,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for DerivedPixelContrast '" + sDerivedPixelContrast + "' ");
+                    throw new CTXmlContentException("Invalid value for DerivedPixelContrast '" + sDerivedPixelContrast + "' ");
                 }
             }
 
@@ -85,7 +83,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for PixelPresentation '" + sPixelPresentation + "' ");
+                    throw new CTXmlContentException("Invalid value for PixelPresentation '" + sPixelPresentation + "' ");
                 }
             }
 
@@ -98,7 +96,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for VolumetricProperties '" + sVolumetricProperties + "' ");
+                    throw new CTXmlContentException("Invalid value for VolumetricProperties '" + sVolumetricProperties + "' ");
                 }
             }
 
@@ -111,7 +109,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for VolumeBasedCalculationTechnique '" + sVolumeBasedCalculationTechnique + "' ");
+                    throw new CTXmlContentException("Invalid value for VolumeBasedCalculationTechnique '" + sVolumeBasedCalculationTechnique + "' ");
                 }
             }
             if (Configuration.IsConfigItemByTagName(CTParametersDocument, "AcquisitionDateTime"))
@@ -129,7 +127,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 }
                 else
                 {
-                    throw new _fenlaVik.CTDicom.CTXmlContentException("Invalid value for ContentQualification '" + sContentQualification + "' ");
+                    throw new CTXmlContentException("Invalid value for ContentQualification '" + sContentQualification + "' ");
                 }
             }
             if (Configuration.IsConfigItemByTagName(CTParametersDocument, "BurnedInAnnotation"))
@@ -245,17 +243,17 @@ namespace _fenlaVik.CTDicom.DICOMModules
         {
             if (this.BurnedInAnnotation)
             {
-                throw new _fenlaVik.CTDicom.CTXmlContentException("Enhanced CT images must not contain burned in annotations!");
+                throw new CTXmlContentException("Enhanced CT images must not contain burned in annotations!");
             }
 
             if (this.Rows == 0)
             {
-                throw new _fenlaVik.CTDicom.CTXmlContentException("Image row number cannot be 0!");
+                throw new CTXmlContentException("Image row number cannot be 0!");
             }
 
             if (this.Columns == 0)
             {
-                throw new _fenlaVik.CTDicom.CTXmlContentException("Image column number cannot be 0!");
+                throw new CTXmlContentException("Image column number cannot be 0!");
             }
 
         }

@@ -1,6 +1,4 @@
-using _fenlaVik.DataStreaming;
 using _fenlaVik.Interfaces;
-using _fenlaVik.Primitives;
 using _fenlaVik.VRs;
 using System;
 using System.Collections.Generic;
@@ -114,8 +112,8 @@ namespace _fenlaVik
 
                 m_ReferencedImageNavigationModule = new(true);
                                    
-                m_ReferencedImageNavigationSequence = __WrapperFactory.Instance.NewDcmHugeSequence(InternalFrameReferenceGetter, DicomTags.ReferencedImageNavigationSequence);        
-                DataSet.Set(DicomTags.ReferencedImageNavigationSequence, m_ReferencedImageNavigationSequence);
+                m_ReferencedImageNavigationSequence = __WrapperFactory.Instance.NewDcmHugeSequence(InternalFrameReferenceGetter, Keyword.ReferencedImageNavigationSequence);        
+                DataSet.Set(Keyword.ReferencedImageNavigationSequence, m_ReferencedImageNavigationSequence);
             }
         }
 
@@ -393,7 +391,7 @@ namespace _fenlaVik
                     data.DimensionIndexValues[idx] = 1;
             }
 
-            PerFrameFunctionalGroupsSequence = __WrapperFactory.Instance.NewDcmSequence(DicomTags.PerFrameFunctionalGroupsSequence);
+            PerFrameFunctionalGroupsSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.PerFrameFunctionalGroupsSequence);
 
             IDcmDataSet dataset = __WrapperFactory.Instance.NewDcmDataSet();
             PerFrameFunctionalGroupsSequence.Add(dataset);
@@ -403,7 +401,7 @@ namespace _fenlaVik
                 DataSet, CommonImageData.OpticalData.OpticalPathIdentifiers, PlanePositionIsShared,
                 OpticalPathIdentificationIsShared, isFOVOffset, CommonImageData.IsSupportedDim(ExplicitDimensions.ZStack));
 
-            DataSet.Set(DicomTags.PerFrameFunctionalGroupsSequence, PerFrameFunctionalGroupsSequence);
+            DataSet.Set(Keyword.PerFrameFunctionalGroupsSequence, PerFrameFunctionalGroupsSequence);
         }
 
         /// <summary>

@@ -62,26 +62,26 @@ namespace _fenlaVik.CTDicom.DICOMModules
         /// <param name="dicomItems">Dicom attributes container</param>
         public void SetModule(IDcmDataSet dicomItems)
         {
-            IDcmSequence Dimension_Organization_Sequence = __WrapperFactory.Instance.NewDcmSequence((Keyword)Tag.DimensionOrganizationSequence);
+            IDcmSequence Dimension_Organization_Sequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.DimensionOrganizationSequence);
             IDcmDataSet OrganizationItem = __WrapperFactory.Instance.NewDcmDataSet();
-            OrganizationItem.Set((Keyword)Tag.DimensionOrganizationUID, DimensionOrganizationUID);
+            OrganizationItem.Set(Keyword.DimensionOrganizationUID, DimensionOrganizationUID);
             Dimension_Organization_Sequence.Add(OrganizationItem);
-            dicomItems.Set((Keyword)Tag.DimensionOrganizationSequence, Dimension_Organization_Sequence);
+            dicomItems.Set(Keyword.DimensionOrganizationSequence, Dimension_Organization_Sequence);
 
-            IDcmSequence Dimension_Index_Sequence = __WrapperFactory.Instance.NewDcmSequence((Keyword)Tag.DimensionIndexSequence);
+            IDcmSequence Dimension_Index_Sequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.DimensionIndexSequence);
             IDcmDataSet IndexItem = __WrapperFactory.Instance.NewDcmDataSet();
-            IndexItem.Set((Keyword)Tag.DimensionOrganizationUID, DimensionOrganizationUID);
-            IndexItem.Set((Keyword)Tag.DimensionIndexPointer, (Keyword)Tag.StackID); // stackid
-            IndexItem.Set((Keyword)Tag.FunctionalGroupPointer, (Keyword)Tag.FrameContentSequence);
+            IndexItem.Set(Keyword.DimensionOrganizationUID, DimensionOrganizationUID);
+            IndexItem.Set(Keyword.DimensionIndexPointer, Keyword.StackID); // stackid
+            IndexItem.Set(Keyword.FunctionalGroupPointer, Keyword.FrameContentSequence);
             Dimension_Index_Sequence.Add(IndexItem);
             IDcmDataSet IndexItem2 = __WrapperFactory.Instance.NewDcmDataSet();
-            IndexItem2.Set((Keyword)Tag.DimensionOrganizationUID, DimensionOrganizationUID);
-            IndexItem2.Set((Keyword)Tag.DimensionIndexPointer, (Keyword)Tag.InStackPositionNumber); // instack
-            IndexItem2.Set((Keyword)Tag.FunctionalGroupPointer, (Keyword)Tag.FrameContentSequence);
+            IndexItem2.Set(Keyword.DimensionOrganizationUID, DimensionOrganizationUID);
+            IndexItem2.Set(Keyword.DimensionIndexPointer, Keyword.InStackPositionNumber); // instack
+            IndexItem2.Set(Keyword.FunctionalGroupPointer, Keyword.FrameContentSequence);
             Dimension_Index_Sequence.Add(IndexItem2);
-            dicomItems.Set((Keyword)Tag.DimensionIndexSequence, Dimension_Index_Sequence);
+            dicomItems.Set(Keyword.DimensionIndexSequence, Dimension_Index_Sequence);
 
-            dicomItems.Set((Keyword)Tag.DimensionOrganizationType, DimensionOrganizationType);
+            dicomItems.Set(Keyword.DimensionOrganizationType, DimensionOrganizationType);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
+using _fenlaVik.VRs;
 
 namespace _fenlaVik.CTDicom
 {

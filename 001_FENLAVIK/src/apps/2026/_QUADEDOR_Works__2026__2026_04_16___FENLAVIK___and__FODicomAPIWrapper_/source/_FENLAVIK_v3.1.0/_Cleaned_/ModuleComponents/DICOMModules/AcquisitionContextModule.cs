@@ -1,5 +1,4 @@
 using _fenlaVik.CTDicom.Interfaces;
-using _fenlaVik.Common;
 using _fenlaVik.Interfaces;
 using System;
 using System.Xml;
