@@ -1017,7 +1017,7 @@ public class WSIZoomImage : WSIImageBase
             lock (m_DataSetSyncForMetaItemThreadObj)
             {
                 e.ReferencedSOPInstanceUID = InstanceUID;
-                e.ReferencedFrameNumber = IsFrameMetadataPushed ? (uint)NumberOfFrames : OverallFrameInsertedCount;
+                e.ReferencedFrameNumber = IsFrameMetadataPushed ? (uint)NumberOfFrames + 1 : OverallFrameInsertedCount; // frame numbers count from 1; a pushed frame is counted after this event
                 e.SamplesperPixel = SamplesperPixel;
 
                 OnFrameMetadataAdded(e, TileStreamSize, IsNewInstanceCreated);

@@ -1,0 +1,132 @@
+using _fenlaVik;
+using _fenlaVik.Interfaces;
+using _fenlaVik.VRs;
+using Dicom.TestShared;
+using Tests.Shared;
+
+namespace Dicom.Tests
+{
+    public sealed class WsiWriterTests : IClassFixture<SlideFolder>, IDisposable
+    {
+        private readonly SlideFolder _written;
+        private readonly string _folder = Directory.CreateTempSubdirectory("WsiWriterTests").FullName;
+
+        public WsiWriterTests(SlideFolder Written)
+        {
+            _written = Written;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>The instance written of the given SOP Instance UID or image flavor, with its file.</summary>
+        private (string File, IDcmDataSet Instance) Open(string UIDOrFlavor)
+        {
+            foreach (string file in _written.Slide.Files)
+            {
+                IDcmDataSet instance = __WrapperFactory.Instance.NewDcmDataSet(file);
+                if (instance.Get<string>(Keyword.SOPInstanceUID) == UIDOrFlavor || instance.GetValues<string>(Keyword.ImageType)[2] == UIDOrFlavor)
+                {
+                    return (file, instance);
+                }
+            }
+            throw new FileNotFoundException(UIDOrFlavor);
+        }
+
+        private static byte[] Frame(IDcmDataSet Instance, int Number)
+        {
+            using var frame = new MemoryStream();
+            Instance.GetPixelStream(Number).CopyTo(frame);
+            return frame.ToArray();
+        }
+
+        [Fact]
+        public void WritesThePyramidAsDicomFilesHoldingEachTileAtItsPosition()
+        {
+            WsiTestSlide slide = _written.Slide;
+            Assert.Equal(7, slide.Files.Length);
+            foreach (string file in slide.Files)
+            {
+                var (exitCode, output) = DcmDump.Run(file, "+E");
+                Assert.True(exitCode == 0, output);
+                Assert.DoesNotContain("E: ", output);
+            }
+
+            for (int level = 0; level < WsiTestSlide.Levels.Length; level++)
+            {
+                IDcmDataSet instance = Open(slide.ZoomInstanceUIDs[level]).Instance;
+                Assert.Equal(TypeHelper.JPEGBaseline, instance.OriginalTS);
+                Assert.Equal("VOLUME", instance.GetValues<string>(Keyword.ImageType)[2]);
+                Assert.Equal(slide.StudyInstanceUID, instance.Get<string>(Keyword.StudyInstanceUID));
+                Assert.Equal(slide.SeriesInstanceUID, instance.Get<string>(Keyword.SeriesInstanceUID));
+                Assert.Equal((uint)WsiTestSlide.Levels[level].Columns, instance.Get<uint>(Keyword.TotalPixelMatrixColumns));
+                Assert.Equal((uint)WsiTestSlide.Levels[level].Rows, instance.Get<uint>(Keyword.TotalPixelMatrixRows));
+
+                var tiles = slide.Tiles.Where(Tile => Tile.Key.Level == level).ToList();
+                Assert.Equal(tiles.Count, instance.Get<int>(Keyword.NumberOfFrames));
+                IDcmSequence frames = instance.GetWrappedSequence(Keyword.PerFrameFunctionalGroupsSequence);
+                var written = new Dictionary<(int, int, int), byte[]>();
+                for (int i = 0; i < frames.Count; i++)
+                {
+                    IDcmDataSet position = frames[i].GetWrappedSequence(Keyword.PlanePositionSlideSequence)[0];
+                    int x = (position.Get<int>(Keyword.ColumnPositionInTotalImagePixelMatrix) - 1) / WsiTestSlide.TileSize;
+                    int y = (position.Get<int>(Keyword.RowPositionInTotalImagePixelMatrix) - 1) / WsiTestSlide.TileSize;
+                    written.Add((level, x, y), Frame(instance, i + 1));
+                }
+                Assert.Equal(tiles.OrderBy(Tile => Tile.Key), written.OrderBy(Tile => Tile.Key));
+            }
+        }
+
+        [Fact]
+        public void WritesTheLabelAndTheOverviewImage()
+        {
+            IDcmDataSet label = Open(_written.Slide.LabelInstanceUID).Instance;
+            Assert.Equal("LABEL", label.GetValues<string>(Keyword.ImageType)[2]);
+            Assert.Equal(WsiTestSlide.Barcode, label.Get<string>(Keyword.BarcodeValue));
+            Assert.Equal(_written.Slide.Label, Frame(label, 1));
+
+            IDcmDataSet overview = Open(_written.Slide.OverviewInstanceUID).Instance;
+            Assert.Equal("OVERVIEW", overview.GetValues<string>(Keyword.ImageType)[2]);
+            Assert.Equal((ushort)48, overview.Get<ushort>(Keyword.Columns));
+            Assert.Equal(_written.Slide.Overview, Frame(overview, 1));
+        }
+
+        [Fact]
+        public void WritesTheLocalizerReferencingTheTilesAndTheThumbnailHoldingTheRegionMaps()
+        {
+            WsiTestSlide slide = _written.Slide;
+            IDcmDataSet localizer = Open("LOCALIZER").Instance;
+            Assert.Equal(TypeHelper.JPEG2000Lossless, localizer.OriginalTS);
+            Assert.Equal(slide.Thumbnail, Frame(localizer, 1));
+            IDcmSequence navigation = localizer.GetWrappedSequence(Keyword.ReferencedImageNavigationSequence);
+            var referenced = Enumerable.Range(0, navigation.Count)
+                .Select(i => (navigation[i].Get<string>(Keyword.ReferencedSOPInstanceUID), navigation[i].Get<int>(Keyword.ReferencedFrameNumber)));
+            // each frame of the levels larger than the localizer
+            var frames = slide.ZoomInstanceUIDs.Take(2)
+                .SelectMany((UID, Level) => Enumerable.Range(1, slide.Tiles.Keys.Count(Tile => Tile.Level == Level)).Select(Frame => (UID, Frame)));
+            Assert.Equal(frames.OrderBy(Frame => Frame), referenced.OrderBy(Frame => Frame));
+
+            var (thumbnailFile, thumbnail) = Open("THUMBNAIL");
+            Assert.Equal(TypeHelper.JPEG2000Lossless, thumbnail.OriginalTS);
+            Assert.Equal(slide.Thumbnail, Frame(thumbnail, 1));
+            var (_, dump) = DcmDump.Run(thumbnailFile);
+            Assert.Contains("CALVONOR REGION MAPS", dump);
+            Assert.All(slide.ZoomInstanceUIDs, UID => Assert.Contains(UID, dump));
+        }
+
+        [Fact]
+        public void AFailedWriteDeletesTheFilesTheWriterWrote()
+        {
+            // the second zoom level (instance number 4, after the localizer, the thumbnail and the first level) meets a file of its name
+            string blocking = Path.Combine(_folder, "VOLUME_4.dcm");
+            File.WriteAllText(blocking, "not to be overwritten");
+
+            Assert.Throws<FilePathCollisionException>(() => WsiTestSlide.Write(WsiTestSlide.Folder(_folder)));
+
+            Assert.Equal(new[] { blocking }, Directory.GetFiles(_folder));
+            Assert.Equal("not to be overwritten", File.ReadAllText(blocking));
+        }
+    }
+}
