@@ -374,14 +374,14 @@ namespace _fenlaVik
         {
             try
             {
-                if (string.IsNullOrEmpty(m_AnnotationErrorText) == false)
-                {
-                    throw new InvalidOperationException($"Annotation processing error!\n{m_AnnotationErrorText}");
-                }
-
                 if (m_AnnotationTask != null)
                 {
                     m_AnnotationTask.Wait();
+                }
+
+                if (string.IsNullOrEmpty(m_AnnotationErrorText) == false)
+                {
+                    throw new InvalidOperationException($"Annotation processing error!\n{m_AnnotationErrorText}");
                 }
 
                 m_CustomLocalizer.Join();

@@ -434,12 +434,12 @@ namespace _fenlaVik
           dicomWriter.Prepare();
 
 
-          dicomWriter.Image.SetPixelData(transferSyntax.ToString(), GetFrame);
+          dicomWriter.Image.SetPixelData(CTDicom.TypeHelper.WSIUsableTransferSyntaxesTable[transferSyntax], GetFrame);
           // request to write all frames
           dicomWriter.Image.Set<int>(Keyword.NumberOfFrames, (int)currentNumberOfFrames);
 
 
-          dicomWriter.target.Write(dicomWriter.Image, 1, transferSyntax.ToString(), "", concatenationInstancesNumberCounter, "",
+          dicomWriter.target.Write(dicomWriter.Image, 1, CTDicom.TypeHelper.WSIUsableTransferSyntaxesTable[transferSyntax], "", concatenationInstancesNumberCounter, "",
             -1, "", false);
           concatenationFrameOffsetNumber += currentNumberOfFrames;
           concatenationInstancesNumberCounter += 1;

@@ -1050,7 +1050,7 @@ namespace _fenlaVik
                 MergeAttrsTo(DataSet, DataSet);
             }
             DicomNodeTarget _target = new DicomNodeTarget(NameOrIP, Port, ThisAET, CalledAET, 1, true, false, false, null);
-            _target.Write(DataSet, -4, TypeHelper.WSIUsableTransferSyntaxesTable[WSITransferSyntaxes.ExplicitVRLittleEndian], "", 0, "");
+            _target.Write(DataSet, -2, TypeHelper.WSIUsableTransferSyntaxesTable[WSITransferSyntaxes.ExplicitVRLittleEndian], "", 0, "");
         }
 
         public void SendNewVersion(string NameOrIP, int Port, string ThisAET, string CalledAET, bool IsFinalWriting = false, string NewSeriesUID = null, int NewSeriesNumber = 0,
@@ -1065,7 +1065,7 @@ namespace _fenlaVik
             MergeAttrsTo(DataSet, DataSet);
             DicomNodeTarget _target = new DicomNodeTarget(NameOrIP, Port, ThisAET, CalledAET, 1, true, false, false, null);
             DataSet.Set<string>(Keyword.SOPClassUID, "1.2.840.10008.5.1.4.1.1.88.35");
-            _target.Write(DataSet, -4, TypeHelper.WSIUsableTransferSyntaxesTable[WSITransferSyntaxes.ExplicitVRLittleEndian], "", 0, "");
+            _target.Write(DataSet, -2, TypeHelper.WSIUsableTransferSyntaxesTable[WSITransferSyntaxes.ExplicitVRLittleEndian], "", 0, "");
         }
 
         public List<ContentIdentification> GetHistory(bool IsToBeOrderedByContentTime = false, bool IsAscendingTime = true, bool isOrderToBeReversed = false, bool isToBeGroupedBySeriesUID = false)

@@ -1,0 +1,127 @@
+using System.Drawing;
+using System.Text;
+using System.Text.Json;
+using _fenlaVik;
+using _fenlaVik.VRs;
+using Dicom.TestShared;
+using FellowOakDicomAPIWrapper;
+using Tests.Shared;
+
+namespace Dicom.Targets.Tests
+{
+    public sealed class AnnotationTests : IClassFixture<OrthancServer>, IDisposable
+    {
+        private readonly OrthancServer m_Orthanc;
+        private readonly string m_Folder = Directory.CreateTempSubdirectory("annotations-").FullName;
+
+        public AnnotationTests(OrthancServer orthanc)
+        {
+            m_Orthanc = orthanc;
+            __WrapperFactory.Instance = new FellowOakDcmFactory();
+        }
+
+        public void Dispose() => Directory.Delete(m_Folder, true);
+
+        /// <summary>The scanner's annotation XML (UAD): a flag, a ruler and a TMA core, at the native zoom level.</summary>
+        private const string Annotations = @"<annotation_description>
+  <source zoom_level=""0""/>
+  <destination micrometer_per_pixel_x=""1"" micrometer_per_pixel_y=""1"">
+    <annotations>
+      <annotation name=""Spot"" color_bgr=""0000FF"" type=""flag"" guid=""spot-1"" description=""look here""><p x=""5"" y=""6""/></annotation>
+      <annotation name=""Ruler"" color_bgr=""00FF00"" type=""measurement"" guid=""ruler-1""><p x=""1"" y=""2""/><p x=""20"" y=""2""/></annotation>
+      <annotation name=""Core"" color_bgr=""FF0000"" type=""circle"" guid=""core-1"" x=""16"" y=""16"" r=""4"" r_outer=""6""/>
+    </annotations>
+  </destination>
+</annotation_description>";
+
+        /// <summary>Writes a slide of one zoom level of 2 x 2 tiles with its annotations, as the converter engine does.</summary>
+        private static void WriteSlide(ITarget target, string annotations)
+        {
+            const int size = 2 * WsiTestSlide.TileSize;
+            const double spacing = 0.001;
+            var opticalPaths = new OpticalPathsCommonData(8);
+            opticalPaths.Add(SNOMEDMicroscopyIlluminatorAndSensorColors.FullSpectrum, new[] { MicroscopyIlluminationMethods.BrightfieldIllumination }, "1");
+            var common = new CommonWSIMetadata(Array.Empty<ExplicitDimensions>(), new WholeSlideMicroscopyImageCommonData(size * (float)spacing, size * (float)spacing, 0.001f),
+                new EnhancedGeneralEquipmentData("AnnotationTests", EnhancedGeneralEquipmentData.c_Unknown), opticalPaths,
+                new SpecimenCommonData(string.Empty, string.Empty), 0, WSITransferSyntaxes.ExplicitVRLittleEndian, string.Empty);
+            var imageData = new WholeSlideMicroscopyImageData(0f, 0f, size * (float)spacing, size * (float)spacing, false, false, FocusMethods.AUTO, true, 1, 5);
+            var measures = new PixelMeasuresData(spacing, spacing, 0.001);
+            var navigation = new LocalizerInitData(common, imageData, measures, size, size, WsiTestSlide.Tile(0, 0, 0), 1, 1, size, size, 1, target, 1);
+            var writer = new DicomWSIWriter(common, false, 1, WsiTestSlide.TileSize, WsiTestSlide.TileSize, 8, 3, "YBR_FULL", 0f, "JPEG",
+                                            Encoding.UTF8.GetBytes(annotations), true, WSITransferSyntaxes.JPEGBaseline, navigation, false, false)
+            {
+                ConvertAnnotations = true
+            };
+            WSIZoomImage zoomImage = writer.CreateZoomImage(imageData, measures, size, size, WsiTestSlide.Tile(0, 0, 0));
+            for (int y = 0; y < 2; y++)
+            {
+                for (int x = 0; x < 2; x++)
+                {
+                    zoomImage.AddFrameMetadata(new FunctionalGroupsData((float)(x * WsiTestSlide.TileSize * spacing), (float)(y * WsiTestSlide.TileSize * spacing), 0f,
+                                                                        x * WsiTestSlide.TileSize + 1, y * WsiTestSlide.TileSize + 1, new[] { 0 }));
+                }
+            }
+            writer.WriteZoomImage(zoomImage, target, (X, Y, Z, OpticalPath, Frame) =>
+                new ByteStream(WsiTestSlide.Tile(0, (X - 1) / WsiTestSlide.TileSize, (Y - 1) / WsiTestSlide.TileSize)));
+            writer.WaitForLocalizer();
+        }
+
+        /// <summary>The annotations: identifier, graphic type, label and (for points and rulers) the coordinates.</summary>
+        private static string[] Describe(WSIAnnotations Annotations)
+        {
+            Annotations.GetAnnotations(out _, out var ids, out var types, out _, out var labels, out _, out var coords, out _, out _, out _, out _, out _, out _, out _);
+            return ids.Select((id, i) => $"{id} {types[i]} {labels[i]}" + (types[i] == GraphicType.TMA ? "" : " " + string.Join(",", coords[i])))
+                      .Order().ToArray();
+        }
+
+        [Fact]
+        public void AnnotationsWrittenWithTheSlideAreLoadedEditedWrittenAsANewVersionAndSent()
+        {
+            WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations);
+
+            var source = new DirectorySource(m_Folder);
+            var written = Assert.Single(source.GetAnnotationVersions(out string path, out _, out _, out _, out _)).Value;
+            WSIAnnotations annotations = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            Assert.Equal(new[] { "core-1 TMA Core", "ruler-1 POLYLINE Ruler 1,2,20,2", "spot-1 POINT Spot 5,6" }, Describe(annotations));
+
+            annotations.RemoveAnnotation("ruler-1");
+            string added = annotations.CreateAndAddPointofInterest(10, 11, Color.Yellow, "Added");
+            annotations.WriteNewVersion();
+
+            source = new DirectorySource(m_Folder);
+            var versions = Assert.Single(source.GetAnnotationVersions(out path, out _, out _, out _, out _)).Value;
+            Assert.Equal(new[] { (written.Single().InstanceUID, 1), (annotations.SOPInstanceUID, 2) }, versions.Select(version => (version.InstanceUID, version.InstanceNumber)));
+            WSIAnnotations newVersion = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            string[] edited = { $"{added} POINT Added 10,11", "core-1 TMA Core", "spot-1 POINT Spot 5,6" };
+            Assert.Equal(edited.Order(), Describe(newVersion));
+            Assert.Equal(new[] { written.Single().InstanceUID }, newVersion.GetHistory().Select(version => version.InstanceUID));
+
+            newVersion.SendNewVersion(m_Orthanc.Host, m_Orthanc.DicomPort, "TESTSCU", OrthancServer.AETitle);
+
+            string id = m_Orthanc.FindInstance(newVersion.SOPInstanceUID);
+            Assert.NotNull(id);
+            JsonElement sent = m_Orthanc.Get($"instances/{id}/simplified-tags");
+            Assert.Equal(new[] { "Added", "Core", "Spot" },
+                         sent.GetProperty("AnnotationGroupSequence").EnumerateArray().Select(group => group.GetProperty("AnnotationGroupLabel").GetString()).Order());
+            Assert.Contains(annotations.SOPInstanceUID, sent.GetProperty("ReferencedSeriesSequence").EnumerateArray()
+                .SelectMany(series => series.GetProperty("ReferencedInstanceSequence").EnumerateArray()).Select(instance => instance.GetProperty("ReferencedSOPInstanceUID").GetString()));
+        }
+
+        [Fact]
+        public void AnnotationsNotInNativeZoomLevelCoordinatesFailTheSlide()
+        {
+            var error = Assert.Throws<InvalidOperationException>(() => WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations.Replace("zoom_level=\"0\"", "zoom_level=\"1\"")));
+
+            Assert.Equal("Annotation processing error!\nThe native zoom level coordinates are needed!", error.Message);
+            Assert.Empty(Directory.GetFiles(m_Folder));
+        }
+
+        [Fact]
+        public void AMissingAnnotationFileIsNotLoaded()
+        {
+            WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations);
+
+            Assert.Throws<FileNotFoundException>(() => WSIAnnotations.LoadTemplate(Path.Combine(m_Folder, "Marks2"), 1, 1, new DirectorySource(m_Folder)));
+        }
+    }
+}
