@@ -30,7 +30,7 @@ namespace _fenlaVik.MapHandlers
             this.LevelCount = LevelCount;
             MemoryStream strm;
             if (AreMapsGZipCompressed)
-                strm = DecompressGZip(MapRegionStream);
+                strm = RectangleRegionList.DecompressGZip(MapRegionStream);
             else
                 strm = new MemoryStream(MapRegionStream);
             if (LevelCount > 0)
@@ -170,20 +170,6 @@ namespace _fenlaVik.MapHandlers
             Code = (Code | (Code >> 4)) & 0x00FF00FF;
             Code = (Code | (Code >> 8)) & 0x0000FFFF;
             return Code;
-        }
-
-        private static MemoryStream DecompressGZip(byte[] compressedMortonQuadTree)
-        {
-            MemoryStream retVal = new MemoryStream();
-            using (MemoryStream inputStream = new MemoryStream(compressedMortonQuadTree))
-            {
-                using (var gzip = new DeflateStream(inputStream, CompressionMode.Decompress))
-                {
-                    gzip.CopyTo(retVal);
-                }
-            }
-            retVal.Position = 0;
-            return retVal;
         }
     }
 }

@@ -385,7 +385,7 @@ namespace _fenlaVik.MapHandlers
             return new TileRegion(TileOrdinalnumberInPlane, Coords, new Size(1, 1));
         }
 
-        private static MemoryStream DecompressGZip(byte[] compressedMortonQuadTree)
+        internal static MemoryStream DecompressGZip(byte[] compressedMortonQuadTree)
         {
             MemoryStream retVal = new MemoryStream();
             using (MemoryStream inputStream = new MemoryStream(compressedMortonQuadTree))
