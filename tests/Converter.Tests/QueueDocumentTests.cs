@@ -97,6 +97,30 @@ namespace Converter.Tests
             Assert.Equal(new[] { 2 }, Restart().Select(c => c.ID));
         }
 
+        // A folder's slides are converted as jobs of their own that were never queued: their end removes no queued job.
+        [Fact]
+        public void AJobThatWasNeverQueuedRemovesNoQueuedJob()
+        {
+            StartWith(Job(0, SlideFormat.SVS, SlideFormat.MRXS), Job(1, SlideFormat.SVS, SlideFormat.MRXS));
+
+            Assert.True(new Command().DeleteQueueNode());
+            Assert.True(QueueDocument.Instance.Save());
+
+            Assert.Equal(new[] { 0, 1 }, Restart().Select(c => c.ID));
+        }
+
+        // The job list shows a job back from the queue under its slide's name, and the code that looks for jobs not
+        // started or waiting sees it as queued.
+        [Fact]
+        public void AJobBackFromTheQueueIsListedAsQueuedUnderItsSlidesName()
+        {
+            StartWith(Job(1, SlideFormat.SVS, SlideFormat.MRXS));
+
+            Command loaded = Restart().Single();
+            Assert.Equal("slide1", loaded.InputSlide.displayname);
+            Assert.Equal((ConvertStatus.NotStarted, ConvertStatus.Waiting), (loaded.Status, loaded.Status));
+        }
+
         // Each start of a conversion counts an attempt, its end takes it back and a retry starts the count anew: a job
         // whose conversions were left unfinished three times is not started once more (+ a start, - an end, 0 a retry).
         [Theory]

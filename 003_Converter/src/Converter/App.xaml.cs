@@ -85,9 +85,14 @@ namespace Converter
             MainWindow = mainWindow;
 
             // In silent mode the queue is converted in the background (the window hides once it has loaded the queue
-            // and its settings) and the window closes when the queue is done.
+            // and its settings) and the window closes when the queue is done, or at once when it is empty.
             if (AppOptions.Silent)
-                mainWindow.Loaded += (sender, args) => mainWindow.Hide();
+                mainWindow.Loaded += (sender, args) =>
+                {
+                    mainWindow.Hide();
+                    if (mainWindow.listFilesSelected.Items.IsEmpty)
+                        mainWindow.Close();
+                };
 
             mainWindow.Show();
         }
@@ -108,7 +113,6 @@ namespace Converter
             switch (eStatus)
             {
                 case ConvertStatus.Queued:
-                case ConvertStatus.Waiting:
                     return ResourceLocalizer.GetString(RESOURCES.labelConvertStatusQueued);
                 case ConvertStatus.Searching:
                     return ResourceLocalizer.GetString(RESOURCES.labelConvertStatusSearching);

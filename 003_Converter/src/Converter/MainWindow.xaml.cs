@@ -194,6 +194,22 @@ namespace Converter
             }
         }
 
+        // Closing during a conversion stops it first: the window closes once the running job has stopped.
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (m_bIsConverting)
+            {
+                e.Cancel = true;
+                m_bIsClose = true;
+                SetToStarted(false);
+                StopAllConversions();
+                return;
+            }
+
+            SaveDefaults();
+            KillKeepAliveProcess(false);
+        }
+
         public void SetToStarted(bool bStarted)
         {
             m_bSetToStarted = bStarted;

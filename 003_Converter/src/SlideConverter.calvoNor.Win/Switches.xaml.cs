@@ -239,7 +239,7 @@ namespace Converter {
             errorSwitchText = new TextBlock();
             btnAddCommands = new Button();
             btnAddCommands.Click += btnAddCommands_Click;
-            btnSaveEditSwitches = new Button();
+            btnSaveEditSwitches = new Button { Visibility = Visibility.Collapsed };
             btnSaveEditSwitches.Click += btnSaveEditSwitches_Click;
             toolbarPanel.Children.Add(btnCancelSwitches);
             toolbarPanel.Children.Add(errorSwitchText);

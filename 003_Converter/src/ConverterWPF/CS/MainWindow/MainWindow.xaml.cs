@@ -165,6 +165,8 @@ namespace Converter
             listFilesSelected.ItemsSource = m_Commands; 
             CollectionViewSource.GetDefaultView(listFilesSelected.ItemsSource).SortDescriptions.Add(new SortDescription("ID", ListSortDirection.Ascending));
 
+            LoadQueue();
+
             m_TreeClass.initDrives(treeviewInputFolder);
 
             CheckKeepAliveProcess();

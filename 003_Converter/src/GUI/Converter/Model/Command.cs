@@ -20,7 +20,7 @@ namespace Converter
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        private int m_iID;
+        private int m_iID = -1; // not queued
         private ConvertStatus m_eStatus;
         private int m_iProgress;
         private string m_strProgressText;

@@ -3,9 +3,10 @@ namespace Converter
     public enum ConvertStatus
     {
         Undefined,
-        NotStarted,
         Queued,
-        Waiting,
+        // other names of Queued
+        NotStarted = Queued,
+        Waiting = Queued,
         Searching,
         InProgress,
         Stopping,

@@ -7,7 +7,9 @@ namespace Converter
     {
         public string id { get; set; }
         public string name { get; set; }
-        public string displayname { get; set; }
+        private string m_strDisplayName;
+        // the name shown in the lists: the slide's name where no other is given
+        public string displayname { get { return m_strDisplayName ?? name; } set { m_strDisplayName = value; } }
         public string path { get; set; }
         public string displaypath { get; set; }
         public FileType inputtype { get; set; }
