@@ -35,7 +35,7 @@ namespace Dicom.Targets.Tests
 </annotation_description>";
 
         /// <summary>Writes a slide of one zoom level of 2 x 2 tiles with its annotations, as the converter engine does.</summary>
-        private static void WriteSlide(ITarget target, string annotations)
+        private static DicomWSIWriter WriteSlide(ITarget target, string annotations)
         {
             const int size = 2 * WsiTestSlide.TileSize;
             const double spacing = 0.001;
@@ -64,6 +64,7 @@ namespace Dicom.Targets.Tests
             writer.WriteZoomImage(zoomImage, target, (X, Y, Z, OpticalPath, Frame) =>
                 new ByteStream(WsiTestSlide.Tile(0, (X - 1) / WsiTestSlide.TileSize, (Y - 1) / WsiTestSlide.TileSize)));
             writer.WaitForLocalizer();
+            return writer;
         }
 
         /// <summary>The annotations: identifier, graphic type, label and (for points and rulers) the coordinates.</summary>
@@ -105,6 +106,21 @@ namespace Dicom.Targets.Tests
                          sent.GetProperty("AnnotationGroupSequence").EnumerateArray().Select(group => group.GetProperty("AnnotationGroupLabel").GetString()).Order());
             Assert.Contains(annotations.SOPInstanceUID, sent.GetProperty("ReferencedSeriesSequence").EnumerateArray()
                 .SelectMany(series => series.GetProperty("ReferencedInstanceSequence").EnumerateArray()).Select(instance => instance.GetProperty("ReferencedSOPInstanceUID").GetString()));
+        }
+
+        [Fact]
+        public void ASimplePolygonIsWrittenWithTheSlideAndASelfIntersectingOneIsReportedAsIgnored()
+        {
+            DicomWSIWriter writer = WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations.Replace("</annotations>",
+                @"<annotation name=""Square"" color_bgr=""00FFFF"" type=""polygon"" guid=""square-1""><p x=""2"" y=""2""/><p x=""2"" y=""12""/><p x=""12"" y=""12""/><p x=""12"" y=""2""/><p x=""2"" y=""2""/></annotation>
+      <annotation name=""Bow-tie"" color_bgr=""FFFF00"" type=""polygon"" guid=""bowtie-1""><p x=""2"" y=""2""/><p x=""12"" y=""12""/><p x=""12"" y=""2""/><p x=""2"" y=""12""/><p x=""2"" y=""2""/></annotation>
+    </annotations>"));
+
+            var source = new DirectorySource(m_Folder);
+            Assert.Single(source.GetAnnotationVersions(out string path, out _, out _, out _, out _));
+            Assert.Equal(new[] { "core-1 TMA Core", "ruler-1 POLYLINE Ruler 1,2,20,2", "spot-1 POINT Spot 5,6", "square-1 POLYGON Square 2,2,2,12,12,12,12,2,2,2" },
+                         Describe(WSIAnnotations.LoadTemplate(path, 1, 1, source)));
+            Assert.Equal(new[] { "Bow-tie" }, writer.GetIgnoredAnnotations());
         }
 
         [Fact]
