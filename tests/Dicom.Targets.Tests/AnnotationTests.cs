@@ -67,7 +67,7 @@ namespace Dicom.Targets.Tests
             return writer;
         }
 
-        /// <summary>The annotations: identifier, graphic type, label and (for points and rulers) the coordinates.</summary>
+        /// <summary>The annotations: identifier, graphic type, label and (for all but TMA cores) the coordinates.</summary>
         private static string[] Describe(WSIAnnotations Annotations)
         {
             Annotations.GetAnnotations(out _, out var ids, out var types, out _, out var labels, out _, out var coords, out _, out _, out _, out _, out _, out _, out _);
