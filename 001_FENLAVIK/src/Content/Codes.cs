@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using _fenlaVik.Interfaces;
 
 namespace _fenlaVik
@@ -150,11 +151,11 @@ namespace _fenlaVik
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.MappingResourceName), GetElement(Keyword.MappingResourceName)))
                 CodeSequenceAttributes.Add(Keyword.MappingResourceName, SourceDataSet.Get<string>(Keyword.MappingResourceName));
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.ContextGroupVersion), GetElement(Keyword.ContextGroupVersion)))
-                CodeSequenceAttributes.Add(Keyword.ContextGroupVersion, SourceDataSet.Get<DateTime>(Keyword.ContextGroupVersion).ToString());
+                CodeSequenceAttributes.Add(Keyword.ContextGroupVersion, SourceDataSet.Get<DateTime>(Keyword.ContextGroupVersion).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.ContextGroupExtensionFlag), GetElement(Keyword.ContextGroupExtensionFlag)))
                 CodeSequenceAttributes.Add(Keyword.ContextGroupExtensionFlag, SourceDataSet.Get<string>(Keyword.ContextGroupExtensionFlag));
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.ContextGroupLocalVersion), GetElement(Keyword.ContextGroupLocalVersion)))
-                CodeSequenceAttributes.Add(Keyword.ContextGroupLocalVersion, SourceDataSet.Get<DateTime>(Keyword.ContextGroupLocalVersion).ToString());
+                CodeSequenceAttributes.Add(Keyword.ContextGroupLocalVersion, SourceDataSet.Get<DateTime>(Keyword.ContextGroupLocalVersion).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.ContextGroupExtensionCreatorUID), GetElement(Keyword.ContextGroupExtensionCreatorUID)))
                 CodeSequenceAttributes.Add(Keyword.ContextGroupExtensionCreatorUID, SourceDataSet.Get<string>(Keyword.ContextGroupExtensionCreatorUID));
             if (SourceDataSet.ContainsTag(GetGroup(Keyword.EquivalentCodeSequence), GetElement(Keyword.EquivalentCodeSequence)))
@@ -204,10 +205,10 @@ namespace _fenlaVik
             if (SourceDataSet.TryGetValue(Keyword.ContextGroupExtensionCreatorUID, out Attribute))
                 ContextGroupExtensionCreatorUID = (string)Attribute;
             if (SourceDataSet.TryGetValue(Keyword.EquivalentCodeSequence, out Attribute)) { 
-                List<SortedList<Keyword, object>> EquivalentCodeSequenceAttrs = Attribute as List<SortedList<Keyword, object>>;
+                IEnumerable<IDictionary<Keyword, object>> EquivalentCodeSequenceAttrs = Attribute as IEnumerable<IDictionary<Keyword, object>>;
                 EquivalentCodeSequence = new List<CodeSequence>();
-                for (int i = 0; i < EquivalentCodeSequenceAttrs.Count; i++)
-                    EquivalentCodeSequence.Add(new CodeSequence(EquivalentCodeSequenceAttrs[i]));
+                foreach (IDictionary<Keyword, object> EquivalentCodeSequenceAttr in EquivalentCodeSequenceAttrs)
+                    EquivalentCodeSequence.Add(new CodeSequence(EquivalentCodeSequenceAttr));
             }
         }
         public string CodingSchemeDesignator { get; set; }
