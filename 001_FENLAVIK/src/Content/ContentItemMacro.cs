@@ -78,16 +78,16 @@ namespace _fenlaVik
                     ContentItemDataset.Add(Keyword.ReferencedImageSequence, ReferencedImageSequence);
                     break;
                 case ValueTypes.DATE:
-                    ContentItemDataset.Add(Keyword.TextValue, Value);
+                    ContentItemDataset.Add(Keyword.Date, Value);
                     break;
                 case ValueTypes.TIME:
-                    ContentItemDataset.Add(Keyword.TextValue, Value);
+                    ContentItemDataset.Add(Keyword.Time, Value);
                     break;
                 case ValueTypes.DATETIME:
-                    ContentItemDataset.Add(Keyword.TextValue, Value);
+                    ContentItemDataset.Add(Keyword.DateTime, Value);
                     break;
                 case ValueTypes.PNAME:
-                    ContentItemDataset.Add(Keyword.TextValue, Value);
+                    ContentItemDataset.Add(Keyword.PersonName, Value);
                     break;
                 default:
                     throw new NotImplementedException("This should not have been excecuted as other Content Item Macro value types are not supported!");
