@@ -242,7 +242,7 @@ namespace _fenlaVik
         concatenationInstancesNumber = totalFrameNumber % lMaxFrameCountPerInstance == 0
         ? totalFrameNumber / lMaxFrameCountPerInstance
         : totalFrameNumber / lMaxFrameCountPerInstance + 1;
-        currentNumberOfFrames = (uint)lMaxFrameCountPerInstance;
+        currentNumberOfFrames = (uint)Math.Min(lMaxFrameCountPerInstance, totalFrameNumber);
       }
 
       // STANDART LIMIT - 3.5G RAW SIZE per Instance
@@ -450,6 +450,7 @@ namespace _fenlaVik
         }
         catch (Exception)
         {
+          throw;
         }
       }
 
