@@ -237,7 +237,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             if (Configuration.IsConfigItemByTagName(CTParametersDocument, "CommonAnatomicRegion"))
             {
-                string CommonAnatomicRegionStr = "Entire_body";
+                string CommonAnatomicRegionStr = Configuration.GetSingleConfigItemByTagName(CTParametersDocument, "CommonAnatomicRegion");
                 if (Enum.TryParse(CommonAnatomicRegionStr, out CommonAnatomicRegion anatomicRegion))
                 {
                     commonAnatomicRegion = anatomicRegion;
