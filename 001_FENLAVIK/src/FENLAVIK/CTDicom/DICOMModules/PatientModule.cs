@@ -169,6 +169,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
             {
                 PatientName = "Unscheduled^Patient^" + dateTimeString;
                 PatientID = "ID_" + dateTimeString;
+                PatientBirthDate = "";
                 BarCode = "";
             }
         }
