@@ -140,6 +140,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
             dicomItems.Set(Keyword.ReferringPhysicianName, ReferringPhysicianName);
             dicomItems.Set(Keyword.StudyID, StudyID);
             dicomItems.Set(Keyword.AccessionNumber, AccessionNumber);
+            dicomItems.Set(Keyword.StudyDescription, StudyDescription);
         }
     }
 }
