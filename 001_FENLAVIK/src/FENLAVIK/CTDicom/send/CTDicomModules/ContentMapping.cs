@@ -90,7 +90,7 @@ namespace _fenlaVik.CTDicom.DICOMModules
                 { CommonAnatomicRegion.Nasal_bone, new CodeSequence(SCT, "74386004", "Nasal bone")},
                 { CommonAnatomicRegion.Neck, new CodeSequence(SCT, "45048000", "Neck")},
                 { CommonAnatomicRegion.Neck_and_Chest, new CodeSequence(SCT, "417437006", "Neck and Chest")},
-                { CommonAnatomicRegion.Neck_Chest_and_Abdomen, new CodeSequence(SCT, "16152001", "Neck, Chest and Abdomen")},
+                { CommonAnatomicRegion.Neck_Chest_and_Abdomen, new CodeSequence(SCT, "416152001", "Neck, Chest and Abdomen")},
                 { CommonAnatomicRegion.Neck_Chest_Abdomen_and_Pelvis, new CodeSequence(SCT, "416319003", "Neck, Chest, Abdomen and Pelvis")},
                 { CommonAnatomicRegion.Optic_canal, new CodeSequence(SCT, "55024004", "Optic canal")},
                 { CommonAnatomicRegion.Orbital_structure, new CodeSequence(SCT, "363654007", "Orbital structure")},
