@@ -361,7 +361,7 @@ namespace _fenlaVik
             IDictionary<Keyword, object> OuterDiameterContent = ContentItemMacro<double>.CreateDataset(new ContentCodeSequence(Diameter, ValueTypes.NUM), OuterDiameterRounded, MeasurementUnits.um, RelationshipTypes.CONTAINS, ContinuitiesofContent.Undefined, OuterAnnotationContent);
             m_Annotations.Add(OuterDiameterContent);
 
-            float[] OuterCoords = new float[] { CenterX, CenterY, CenterX + OuterDiameter, CenterY };
+            float[] OuterCoords = new float[] { CenterX, CenterY, CenterX + (OuterDiameter >> 1), CenterY };
 
             var OuterCircle = AddGraph(OuterAnnotationContent, IsVisible, Guid, OuterCoords, GraphicTypes.CIRCLE, LineColor, Description, TextColor, Note);
 
@@ -371,7 +371,7 @@ namespace _fenlaVik
             IDictionary<Keyword, object> InnerDiameterContent = ContentItemMacro<double>.CreateDataset(new ContentCodeSequence(Diameter, ValueTypes.NUM), InnerDiameterRounded, MeasurementUnits.um, RelationshipTypes.HASPROPERTIES, ContinuitiesofContent.Undefined, InnerAnnotationContent);
             OuterCircle.Add(InnerDiameterContent);
 
-            var InnerMarkList = new GraphicData(new float[] { CenterX, CenterY, CenterX + InnerDiameter, CenterY }, GraphicTypes.CIRCLE);
+            var InnerMarkList = new GraphicData(new float[] { CenterX, CenterY, CenterX + (InnerDiameter >> 1), CenterY }, GraphicTypes.CIRCLE);
             var InnerMarkContent= ContentItemMacro<GraphicData>.CreateDataset(new ContentCodeSequence(null, ValueTypes.SCOORD), InnerMarkList, RelationshipTypes.INFERREDFROM, null);
             InnerAnnotationContent.Add(InnerMarkContent);
         }
