@@ -705,7 +705,7 @@ namespace _fenlaVik
                 IDcmSequence ItemSq = __WrapperFactory.Instance.NewDcmSequence(Keyword.PaletteColorLookupTableSequence);
                 ItemSq.Add(PaletteColorLookupTableDescriptor);
 
-                ((IDictionary<Keyword, object>)m_Paths[OpticalPathOrderId]).Add(Keyword.PaletteColorLookupTableSequence, ItemSq);
+                ((IDictionary<Keyword, object>)m_Paths[OpticalPathOrderId])[Keyword.PaletteColorLookupTableSequence] = ItemSq;
             }
         }
 
@@ -733,23 +733,26 @@ namespace _fenlaVik
             if ((StartIdx + Length) > LUT.Length)
                 return false;
 
+            ushort PrevIntensity = LastIntensity;
             LastIntensity = LUT[StartIdx + Length - 1];
 
             for (uint i = StartIdx; i < (StartIdx + Length); ++i)
             {
                 ushort Intensity = LUT[i];
 
-                if (m_PaletteIntensityDirection == 0 && LastIntensity != 0)
+                if (m_PaletteIntensityDirection == 0 && PrevIntensity != 0)
                 {
-                    if (Intensity < LastIntensity)
+                    if (Intensity < PrevIntensity)
                         m_PaletteIntensityDirection = -1;
-                    else if (Intensity > LastIntensity)
+                    else if (Intensity > PrevIntensity)
                         m_PaletteIntensityDirection = 1;
                 }
 
-                if (m_PaletteIntensityDirection > 0 && Intensity < LastIntensity ||
-                    m_PaletteIntensityDirection < 0 && Intensity > LastIntensity)
+                if (m_PaletteIntensityDirection > 0 && Intensity < PrevIntensity ||
+                    m_PaletteIntensityDirection < 0 && Intensity > PrevIntensity)
                     throw new InvalidOperationException("Only monotonically changing intensities are supported now!");
+
+                PrevIntensity = Intensity;
 
                 if (Intensity > MaxIntensity)
                     MaxIntensity = LUT[i];
@@ -773,7 +776,7 @@ namespace _fenlaVik
                         ReduceDepth, Upscale, ref FirstInputValue, ref LastIntensity, LUT))
                         return false;
 
-                    NewIdx = NewIdx + NumberOfRecords + 3;
+                    NewIdx = NewIdx + NumberOfRecords + 2;
                     StartIdx = NewIdx;
                     continue;
                 }
@@ -821,7 +824,7 @@ namespace _fenlaVik
                     if (!GetMaxAndLastIntensity(LUT, StartIdx + 2, NumberOfRecords, ref MaxIntensity, ref LastIntensity))
                         return false;
 
-                    NewIdx = NewIdx + NumberOfRecords + 3;
+                    NewIdx = NewIdx + NumberOfRecords + 2;
                     StartIdx = NewIdx;
                     continue;
                 }
@@ -955,6 +958,7 @@ namespace _fenlaVik
         private bool GetMaxPseudoColors(IDcmDataSet OpticalPath, out ushort Red, out ushort Green, out ushort Blue)
         {
             Red = Green = Blue = 0;
+            m_PaletteIntensityDirection = 0;
             IDcmSequence OpticalPathsSequence = OpticalPath.GetWrappedSequence(Keyword.PaletteColorLookupTableSequence);
             if (OpticalPathsSequence == null || OpticalPathsSequence.Count == 0)
                 return false;
