@@ -89,7 +89,7 @@ namespace _fenlaVik
             double topLeftLocalizerCol, topLeftLocalizerRow;
 
             double LocalizerToVolSizeRatio = m_VolImgLocalizerSizeRatios[refUid];
-            double roundedLocalizerToVolSizeRatio = m_IsBinaryMode ? m_VolImgLocalizerSizeRatios[refUid] : Convert.ToUInt16(m_VolImgLocalizerSizeRatios[refUid]);
+            double roundedLocalizerToVolSizeRatio = m_IsBinaryMode ? Convert.ToUInt16(m_VolImgLocalizerSizeRatios[refUid]) : m_VolImgLocalizerSizeRatios[refUid];
 
             if(m_VolSizeVolumeInstancePairs[refUid].Width > LocalizerSizeX)
             {
