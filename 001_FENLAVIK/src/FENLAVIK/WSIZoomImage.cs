@@ -1177,6 +1177,7 @@ public class WSIZoomImage : WSIImageBase
             catch
             {
                 m_ItemsChunkSize[m_MetaItemInsertedBufferIdx] = -1;
+                throw;
             }
 
             if (m_ItemsChunkSize[m_MetaItemInsertedBufferIdx] == -1)
