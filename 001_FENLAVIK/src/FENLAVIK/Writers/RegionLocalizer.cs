@@ -635,7 +635,7 @@ namespace _fenlaVik
         internal string GetOneOfLargestZoomimagesUID()
         {
             OptimizedMap Map;
-            if (!m_OptimizedMaps.TryGetValue(0, out Map))
+            if (m_OptimizedMaps == null || !m_OptimizedMaps.TryGetValue(0, out Map))
             {
                 Map = GetLimitedTemporalCustomMapByUnknownData();
             }
@@ -645,7 +645,7 @@ namespace _fenlaVik
         internal string[] GetZoomInstanceUIDs(int Zoomlevel)
         {
             OptimizedMap Map;
-            if (!m_OptimizedMaps.TryGetValue(Zoomlevel, out Map))
+            if (m_OptimizedMaps == null || !m_OptimizedMaps.TryGetValue(Zoomlevel, out Map))
             {
                 Map = GetLimitedTemporalCustomMapByUnknownData(Zoomlevel);
             }
