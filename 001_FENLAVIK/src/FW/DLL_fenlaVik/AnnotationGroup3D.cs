@@ -43,7 +43,7 @@ namespace _fenlaVik
         {
             var coords = new double[2] { X, Y };
             var zcoords = new double[1] { Z };
-            AddAnnotationData(GraphicType.POINT, coords, zcoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POINT, coords, zcoords, LineColor, Measurements, OnOpticalPaths);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace _fenlaVik
         {
             var coords = new double[8] { TopLeftX, TopLeftY, TopRightX, TopRightY, BottomRightX, BottomRightY, BottomLeftX, BottomLeftY };
             var zcoords = new double[4] { TopLeftZ, TopRightZ, BottomRightZ, BottomLeftZ };
-            AddAnnotationData(GraphicType.RECTANGLE, coords, zcoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.RECTANGLE, coords, zcoords, LineColor, Measurements, OnOpticalPaths);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace _fenlaVik
         public void AddClosedPolygon(double[] FlatPixelCoords, double[] ZCoords, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null)
         {
             WSIAnnotations.CheckParameterCountByDimension(FlatPixelCoords.Length, true);
-            AddAnnotationData(GraphicType.POLYGON, FlatPixelCoords, ZCoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POLYGON, FlatPixelCoords, ZCoords, LineColor, Measurements, OnOpticalPaths);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace _fenlaVik
         public void AddOpenPolygon(double[] FlatPixelCoords, double[] ZCoords, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null)
         {
             WSIAnnotations.CheckParameterCountByDimension(FlatPixelCoords.Length, true);
-            AddAnnotationData(GraphicType.POLYLINE, FlatPixelCoords, ZCoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POLYLINE, FlatPixelCoords, ZCoords, LineColor, Measurements, OnOpticalPaths);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace _fenlaVik
         {
             var coords = new double[4] { X1, Y1, X2, Y2 };
             var zcoords = new double[2] { Z1, Z2 };
-            AddAnnotationData(GraphicType.POLYLINE, coords, zcoords, LineColor, new Measurement[1] { new Measurement(null, null, null, true) });
+            AddAnnotationData(GraphicType.POLYLINE, coords, zcoords, LineColor, new Measurement[1] { new Measurement(null, null, null, true) }, OnOpticalPaths);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace _fenlaVik
         {
             var coords = new double[8] { MajorX1, MajorY1, MajorX2, MajorY2, MinorX1, MinorY1, MinorX2, MinorY2 };
             var zcoords = new double[4] { MajorZ1, MajorZ2, MinorZ1, MinorZ2 };
-            AddAnnotationData(GraphicType.ELLIPSE, coords, zcoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.ELLIPSE, coords, zcoords, LineColor, Measurements, OnOpticalPaths);
         }
 
         public Annotation3D[] GetAnnotations()
@@ -148,8 +148,8 @@ namespace _fenlaVik
             return GetAnnotationExpressionElements().Cast<Annotation3D>().ToArray();
         }
 
-        private void AddAnnotationData(GraphicType GraphicType, double[] FlatCoords, double[] ZMicrometerCoords, Color LineColor, Measurement[] Measurements = null) =>
-            AddAnnotationData(new Annotation3D(GraphicType, FlatCoords, ZMicrometerCoords, LineColor, Measurements));
+        private void AddAnnotationData(GraphicType GraphicType, double[] FlatCoords, double[] ZMicrometerCoords, Color LineColor, Measurement[] Measurements = null, string[] OnOpticalPaths = null) =>
+            AddAnnotationData(new Annotation3D(GraphicType, FlatCoords, ZMicrometerCoords, LineColor, Measurements, OnOpticalPaths));
     }
 
 }
