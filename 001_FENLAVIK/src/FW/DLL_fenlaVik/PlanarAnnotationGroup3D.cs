@@ -29,42 +29,42 @@ namespace _fenlaVik
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             var coords = new double[2] { X, Y };
-            AddAnnotationData(GraphicType.POINT, coords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POINT, coords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddRectangle(double TopLeftX, double TopLeftY, double TopRightX, double TopRightY, double BottomRightX, double BottomRightY, double BottomLeftX, double BottomLeftY, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null,
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             var coords = new double[8] { TopLeftX, TopLeftY, TopRightX, TopRightY, BottomRightX, BottomRightY, BottomLeftX, BottomLeftY };
-            AddAnnotationData(GraphicType.RECTANGLE, coords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.RECTANGLE, coords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddClosedPolygon(double[] FlatPixelCoords, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null,
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             WSIAnnotations.CheckParameterCountByDimension(FlatPixelCoords.Length, true);
-            AddAnnotationData(GraphicType.POLYGON, FlatPixelCoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POLYGON, FlatPixelCoords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddOpenPolygon(double[] FlatPixelCoords, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null,
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             WSIAnnotations.CheckParameterCountByDimension(FlatPixelCoords.Length, true);
-            AddAnnotationData(GraphicType.POLYLINE, FlatPixelCoords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.POLYLINE, FlatPixelCoords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddLinearMeasurement(double X1, double Y1, double X2, double Y2, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null,
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             var coords = new double[4] { X1, Y1, X2, Y2 };
-            AddAnnotationData(GraphicType.POLYLINE, coords, LineColor, new Measurement[1] { new Measurement(null, null, null, true) });
+            AddAnnotationData(GraphicType.POLYLINE, coords, LineColor, OnOpticalPaths, new Measurement[1] { new Measurement(null, null, null, true) }, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddEllipse(double MajorX1, double MajorY1, double MajorX2, double MajorY2, double MinorX1, double MinorY1, double MinorX2, double MinorY2, Color LineColor, string Label = null, string Note = null, string[] OnOpticalPaths = null, Measurement[] Measurements = null,
             bool IsAppliedtoAllZPlanes = true, double FromCommonZ = 0, double ToCommonZ = 0)
         {
             var coords = new double[8] { MajorX1, MajorY1, MajorX2, MajorY2, MinorX1, MinorY1, MinorX2, MinorY2 };
-            AddAnnotationData(GraphicType.ELLIPSE, coords, LineColor, Measurements);
+            AddAnnotationData(GraphicType.ELLIPSE, coords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ);
         }
 
         public void AddTMAMarker(double X, double Y, double ROuter, double R, Color LineColor, string Label = null, string Note = null)
@@ -103,8 +103,9 @@ namespace _fenlaVik
 
         public double GroupToCommonZ { get; set; }
 
-        private void AddAnnotationData(GraphicType GraphicType, double[] FlatCoords, Color LineColor, Measurement[] Measurements = null) =>
-            AddAnnotationData(new PlanarAnnotation3D(GraphicType, FlatCoords, LineColor, Measurements: Measurements));
+        private void AddAnnotationData(GraphicType GraphicType, double[] FlatCoords, Color LineColor, string[] OnOpticalPaths, Measurement[] Measurements,
+            bool IsAppliedtoAllZPlanes, double FromCommonZ, double ToCommonZ) =>
+            AddAnnotationData(new PlanarAnnotation3D(GraphicType, FlatCoords, LineColor, OnOpticalPaths, Measurements, IsAppliedtoAllZPlanes, FromCommonZ, ToCommonZ));
 
     }
 
