@@ -140,6 +140,7 @@ namespace _fenlaVik {
                 fileTarget.BaseFileName = Path.GetFileNameWithoutExtension(tempFilename);
                 fileTarget.FileExtension = Path.GetExtension(tempFilename);
                 fileTarget.UseInstanceNumber = fileTarget.UseInConcatenationNumber = InConcatenationNumber == -1 ? false : true;
+                fileTarget.UseInstanceUID = true;
                 tempFilePath = fileTarget.Write(Data, imageIndex, TransferSyntax,
                    ImageFlavorName,
                    InstanceOrderNumber, InstanceUID, InConcatenationNumber, ConcatenationUID, false);
@@ -155,7 +156,8 @@ namespace _fenlaVik {
                 }
                 UploadFile(Uri + @"/studies", tempFilePath, Data.InstanceUID, this.Username, this.Password).Wait();
                
-            } catch {
+            } catch (Exception ex) {
+                LastException = ex;
                 CleanUp();
                 CleanStaticMembers();
             }
