@@ -167,7 +167,7 @@ namespace _fenlaVik
                 if (m_IsToBeStopped)
                     return false;
 
-                if (m_ReferencedImageNavigationModule.FrameReferenceCount > 0)
+                if (m_ReferencedImageNavigationModule?.FrameReferenceCount > 0)
                     throw new InvalidOperationException("All frame references should have been written!");
 
                 lock (m_StopSyncObj)
@@ -260,7 +260,7 @@ namespace _fenlaVik
 
         internal void OnFrameAdded(object sender, FrameAddedEventArgs e)
         {
-            lock (m_FrameSyncObj)
+            lock (m_FrameMetadataSyncObj)
             {
                 ++m_OriginFramesGotCount;
 
