@@ -58,7 +58,7 @@ namespace _fenlaVik
                 throw new InvalidOperationException("Stretching is not supported yet!");
 
             Array.Copy(buffer, offset, m_Content, GetPosition(), count);
-            Position = GetPosition() + count;
+            Position = GetPosition(IsExternalCaller: true) + count;
 
         }
 
@@ -75,7 +75,7 @@ namespace _fenlaVik
                 ReturnValue = (int)(m_Length - GetPosition());
      
             Array.Copy(m_Content, GetPosition(), buffer, offset, ReturnValue);
-            Position = GetPosition() + (ReturnValue == 0 ? 1 : ReturnValue - m_CheatOffset);
+            Position = GetPosition(IsExternalCaller: true) + ReturnValue;
 
             return ReturnValue;
         }
@@ -107,24 +107,24 @@ namespace _fenlaVik
                     if (Position + offset >= m_Length)
                         throw new InvalidOperationException("Seeking after the end of the stream!");
 
-                    else this.Position = GetPosition() + offset;
+                    else this.Position = GetPosition(IsExternalCaller: true) + offset;
                     break;
 
 
                 case SeekOrigin.End:
-                    if (Position + offset < 0)
+                    if (Length + offset < 0)
                         throw new IOException("Seeking before the beginning of the stream!");
 
                     else if (offset > 0)
                         throw new InvalidOperationException("Seeking after the end of the stream!");
 
-                    else this.Position = GetPosition() + offset;
+                    else this.Position = Length + offset;
                     break;
 
                 default:
                     throw new ArgumentException("Invalid SeekOrigin constant!");
             }
-            return returnValue - m_CheatOffset;
+            return Position;
         }
 
         public override void Flush()
