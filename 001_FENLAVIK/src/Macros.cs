@@ -432,8 +432,8 @@ namespace _fenlaVik.CTDicom.DICOMModules
 
             private void CheckParameters()
             {
-                if (RescaleType != RescaleTypes.US)
-                    throw new CTXmlContentException("Enhanced CT image Rescale Type value must be Unspecified (US)!");
+                if (RescaleType != RescaleTypes.HU && RescaleType != RescaleTypes.US)
+                    throw new CTXmlContentException("Enhanced CT image Rescale Type value must be Hounsfield Units (HU) or Unspecified (US)!");
             }
         }
 
