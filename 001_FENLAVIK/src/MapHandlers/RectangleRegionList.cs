@@ -310,7 +310,7 @@ namespace _fenlaVik.MapHandlers
                     return pos;
                 if (m_PrevHitRegion.ComparePos(ScanmapX, ScanmapY) < 0)
                 {
-                    min = m_PrevHitRegionIndex + 1;
+                    min = m_PrevHitRegion.Area == 0 ? 0 : m_PrevHitRegionIndex + 1;
                     max = m_RegionList.Count - 1;
                 }
                 else
