@@ -814,7 +814,7 @@ namespace _fenlaVik
                 {
                     return JPEGPicture;
                 }
-                SegmentLength += (JPEGPicture[Ptr] << 8) | JPEGPicture[Ptr + 1];
+                SegmentLength = (JPEGPicture[Ptr] << 8) | JPEGPicture[Ptr + 1];
                 APP0StartOffset += SegmentLength + 2;
             }
             if ((APP0StartOffset < 0) || ((APP0StartOffset + 1) >= JPEGPicture.Length))
