@@ -448,19 +448,12 @@ namespace _fenlaVik.MapHandlers
 
       UInt32 lShortZStack = 0;
 
-      if (!m_WasPrevOrdinalNumberFromExtendedPlain && (ZStack == (-1)) || m_WasPrevOrdinalNumberFromExtendedPlain && (ZStack >= 0))
-      {//Reset base
-        m_CurrentConcatenationIndex = 0;
-        m_CurrentTileOrdinalnumberLowValue = 0;
-      }
-
       List<KeyValuePair<String, UInt32>> lInstanceTileCounts;
       UInt32 lMult = m_ChannelMultiplier;
       UInt32 lXYMult = m_XYMultiplier;
 
       if (ZStack >= 0)//Simple volume
       {
-        m_WasPrevOrdinalNumberFromExtendedPlain = false;
         lInstanceTileCounts = m_InstanceTileCounts;
         lShortZStack = (m_ZDirection > 0) ? (UInt32) (m_ZCoords.Length - ZStack - 1) : (UInt32)(ZStack);
       }
@@ -472,7 +465,6 @@ namespace _fenlaVik.MapHandlers
         if ((m_XDimIdx < m_ZDimIdx) && (m_YDimIdx < m_ZDimIdx))
           lXYMult = lXYMult / m_DimDiffValueCount[m_ZDimIdx];
 
-        m_WasPrevOrdinalNumberFromExtendedPlain = true;
         lInstanceTileCounts = m_ExtendedFocusInstanceTileCounts;
       }
 
@@ -485,6 +477,13 @@ namespace _fenlaVik.MapHandlers
 
       lock (m_InstancerelativeTileOrdinalnumberCalcSync)
       {
+        if (!m_WasPrevOrdinalNumberFromExtendedPlain && (ZStack == (-1)) || m_WasPrevOrdinalNumberFromExtendedPlain && (ZStack >= 0))
+        {//Reset base
+          m_CurrentConcatenationIndex = 0;
+          m_CurrentTileOrdinalnumberLowValue = 0;
+        }
+        m_WasPrevOrdinalNumberFromExtendedPlain = (ZStack < 0);
+
         while (true)
         {
           KeyValuePair<String, UInt32> lCounterPair = lInstanceTileCounts[(Int32) m_CurrentConcatenationIndex];
