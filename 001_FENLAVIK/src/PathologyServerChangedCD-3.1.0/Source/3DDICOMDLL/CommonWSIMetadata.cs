@@ -707,11 +707,15 @@ namespace _fenlaVik
                         ContentMapping.SNOMEDSpeciesTable[PatientSpeciesCodeSequence].CreateDicomDataset());
                     DataSet.Set(Keyword.PatientSpeciesCodeSequence, PatientSpeciesCodeSQClip);
                 }
-                PatientBreedCodeSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.PatientBreedCodeSequence); //Empty sequence by default
-                PatientBreedDescription = "";
-                BreedRegistrationSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.BreedRegistrationSequence); //Empty sequence by default
+                if (PatientBreedCodeSequence == null)
+                    PatientBreedCodeSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.PatientBreedCodeSequence); //Empty sequence by default
+                if (PatientBreedDescription == null)
+                    PatientBreedDescription = "";
+                if (BreedRegistrationSequence == null)
+                    BreedRegistrationSequence = __WrapperFactory.Instance.NewDcmSequence(Keyword.BreedRegistrationSequence); //Empty sequence by default
                 ResponsiblePerson = null;
-                ResponsibleOrganization = "";
+                if (ResponsibleOrganization == null)
+                    ResponsibleOrganization = "";
             }
         }
 
