@@ -50,6 +50,8 @@ namespace _fenlaVik
                 m_StartSendEvent.WaitOne();
                 this.SendFromQueue();
                 m_StartSendEvent.Reset();
+                if (!m_Queues.IsEmpty)
+                    m_StartSendEvent.Set();
                 if (m_terminateIfEmpty)
                 {
                     if (m_Queues.IsEmpty)
