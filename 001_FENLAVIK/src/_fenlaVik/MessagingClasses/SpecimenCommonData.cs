@@ -351,7 +351,8 @@ namespace _fenlaVik
                 if (LocationOfSpecimenXoffsets == null || LocationOfSpecimenYoffsets == null || 
                     LocationOfSpecimenXoffsets.Length == 0 || LocationOfSpecimenYoffsets.Length == 0)
                 {
-                    SpecimenIdentifiers[0] = ReduceLOStringWithWM1(SpecimenIdentifiers[0], "MD5SpecimenIdentifier=");
+                    if (SpecimenIdentifiers != null && SpecimenIdentifiers.Length > 0 && SpecimenIdentifiers[0] != null)
+                        SpecimenIdentifiers[0] = ReduceLOStringWithWM1(SpecimenIdentifiers[0], "MD5SpecimenIdentifier=");
                     return; //No need to check in the loop
                 }
             }
@@ -369,7 +370,8 @@ namespace _fenlaVik
             #region Find the maximum specifed specimen number
             for (int i = 0; i < SpecifiedSpecimenNumber; i++)
             {
-                SpecimenIdentifiers[i] = ReduceLOStringWithWM1(SpecimenIdentifiers[i], "MD5SpecimenIdentifier=");
+                if (SpecimenIdentifiers != null && i < SpecimenIdentifiers.Length && SpecimenIdentifiers[i] != null)
+                    SpecimenIdentifiers[i] = ReduceLOStringWithWM1(SpecimenIdentifiers[i], "MD5SpecimenIdentifier=");
                 if (LocationOfSpecimenXoffsets == null || i > LocationOfSpecimenXoffsets.Length - 1)
                 {
                     if (VisualMarkingOfSpecimens == null || i > VisualMarkingOfSpecimens.Length - 1 || string.IsNullOrEmpty(VisualMarkingOfSpecimens[i]))
