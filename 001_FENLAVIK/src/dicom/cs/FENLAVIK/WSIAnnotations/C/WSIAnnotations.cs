@@ -275,10 +275,6 @@ namespace _fenlaVik
                         }
                         Group.AnnotationIndexList.Add(_pair.Key, _indexLists);
                     }
-                    else
-                    {
-                        Group.AnnotationIndexList = null;
-                    }
                     Group.GroupMeasurements.Add(_pair.Key, new List<Measurement>());
                 }
             }
@@ -331,11 +327,11 @@ namespace _fenlaVik
                     {
                         MeasurementCodes _codes = new MeasurementCodes(_measurement.ConceptName, _measurement.Unit);
                         Group.GroupMeasurements[_codes].Add(_measurement);
-                        if (Group.AnnotationIndexList != null)
+                        if (Group.AnnotationIndexList != null && Group.AnnotationIndexList.TryGetValue(_codes, out List<uint>[] _partialIndexLists))
                         {
                             for (int iv = 0; iv < _measurement.Values.Length; iv++)
                             {
-                                Group.AnnotationIndexList[_codes][iv].Add(ia + 1);
+                                _partialIndexLists[iv].Add(ia + 1);
                             }
                         }
                     }
@@ -560,7 +556,7 @@ namespace _fenlaVik
                             for (int ia = 1; ia <= _firstIndices.Length; ia++)
                             {
                                 GraphicTypes.Add(_graphicType);
-                                uint _end = (uint)(ia < _firstIndices.Length ? (int)_firstIndices[ia] - 1 : _coords.Length);
+                                uint _end = (uint)(ia < _firstIndices.Length ? ((int)_firstIndices[ia] - 1) * (int)_tupleSize : _coords.Length);
                                 long _span = (long)_end - _coordIndex;
                                 _xy = new double[_span + (_graphicType == GraphicType.POLYGON ? 2 : 0) - (_tupleSize == 3 ? _span / _tupleSize : 0)];
                                 XYCoords.Add(_xy);
@@ -1035,6 +1031,10 @@ namespace _fenlaVik
                     {
                         _collisions++;
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
             }
             while (_collisions <= 3);
@@ -1064,7 +1064,7 @@ namespace _fenlaVik
             UpdateHeaderAttributesForNewVersion(false, true, NewSeriesUID, NewSeriesNumber, NewContentIdentification);
             MergeAttrsTo(DataSet, DataSet);
             DicomNodeTarget _target = new DicomNodeTarget(NameOrIP, Port, ThisAET, CalledAET, 1, true, false, false, null);
-            DataSet.Set<string>(Keyword.SOPClassUID, "1.2.840.10008.5.1.4.1.1.88.35");
+            DataSet.Set<string>(Keyword.SOPClassUID, c_WholeSlideAnnotationsSOPClassUID);
             _target.Write(DataSet, -2, TypeHelper.WSIUsableTransferSyntaxesTable[WSITransferSyntaxes.ExplicitVRLittleEndian], "", 0, "");
         }
 
@@ -2343,7 +2343,7 @@ namespace _fenlaVik
             IList<MeasurementCodes> AllMeasurementCodes;
             if (Measurements != null)
             {
-                IList<MeasurementCodes> __allMeasurementCodes = new List<MeasurementCodes>() { new MeasurementCodes(null, null) };
+                IList<MeasurementCodes> __allMeasurementCodes = Measurements.Select(m => new MeasurementCodes(m.ConceptName, m.Unit)).ToList();
                 AllMeasurementCodes = __allMeasurementCodes;
             }
             else
@@ -2351,9 +2351,10 @@ namespace _fenlaVik
                 AllMeasurementCodes = GroupSource.GroupMeasurements.Keys;
             }
 
+            int _measurementIndex = -1;
             foreach (var MeasurementCode in AllMeasurementCodes)
             {
-                var _measurement = Measurements == null ? new Measurement(MeasurementCode.ConceptName, MeasurementCode.Unit, null, GroupSource.GroupMeasurements.Values[0][0].IsOwnLinearMeasurement) : Measurements[0];
+                var _measurement = Measurements == null ? new Measurement(MeasurementCode.ConceptName, MeasurementCode.Unit, null, GroupSource.GroupMeasurements.Values[0][0].IsOwnLinearMeasurement) : Measurements[++_measurementIndex];
                 IDictionary<Keyword, object> _measurementItem = new SortedList<Keyword, object>();
                 _measurementSequence.Add(_measurementItem);
 
@@ -2392,7 +2393,7 @@ namespace _fenlaVik
                         _temp.Clear();
                         if (GroupSource.AnnotationIndexList != null && GroupSource.AnnotationIndexList.TryGetValue(MeasurementCode, out var _genAnnIndx))
                         {
-                            _valueItem.Add(Keyword.AnnotationIndexList, _genAnnIndx[_genIndex]);
+                            _valueItem.Add(Keyword.AnnotationIndexList, _genAnnIndx[_genIndex].ToArray());
                         }
                         _genIndex++;
                         _valueSequence.Add(_valueItem);
@@ -2926,18 +2927,13 @@ namespace _fenlaVik
             double _lastTx, _lastTy;
             _lastTx = _tx = Cords[0] = (Cords[0] * XResolutionInMicrometer) / 1000;
             _lastTy = _ty = Cords[1] = (Cords[1] * YResolutionInMicrometer) / 1000;
-            // Note: this will skip zero length lines before transforming them from native to um
-            for (int i = 2; i < Length; i++)
+            // Note: zero length lines are kept and transformed from native to um as well
+            for (int i = 2; i < Cords.Length - 1; i++)
             {
                 _tx = (Cords[i] * XResolutionInMicrometer) / 1000;
                 _ty = (Cords[i + 1] * YResolutionInMicrometer) / 1000;
-                if (_lastTx != _tx || _lastTy != _ty)
-                {
-                    _lastTx = _tx;
-                    _lastTy = _ty;
-                    Cords[i] = _tx;
-                    Cords[++i] = _ty;
-                }
+                Cords[i] = _tx;
+                Cords[++i] = _ty;
             }
 
             return Cords;
@@ -2960,7 +2956,7 @@ namespace _fenlaVik
                 }
                 Length -= GetZeroLengthLinesCount3D(CordsInPixel, ZCoords) << 1;
             }
-            double[] AllOnmmCoords = new double[Length + ZCoords.Length];
+            double[] AllOnmmCoords = new double[Length + (Length >> 1)];
 
             double _tx, _ty, _tz;
             _tx = AllOnmmCoords[0] = (CordsInPixel[0] * XResolutionInMicrometer) / 1000;
@@ -2968,7 +2964,7 @@ namespace _fenlaVik
             _tz = AllOnmmCoords[2] = ZCoords[0];
 
             int HelperIndex = 2;
-            for (int i = 2; i < Length; i += 2)
+            for (int i = 2; i < CordsInPixel.Length && HelperIndex < AllOnmmCoords.Length - 1; i += 2)
             {
                 var _ntx = (CordsInPixel[i] * XResolutionInMicrometer) / 1000;
                 var _nty = (CordsInPixel[i + 1] * YResolutionInMicrometer) / 1000;
