@@ -17,6 +17,8 @@ namespace _fenlaVik.VRs
                 else
                     idx = len + 1;
             }
+            if ((ulong)(value.Length - idx) > maxElemLength)
+                throw new System.ArgumentException("Value is too long for" + typeName + "Value Representation");
             m_Value = value;
         }
 
