@@ -415,7 +415,8 @@ namespace Converter
                     {
                         if (c.swActionForInputSlideOfWarningConversions == 1)
                         {
-                            DeleteInput(c);
+                            if (CheckIfCanDeleteWithWarning(c))
+                                DeleteInput(c);
                         }
                         else if (c.swActionForInputSlideOfWarningConversions == 2)
                         {
