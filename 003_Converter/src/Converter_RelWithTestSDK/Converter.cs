@@ -178,7 +178,7 @@ namespace Converter
                     if (this.chbxServerDirectFolder.IsChecked.GetValueOrDefault())
                     {
                         Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputservertype = 0;
-                        Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputserverfolder = this.m_folderdataSelected.id;
+                        Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputserverfolder = this.m_folderdataSelected?.id ?? "";
                     }
                     else
                     {

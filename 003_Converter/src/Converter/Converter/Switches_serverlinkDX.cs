@@ -206,7 +206,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputservertype = 0;
-                                DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputserverfolder = m_folderdataSelected.id;
+                                DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -236,6 +236,8 @@ namespace Converter
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsURL = getDicomStowRsURL();
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsUserName = getDicomStowRsUserName();
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsPassword = Convert.ToBase64String(PasswordProtection.Protect(getDicomStowRsPassword()));
+                        DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsSendingThreadLimit = getDicomStowRsSendingThreadLimit();
+                        DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsPerformHardStop = getDicomStowRsPerformHardStop();
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_DicomStowRsTimeout = getDicomStowRsTimeout();
                         DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputtype = 3;
                     }

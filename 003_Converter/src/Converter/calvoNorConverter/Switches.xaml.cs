@@ -44,7 +44,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonMrxsInput.Default.DirMonMrxsInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonMrxsInput.Default.DirMonMrxsInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -146,7 +146,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonDicomInput.Default.DirMonDicomInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonDicomInput.Default.DirMonDicomInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonDicomInput.Default.DirMonDicomInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -201,7 +201,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonISyntaxInput.Default.DirMonISyntaxInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -252,7 +252,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonAperioInput.Default.DirMonAperioInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonAperioInput.Default.DirMonAperioInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonAperioInput.Default.DirMonAperioInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -303,7 +303,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -357,7 +357,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -408,7 +408,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -458,7 +458,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonTiffInput.Default.DirMonTiffInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonTiffInput.Default.DirMonTiffInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonTiffInput.Default.DirMonTiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {
@@ -510,7 +510,7 @@ namespace Converter
                         if (chbxServerDirectFolder.IsChecked == true)
                         {
                             DirMonImageInput.Default.DirMonImageInput_outputservertype = (int)ServerFolderType.SFT_CCFOLDER;
-                            DirMonImageInput.Default.DirMonImageInput_outputserverfolder = m_folderdataSelected.id;
+                            DirMonImageInput.Default.DirMonImageInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                         }
                         else
                         {

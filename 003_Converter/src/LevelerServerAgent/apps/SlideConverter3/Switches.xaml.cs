@@ -65,7 +65,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.AperioInput.Default.AperioInput_outputservertype = 0;
-                                Converter.DefaultParameters.AperioInput.Default.AperioInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.AperioInput.Default.AperioInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -119,7 +119,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.HamamatsuInput.Default.HamamatsuInput_outputservertype = 0;
-                                Converter.DefaultParameters.HamamatsuInput.Default.HamamatsuInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.HamamatsuInput.Default.HamamatsuInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -176,7 +176,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.OmeTiffInput.Default.OmeTiffInput_outputservertype = 0;
-                                Converter.DefaultParameters.OmeTiffInput.Default.OmeTiffInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.OmeTiffInput.Default.OmeTiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -230,7 +230,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.RocheTiffInput.Default.RocheTiffInput_outputservertype = 0;
-                                Converter.DefaultParameters.RocheTiffInput.Default.RocheTiffInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.RocheTiffInput.Default.RocheTiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -283,7 +283,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.TiffInput.Default.TiffInput_outputservertype = 0;
-                                Converter.DefaultParameters.TiffInput.Default.TiffInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.TiffInput.Default.TiffInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -338,7 +338,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.ImageInput.Default.ImageInput_outputservertype = 0;
-                                Converter.DefaultParameters.ImageInput.Default.ImageInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.ImageInput.Default.ImageInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -393,7 +393,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.MrxsInput.Default.MrxsInput_outputservertype = 0;
-                                Converter.DefaultParameters.MrxsInput.Default.MrxsInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.MrxsInput.Default.MrxsInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -501,7 +501,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.ISyntaxInput.Default.ISyntaxInput_outputservertype = 0;
-                                Converter.DefaultParameters.ISyntaxInput.Default.ISyntaxInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.ISyntaxInput.Default.ISyntaxInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -556,7 +556,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.DicomInput.Default.DicomInput_outputservertype = 0;
-                                Converter.DefaultParameters.DicomInput.Default.DicomInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.DicomInput.Default.DicomInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
@@ -615,7 +615,7 @@ namespace Converter
                             if (chbxServerDirectFolder.IsChecked == true)
                             {
                                 Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputservertype = 0;
-                                Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputserverfolder = m_folderdataSelected.id;
+                                Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputserverfolder = m_folderdataSelected?.id ?? "";
                             }
                             else
                             {
