@@ -304,6 +304,8 @@ namespace ConverterService
 
                 foreach (Tuple<string, string, int, List<string>, bool> itSlide in m_aBuffers[iCurReadBuffer])
                 {
+                    try
+                    {
                     bool bContentReady = true;
                     bool bApplicableForSlideAddedInvocation = true;
 
@@ -574,6 +576,11 @@ namespace ConverterService
                             InvokeSlideAddedAction(strSlideNameCur, eSlideFormat);
                         }
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        ErrorLogSingleton.Instance.AddExceptionToLogFile(CallerInfo.GetCurrent(), ex);
+                    }
                 } // Loop over all new slides in read buffer.
 
 
@@ -827,6 +834,9 @@ namespace ConverterService
 
         public void Dispose()
         {
+            m_Watcher.Created -= FileSystemWatcher_Created;
+            m_bEnabled = false;
+            CancelAndDestroyWorkerThread();
             m_Watcher.Dispose();
             m_FormatChecker.Dispose();
             m_bwWorkerThread?.Dispose();
