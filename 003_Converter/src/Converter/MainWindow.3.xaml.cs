@@ -260,6 +260,12 @@ namespace Converter
 
                     // Prepare for File
                     destSlidePath = Path.Combine(destFolder, Path.GetFileName(srcSlideDirectory));
+                    string destSlidePathBeforeRename = destSlidePath;
+                    renamed = c.ListInputSlideFilesToHandle != null && c.ListInputSlideFilesToHandle.Any(f => File.Exists(Path.Combine(destSlidePathBeforeRename, f)));
+                    if (renamed)
+                    {
+                        AddTimeStamp(ref destSlidePath);
+                    }
                     if (!Directory.Exists(destSlidePath))
                     {
                         Directory.CreateDirectory(destSlidePath);
@@ -286,12 +292,6 @@ namespace Converter
                             string src = Path.Combine(srcSlideDirectory, file);
                             string dest = Path.Combine(destSlidePath, file);
 
-                            renamed = File.Exists(dest);
-                            if (renamed)
-                            {
-                                AddTimeStamp(ref destSlidePath); // !! In case path is changed it invalidates the preceding combination of dest
-                            }
-
                             // In case of slide name check above changed the folder we need to check if it exists and create it if needed
                             if (!Directory.Exists(destSlidePath))
                             {
@@ -317,6 +317,7 @@ namespace Converter
                                     c.Status = ConvertStatus.Warning;
 
                                 AddWarningText(c, XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, RESOURCES.labelWarningInputMovedAndRenamed));
+                                renamed = false;
                             }
                         }
                     }
@@ -335,6 +336,14 @@ namespace Converter
                                  File.Copy(sourceFilePath, destFilePath);
                                  File.Delete(sourceFilePath);
                             }
+                        }
+                        foreach (string sourceDirPath in Directory.GetDirectories(srcSlideDirectory, "*", SearchOption.TopDirectoryOnly))
+                        {
+                            string destDirPath = System.IO.Path.Combine(destSlidePath, System.IO.Path.GetFileName(sourceDirPath));
+                            if (srcDriveLetter == destDriveLetter)
+                                Directory.Move(sourceDirPath, destDirPath);
+                            else
+                                ConverterHelperWrapper.MoveFolder(sourceDirPath, destDirPath);
                         }
                         Directory.Delete(srcSlideDirectory, true);
                     }                       
