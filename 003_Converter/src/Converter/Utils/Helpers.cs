@@ -13,7 +13,7 @@ namespace Converter
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
             ComboBoxItem? cb = container.GetVisualParent<ComboBoxItem>();
-            return (VisualTreeHelper.GetParent(container) != null) ? SelectedTemplate:
+            return (cb == null) ? SelectedTemplate:
                 DropDownTemplate;
         }
     }
