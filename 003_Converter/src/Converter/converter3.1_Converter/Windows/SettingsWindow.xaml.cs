@@ -713,15 +713,22 @@ namespace Converter
 
         private void emptyLogFolder()
         {
-            DirectoryInfo di = new(txtLog.Text);
+            try
+            {
+                DirectoryInfo di = new(txtLog.Text);
 
-            foreach (FileInfo file in di.GetFiles())
-            {
-                file.Delete();
+                foreach (FileInfo file in di.GetFiles())
+                {
+                    file.Delete();
+                }
+                foreach (DirectoryInfo dir in di.GetDirectories())
+                {
+                    dir.Delete(true);
+                }
             }
-            foreach (DirectoryInfo dir in di.GetDirectories())
+            catch (Exception ex)
             {
-                dir.Delete(true);
+                Console.WriteLine(ex.Message);
             }
         }
 
