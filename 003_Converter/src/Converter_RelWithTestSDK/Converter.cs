@@ -200,6 +200,8 @@ namespace Converter
                     Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsURL = this.getDicomStowRsURL();
                     Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsUserName = this.getDicomStowRsUserName();
                     Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsPassword = Convert.ToBase64String(PasswordProtection.Protect(this.getDicomStowRsPassword()));
+                    Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsSendingThreadLimit = this.getDicomStowRsSendingThreadLimit();
+                    Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsPerformHardStop = this.getDicomStowRsPerformHardStop();
                     Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_DicomStowRsTimeout = this.getDicomStowRsTimeout();
                     Converter.DefaultParameters.ServerLinkMrxsInputRX.Default.ServerLinkMrxsInputRX_outputtype = 3;
                 }
