@@ -134,7 +134,7 @@ namespace Converter
                     if (!foundconnection)
                     {
                         this.IsLoggedIn = false;
-                        ((MainWindow)this.m_wndParent).setLocalView();
+                        (this.m_wndParent as MainWindow)?.setLocalView();
                         this.m_wndParent.Opacity = 1;
                         return null;
                     }
@@ -142,7 +142,7 @@ namespace Converter
                 }
                 else
                 {
-                    ((MainWindow)this.m_wndParent).setLocalView();
+                    (this.m_wndParent as MainWindow)?.setLocalView();
                     this.m_wndParent.Opacity = 1;
                     return null;
                 }
