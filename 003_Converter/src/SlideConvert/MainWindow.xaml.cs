@@ -603,9 +603,10 @@ namespace Converter
                 foreach (Command del in toDelete)
                 {
 
+                    del.DeleteQueueNode();
                     m_Commands.Remove(del);
                 }
-                
+                QueueDocument.Instance.Save();
                 if (listFilesSelected.Items.Count == 0)
                 {
                     checkboxAllSelected.IsChecked = false;
