@@ -191,6 +191,7 @@ public class ConnectionPool
                         };
 
                         strFullServerNameOut = strServerName;
+                        strSessionIDOut = strSessionId;
 
                         lock (m_Lock)
                         {
@@ -199,6 +200,12 @@ public class ConnectionPool
 
                         selectedConnection = connectionHandler;
                     } // if(!isConnectionFound)
+                }
+                else
+                {
+                    Marshal.FinalReleaseComObject(connectionHandler);
+                    connectionHandler = null;
+                    eConnectionResultOut = ConnectionResult.WrongVersion;
                 }
             } // if(bestFitConnectionIndex < 0)
 
