@@ -63,11 +63,12 @@ namespace Converter
                     c_new.OutputFolder = foldername;
                     if ((c_new.InputFormat != SlideFormat.MRXS) && (switches.m_cmdEdit.OutputFormat == SlideFormat.MRXS))
                     {
+                        filename = Path.GetFileNameWithoutExtension(filename);
                         if ((c_new.InputSlide.annotationdata != null))
                         {
                             filename = filename + " - " + annotationName;
                         }
-                        c_new.OutputFile = (Path.Combine(foldername, Path.GetFileNameWithoutExtension(filename)));
+                        c_new.OutputFile = (Path.Combine(foldername, filename));
                     }
                     else
                     {
