@@ -1070,7 +1070,7 @@ internal static partial class Module1
 
     internal static unsafe int CancelCTWriter(CDicomCTWriter* s)
     {
-        UnwrapWSIWriter(*(void**)s).Cancel();
+        UnwrapCTWriter(*(void**)s).Cancel();
         return 0;
     }
 
