@@ -930,10 +930,10 @@ namespace FellowOakDicomAPIWrapper
         }
         private DicomDataset PrepareEOT(DicomDataset dataset, DicomWriteOptions options)
         {
-            if (options.GenerateExtendedOffsetTable && options.ForceBOT > 0 && !dataset.Contains(DicomTag.ExtendedOffsetTable))
+            if (options.GenerateExtendedOffsetTable && options.ForceBOT > 0)
             {
-                dataset.Add(new DicomEOT(DicomTag.ExtendedOffsetTable, options.ForceBOT));
-                dataset.Add(new DicomEOT(DicomTag.ExtendedOffsetTableLengths, options.ForceBOT));
+                dataset.AddOrUpdate(new DicomEOT(DicomTag.ExtendedOffsetTable, options.ForceBOT));
+                dataset.AddOrUpdate(new DicomEOT(DicomTag.ExtendedOffsetTableLengths, options.ForceBOT));
             }
             else
             {
