@@ -61,7 +61,8 @@ namespace FellowOakDicomAPIWrapper
                         OnSizeIncreased(DataSet.AccumulatedSizeChanges);
                         if (!IsStored)
                             m_NotStoredCount++;
-                        AddToInternalSequence(DataSet);
+                        else
+                            AddToInternalSequence(DataSet);
                     }
                     else if (!LastItem)
                         throw new InvalidOperationException("The item can only be null on concatenation boundary!");
