@@ -67,7 +67,10 @@ namespace DicomObjectsDicomAPIWrapper
             Item.OnDeletedFrom(this);
             bool removed = m_Items.Remove(Item);
             if (removed)
+            {
+                base.Remove(Item as DcmDataSet);
                 OnSizeDecreased(Item.AccumulatedSizeChanges);
+            }
             return removed;
         }
         internal DcmSequence(DicomObjects.DicomDataSetCollection WrappedSQ)
@@ -115,8 +118,12 @@ namespace DicomObjectsDicomAPIWrapper
             else
             {
                 for (int i = GetCount() - 1; i >= 0; --i)
+                {
+                    m_Items[i].OnDeletedFrom(this);
                     m_Items.RemoveAt(i);
+                }
                 m_Items.Clear();
+                base.Clear();
             }
             OnSizeDecreased(OverEstimatedSize - c_OverEstimatedAttributeOverheadSize);
             OverEstimatedSize = c_OverEstimatedAttributeOverheadSize;
@@ -126,8 +133,8 @@ namespace DicomObjectsDicomAPIWrapper
         protected internal void DeepCopyTo(DcmSequence NewSequence)
         {
             NewSequence.OverEstimatedSize = OverEstimatedSize;
-            foreach (var item in m_Items)
-                NewSequence.Add(item as DcmDataSet, true);
+            for (int i = 0; i < GetCount(); ++i)
+                NewSequence.Add(this[i], true);
         }
 
         private void Init()
