@@ -182,7 +182,7 @@ namespace DicomObjectsDicomAPIWrapper
             }
             else//Get size of existing element
             {
-                OldSize = GetAttrSize(Group, Element, Value);
+                OldSize = GetAttrSize(Group, Element, Dataset[Group, Element].Value);
             }
 
             if (Value is DcmSequence)
@@ -489,6 +489,7 @@ namespace DicomObjectsDicomAPIWrapper
                     return new DicomObjects.DicomImage();
                 });
                 newobj.m_WrappedDicomImage.DataSet = tmp.m_WrappedDataset;
+                newobj.m_WrappedDataset = tmp.m_WrappedDataset;
             }
             else
             {
