@@ -181,7 +181,7 @@ namespace _calvoNor.Localization.Xliff
                 var actualValue = GetStringSafely(name);
                 var value = !(arguments is { Length: > 0 })
                     ? actualValue ?? name
-                    : string.Format(_cachedCulture!, actualValue ?? name, arguments);
+                    : string.Format(_fixedCulture ?? CultureInfo.CurrentUICulture, actualValue ?? name, arguments);
                 return new LocalizedString(name, value, resourceNotFound: actualValue == null,
                     $"xliffBaseName={_resourcePath.XliffBaseName};originalResxName={_resourcePath.OriginalResxName}");
             }
