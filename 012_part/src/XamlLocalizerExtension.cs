@@ -68,7 +68,7 @@ public class XamlTranslationObject<T> : INotifyPropertyChanged where T : struct,
 
     private void App_AppCultureOverridePropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        PropertyChanged?.Invoke(sender, new(nameof(Translation)));
+        PropertyChanged?.Invoke(this, new(nameof(Translation)));
     }
 
     public string Translation => _objects is not null && _objects.Length > 0
