@@ -52,5 +52,26 @@ namespace Converter.Tests
             App.LoadParametersDirMonitor(c);
             Assert.Equal((FileType.FT_LOCAL, "/converted", SlideFormat.DICOM), (c.OutputType, c.OutputFolder, c.OutputFormat));
         }
+
+        [Fact]
+        public void AThrowingSlideHandlerDoesNotStopTheMonitoring()
+        {
+            string present = Slide("present.jpg");
+            var found = new BlockingCollection<string>();
+            using var monitor = new DirectoryMonitor
+            {
+                SlideAddedAction = (path, format, index, files, keep) => { found.Add(path); if (path == present) throw new IOException("queue full"); },
+                ReadInitialFolderContentOnEnable = true
+            };
+            monitor.MonitoredFolder = m_Folder;
+            monitor.MonitoredFormat = SlideFormat.JPG;
+            monitor.Enabled = true;
+
+            Assert.True(found.TryTake(out _, TimeSpan.FromSeconds(10)));
+            string added = Slide("added.jpg");
+            Assert.True(found.TryTake(out var got, TimeSpan.FromSeconds(10)));
+            monitor.Enabled = false;
+            Assert.Equal(added, got);
+        }
     }
 }
