@@ -40,6 +40,13 @@ namespace Converter.Tests
         }
 
         [Fact]
+        public void ABrandNewConnectionFromThePoolHandsOutItsSession()
+        {
+            SeClientConnectionHandler client = new ConnectionPool().ConnectServer(Server, "pathologist", "secret", false, 0, out _, out string session, out _);
+            Assert.Equal(SessionOf(client), session);
+        }
+
+        [Fact]
         public void ASlideOnTheServerGetsItsNameMetadataAndPath()
         {
             SeClientConnectionHandler client = ConnectionPoolSingleton.Instance.ConnectServer(Server, "pathologist", "secret", false, 0, out _, out _, out _);
