@@ -47,10 +47,11 @@ namespace Dicom.Targets.Tests
   <RescaleType>US</RescaleType>{Extra}
 </CTParameters>";
 
-        /// <summary>Writes 5 slices of 4 x 3 pixels, at most 2 frames an instance; slice n (from 1) is 8 bytes of n.</summary>
-        internal static void WriteVolume(ITarget Target, long CompressionType = 6, long CompressionFactor = 0)
+        /// <summary>Writes 5 slices of 4 x 3 pixels, by default at most 2 frames an instance; slice n (from 1) is 8 bytes of n.</summary>
+        internal static void WriteVolume(ITarget Target, long CompressionType = 6, long CompressionFactor = 0, string Parameters = null, long MaxFrameCountPerInstance = 2,
+                                         bool Anonymize = false)
         {
-            var writer = new DicomCTWriter(Target, Configuration(5), false, 4, 3, 2, 2, CompressionType, CompressionFactor, false);
+            var writer = new DicomCTWriter(Target, Parameters ?? Configuration(5), false, 4, 3, MaxFrameCountPerInstance, 2, CompressionType, CompressionFactor, Anonymize);
             for (int slice = 1; slice <= 5; slice++)
             {
                 writer.AddFrame(slice, Enumerable.Repeat((byte)slice, 8).ToArray());
@@ -94,6 +95,38 @@ namespace Dicom.Targets.Tests
                 }
             }
             Assert.Equal(5, slice);
+        }
+
+        [Fact]
+        public void AVolumeConfiguredWithoutRescaleTypeIsWrittenInHounsfieldUnitsWithItsCommonAnatomicRegion()
+        {
+            WriteVolume(new FileTarget(false, false, m_Folder) { BaseFileName = "ct", UseInstanceNumber = true },
+                        Parameters: Configuration(5, "<CommonAnatomicRegion>Neck_Chest_and_Abdomen</CommonAnatomicRegion>").Replace("<RescaleType>US</RescaleType>", ""));
+
+            string output = DcmDump.Run(Path.Combine(m_Folder, "ct_1.dcm")).Output;
+            Assert.Contains("(0028,1054) LO [HU]", output);
+            Assert.Contains("(0008,0100) SH [416152001]", output);
+        }
+
+        [Fact]
+        public void AVolumeOfFewerSlicesThanTheMaximumFrameCountIsWrittenAsOneInstance()
+        {
+            WriteVolume(new FileTarget(false, false, m_Folder) { BaseFileName = "ct", UseInstanceNumber = true }, MaxFrameCountPerInstance: 10);
+
+            IDcmDataSet instance = __WrapperFactory.Instance.NewDcmDataSet(Assert.Single(Directory.GetFiles(m_Folder)));
+            Assert.Equal(5, instance.Get<int>(Keyword.NumberOfFrames));
+            Assert.Equal(5, instance.GetWrappedSequence(Keyword.PerFrameFunctionalGroupsSequence).Count);
+        }
+
+        [Fact]
+        public void AnAnonymizedVolumeKeepsNoPatientBirthDate()
+        {
+            WriteVolume(new FileTarget(false, false, m_Folder) { BaseFileName = "ct", UseInstanceNumber = true },
+                        Parameters: Configuration(5, "<PatientBirthDate>19700101</PatientBirthDate>"), Anonymize: true);
+
+            string output = DcmDump.Run(Path.Combine(m_Folder, "ct_1.dcm")).Output;
+            Assert.Contains("(0010,0010) PN [Unscheduled^Patient^", output);
+            Assert.DoesNotContain("19700101", output);
         }
 
         [Theory]
