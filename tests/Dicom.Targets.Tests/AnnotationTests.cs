@@ -102,6 +102,7 @@ namespace Dicom.Targets.Tests
             string id = m_Orthanc.FindInstance(newVersion.SOPInstanceUID);
             Assert.NotNull(id);
             JsonElement sent = m_Orthanc.Get($"instances/{id}/simplified-tags");
+            Assert.Equal(WSIAnnotations.c_WholeSlideAnnotationsSOPClassUID, sent.GetProperty("SOPClassUID").GetString());
             Assert.Equal(new[] { "Added", "Core", "Spot" },
                          sent.GetProperty("AnnotationGroupSequence").EnumerateArray().Select(group => group.GetProperty("AnnotationGroupLabel").GetString()).Order());
             Assert.Contains(annotations.SOPInstanceUID, sent.GetProperty("ReferencedSeriesSequence").EnumerateArray()
@@ -121,6 +122,34 @@ namespace Dicom.Targets.Tests
             Assert.Equal(new[] { "core-1 TMA Core", "ruler-1 POLYLINE Ruler 1,2,20,2", "spot-1 POINT Spot 5,6", "square-1 POLYGON Square 2,2,2,12,12,12,12,2,2,2" },
                          Describe(WSIAnnotations.LoadTemplate(path, 1, 1, source)));
             Assert.Equal(new[] { "Bow-tie" }, writer.GetIgnoredAnnotations());
+        }
+
+        [Fact]
+        public void AGroupOfPolylinesAndAPointWithTwoMeasurementsAreWrittenAsANewVersionAndLoaded()
+        {
+            WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations);
+
+            var source = new DirectorySource(m_Folder);
+            source.GetAnnotationVersions(out string path, out _, out _, out _, out _);
+            WSIAnnotations annotations = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            annotations.GetAnnotations(out _, out _, out _, out _, out _, out _, out _, out _, out _, out _, out _, out _, out _, out var codes);
+            var lines = new AnnotationGroup("Lines", Color.Blue, ID: "lines-1", GroupCodes: codes[0]);
+            lines.AddOpenPolygon(new double[] { 1, 1, 5, 1, 5, 5 }, Color.Blue);
+            lines.AddOpenPolygon(new double[] { 10, 10, 20, 10 }, Color.Blue);
+            annotations.AddAnnotationGroup(lines);
+            var micrometer = new CodeSequence("UCUM", "um", "micrometer");
+            annotations.AddPointofInterest("measured-1", 7, 8, Color.Yellow, "Measured", Measurements: new[] {
+                new Measurement(new CodeSequence("DCM", "111001", "Area"), micrometer, new[] { 40.0 }, false),
+                new Measurement(new CodeSequence("DCM", "111002", "Perimeter"), micrometer, new[] { 50.0 }, false) });
+            annotations.WriteNewVersion();
+
+            source = new DirectorySource(m_Folder);
+            source.GetAnnotationVersions(out path, out _, out _, out _, out _);
+            Assert.Equal(new[] { "core-1 TMA Core", "lines-1 POLYLINE Lines 1,1,5,1,5,5", "lines-1 POLYLINE Lines 10,10,20,10", "measured-1 POINT Measured 7,8",
+                                 "ruler-1 POLYLINE Ruler 1,2,20,2", "spot-1 POINT Spot 5,6" }, Describe(WSIAnnotations.LoadTemplate(path, 1, 1, source)));
+            string output = DcmDump.Run(path).Output;
+            Assert.Contains("(0008,0100) SH [111002]", output);
+            Assert.Contains("(0066,0125) OF 50", output);
         }
 
         [Fact]
