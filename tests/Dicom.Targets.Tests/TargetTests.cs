@@ -66,12 +66,16 @@ namespace Dicom.Targets.Tests
             Assert.Equal(slide.ZoomInstanceUIDs.Length + 4, stored.Count); // and the localizer and the thumbnail with the region maps
         }
 
-        [Fact]
-        public void AnEnhancedCTSeriesIsSentToADicomNode()
+        [Theory]
+        [InlineData("C-STORE")]
+        [InlineData("STOW-RS")]
+        public void AnEnhancedCTSeriesIsSent(string protocol)
         {
-            CTSeriesTests.WriteVolume(Node(m_Orthanc.DicomPort, true));
+            ITarget target = protocol == "C-STORE" ? Node(m_Orthanc.DicomPort, true) : Http($"http://{m_Orthanc.Host}:{m_Orthanc.HttpPort}/dicom-web");
 
-            var series = Assert.Single(m_Orthanc.Post("tools/find", "{\"Level\":\"Series\",\"Query\":{\"Modality\":\"CT\"}}").EnumerateArray());
+            CTSeriesTests.WriteVolume(target, Parameters: CTSeriesTests.Configuration(5, $"<PatientID>{protocol}</PatientID>"));
+
+            var series = Assert.Single(m_Orthanc.Post("tools/find", $"{{\"Level\":\"Series\",\"Query\":{{\"Modality\":\"CT\",\"PatientID\":\"{protocol}\"}}}}").EnumerateArray());
             var stored = StoredInstances(series.GetString()).Values.OrderBy(tags => tags.GetProperty("InConcatenationNumber").GetString()).ToList();
             Assert.Equal(new[] { "2", "2", "1" }, stored.Select(tags => tags.GetProperty("NumberOfFrames").GetString()));
             Assert.Single(stored.Select(tags => tags.GetProperty("ConcatenationUID").GetString()).Distinct());
