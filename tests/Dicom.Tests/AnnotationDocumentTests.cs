@@ -58,6 +58,20 @@ namespace Dicom.Tests
         }
 
         [Fact]
+        public void ATissueMicroarrayCoreCircleIsWrittenWithItsOuterAndInnerRadiusNotItsDiameter()
+        {
+            AnnotationDocument document = NewDocument();
+            Assert.True(document.CreateAnnotations(Description(0,
+                "<annotation name=\"Core\" type=\"circle\" guid=\"guid-core\" color_bgr=\"FF0000\" x=\"16\" y=\"16\" r=\"4\" r_outer=\"6\"><p x=\"16\" y=\"16\"/></annotation>")));
+
+            Assert.True(document.Write(new FileTarget(false, false, _folder) { BaseFileName = "Report" }));
+
+            var (_, dump) = DcmDump.Run(Assert.Single(Directory.GetFiles(_folder)));
+            // the centre and the point on the outer (6 px) and on the inner circle (4 px)
+            Assert.All(new[] { @"16\16\22\16", @"16\16\20\16", "DS [12]", "DS [8]" }, Text => Assert.Contains(Text, dump));
+        }
+
+        [Fact]
         public void AnnotationsAreTakenOnlyOnTheNativeZoomLevelAndOnlyIfThereAreAny()
         {
             Assert.Throws<InvalidOperationException>(() => NewDocument().CreateAnnotations(Description(1, "<annotation type=\"flag\"><p x=\"1\" y=\"1\"/></annotation>")));
