@@ -1,6 +1,7 @@
 using _fenlaVik;
 using _fenlaVik.Interfaces;
 using _fenlaVik.VRs;
+using System.Text.RegularExpressions;
 using Dicom.TestShared;
 using Tests.Shared;
 
@@ -21,10 +22,10 @@ namespace Dicom.Tests
             Directory.Delete(_folder, true);
         }
 
-        /// <summary>The instance written of the given SOP Instance UID or image flavor, with its file.</summary>
-        private (string File, IDcmDataSet Instance) Open(string UIDOrFlavor)
+        /// <summary>The instance written of the given SOP Instance UID or image flavor, with its file (of the class's slide unless another is given).</summary>
+        private (string File, IDcmDataSet Instance) Open(string UIDOrFlavor, WsiTestSlide Slide = null)
         {
-            foreach (string file in _written.Slide.Files)
+            foreach (string file in (Slide ?? _written.Slide).Files)
             {
                 IDcmDataSet instance = __WrapperFactory.Instance.NewDcmDataSet(file);
                 if (instance.Get<string>(Keyword.SOPInstanceUID) == UIDOrFlavor || instance.GetValues<string>(Keyword.ImageType)[2] == UIDOrFlavor)
@@ -114,6 +115,49 @@ namespace Dicom.Tests
             var (_, dump) = DcmDump.Run(thumbnailFile);
             Assert.Contains("CALVONOR REGION MAPS", dump);
             Assert.All(slide.ZoomInstanceUIDs, UID => Assert.Contains(UID, dump));
+        }
+
+        [Fact]
+        public void AJpegTileWithAJfifAndAJfxxApp0SegmentIsStoredWithoutBoth()
+        {
+            byte[] app0Segments = { 0xFF, 0xE0, 0, 16, (byte)'J', (byte)'F', (byte)'I', (byte)'F', 0, 1, 2, 0, 0, 1, 0, 1, 0, 0,
+                                    0xFF, 0xE0, 0, 10, (byte)'J', (byte)'F', (byte)'X', (byte)'X', 0, 0x13, 0, 0 };
+
+            WsiTestSlide slide = WsiTestSlide.Write(WsiTestSlide.Folder(_folder), TileSegments: app0Segments);
+
+            Assert.Equal(slide.Tiles[(WsiTestSlide.Levels.Length - 1, 0, 0)], Frame(Open(slide.ZoomInstanceUIDs[^1], slide).Instance, 1));
+        }
+
+        [Fact]
+        public void APaletteGivenToASecondOpticalPathAfterALevelWasWrittenIsWrittenBesideTheFirst()
+        {
+            WsiTestSlide slide = WsiTestSlide.Write(WsiTestSlide.Folder(_folder), BeforeLevel: (_, OpticalPaths, Level) =>
+            {
+                if (Level == 0)
+                {
+                    OpticalPaths.Add(SNOMEDMicroscopyIlluminatorAndSensorColors.FullSpectrum, new[] { MicroscopyIlluminationMethods.BrightfieldIllumination }, "2");
+                }
+                if (Level < 2)
+                {
+                    OpticalPaths.SetSegmentedLinearPalette(Level, 255, 0, 0);
+                }
+            });
+
+            // the localizer holds all optical paths: the palette given after the first level was written is there beside the first one
+            var (_, dump) = DcmDump.Run(Open("LOCALIZER", slide).File);
+            Assert.Equal(2, Regex.Matches(dump, "SegmentedRedPaletteColorLookupTableData").Count);
+        }
+
+        [Fact]
+        public void TheBreedOfAnAnimalPatientGivenBeforeALevelIsWrittenIsInItsFile()
+        {
+            WsiTestSlide slide = WsiTestSlide.Write(WsiTestSlide.Folder(_folder), BeforeLevel: (Common, _, _) =>
+            {
+                Common.PatientSpeciesCodeSequence = SNOMEDSpecies.Felinespecies;
+                Common.PatientBreedDescription = "Siamese";
+            });
+
+            Assert.Equal("Siamese", Open(slide.ZoomInstanceUIDs[0], slide).Instance.Get<string>(Keyword.PatientBreedDescription));
         }
 
         [Fact]

@@ -45,7 +45,10 @@ namespace Dicom.TestShared
         }
 
         /// <param name="MortonOrder">The tiles of a level are given in Morton (Z) order, else row by row.</param>
-        public static WsiTestSlide Write(ITarget Target, bool MortonOrder = false, WSITransferSyntaxes TransferSyntax = WSITransferSyntaxes.JPEGBaseline)
+        /// <param name="TileSegments">JPEG segments given after the start of image marker of each tile (the tiles in <see cref="Tiles"/> are without them).</param>
+        /// <param name="BeforeLevel">Called with the slide's metadata and optical paths and the zoom level before each zoom level is created and written.</param>
+        public static WsiTestSlide Write(ITarget Target, bool MortonOrder = false, WSITransferSyntaxes TransferSyntax = WSITransferSyntaxes.JPEGBaseline,
+                                         byte[] TileSegments = null, Action<CommonWSIMetadata, OpticalPathsCommonData, int> BeforeLevel = null)
         {
             __WrapperFactory.Instance = new FellowOakDcmFactory();
             WsiTestSlide slide = new WsiTestSlide();
@@ -71,6 +74,7 @@ namespace Dicom.TestShared
             slide.ZoomInstanceUIDs = new string[Levels.Length];
             for (int level = 0; level < Levels.Length; level++)
             {
+                BeforeLevel?.Invoke(common, opticalPaths, level);
                 var (columns, rows, spacing) = Levels[level];
                 WholeSlideMicroscopyImageData imageData = level == Levels.Length - 1 ? smallImageData : ImageData(level == 0, width, height);
                 PixelMeasuresData measures = level == Levels.Length - 1 ? smallMeasures : new PixelMeasuresData(spacing, spacing, 0.001);
@@ -87,7 +91,10 @@ namespace Dicom.TestShared
                 }
                 int writtenLevel = level;
                 writer.WriteZoomImage(zoomImage, Target, (X, Y, Z, OpticalPath, Frame) =>
-                    new ByteStream(slide.Tiles[(writtenLevel, (X - 1) / TileSize, (Y - 1) / TileSize)]));
+                {
+                    byte[] tile = slide.Tiles[(writtenLevel, (X - 1) / TileSize, (Y - 1) / TileSize)];
+                    return new ByteStream(TileSegments == null ? tile : tile[..2].Concat(TileSegments).Concat(tile[2..]).ToArray());
+                });
             }
 
             WSILabelImage label = writer.CreateLabelImage(ImageData(false, width, height), new PixelMeasuresData(0.1, 0.1, 0.001),
