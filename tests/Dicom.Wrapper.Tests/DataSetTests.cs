@@ -63,6 +63,28 @@ namespace Dicom.Wrapper.Tests
         }
 
         [Fact]
+        public void WrittenAgainWithFewerFramesAndTheExtendedOffsetTableTheInstanceHoldsThoseFrames()
+        {
+            var instance = new TestInstance();
+            instance.DataSet.Write(Path.Combine(m_Folder, "first.dcm"), TypeHelper.JPEGBaseline, false, true, true);
+            instance.SetFrameCount(2);   // as the last instance of a concatenation
+            string path = Path.Combine(m_Folder, "last.dcm");
+
+            instance.DataSet.Write(path, TypeHelper.JPEGBaseline, false, true, true);
+
+            IDcmDataSet read = TestInstance.Factory.NewDcmDataSet(path);
+            Assert.Equal(new ulong[] { 0, 16 }, read.GetValues<ulong>(Keyword.ExtendedOffsetTable));
+            Assert.Equal(new ulong[] { 8, 8 }, read.GetValues<ulong>(Keyword.ExtendedOffsetTableLengths));
+            for (int frame = 0; frame < 2; frame++)
+            {
+                using var stored = new MemoryStream();
+                read.GetPixelStream(frame + 1).CopyTo(stored);
+                Assert.Equal(TestInstance.Stored(frame), stored.ToArray());
+            }
+            read.Dispose();
+        }
+
+        [Fact]
         public void DeepCopyOfASequenceLeavesTheOriginalAndRemoveAndClearEmptyIt()
         {
             IDcmSequence sequence = TestInstance.Factory.NewDcmSequence(Keyword.ReferencedImageSequence);

@@ -46,7 +46,6 @@ namespace Dicom.Wrapper.Tests
             DataSet.Set(Keyword.HighBit, (ushort)7);
             DataSet.Set(Keyword.PixelRepresentation, (ushort)0);
             DataSet.Set(Keyword.PlanarConfiguration, (ushort)0);
-            DataSet.Set(Keyword.NumberOfFrames, Frames.Length);
 
             IDcmDataSet pixelMeasures = Factory.NewDcmDataSet();
             pixelMeasures.Set(Keyword.PixelSpacing, new[] { 0.00025, 0.00025 });
@@ -58,14 +57,7 @@ namespace Dicom.Wrapper.Tests
             sharedSequence.Add(shared);
             DataSet.Set(Keyword.SharedFunctionalGroupsSequence, sharedSequence);
 
-            int item = 0;
-            DataSet.Set(Keyword.PerFrameFunctionalGroupsSequence, Factory.NewDcmHugeSequence(
-                (bool first, out bool underSizeCalculation, out bool last) =>
-                {
-                    underSizeCalculation = false;
-                    last = item + 1 == Frames.Length;
-                    return new FramePosition(item++);
-                }, Keyword.PerFrameFunctionalGroupsSequence));
+            SetFrameCount(Frames.Length);
 
             IDcmPrivateBlock block = Factory.NewDcmPrivateBlock(Creator, 0x0009);
             block.Set<string>(0x01, "private text", _fenlaVik.VRs.VRs.LO);
@@ -76,6 +68,20 @@ namespace Dicom.Wrapper.Tests
         }
 
         public string InstanceUID { get; }
+
+        /// <summary>Sets the number of frames, the first ones of <see cref="Frames"/>, and their per-frame items, pulled while the instance is written.</summary>
+        public void SetFrameCount(int count)
+        {
+            DataSet.Set(Keyword.NumberOfFrames, count);
+            int item = 0;
+            DataSet.Set(Keyword.PerFrameFunctionalGroupsSequence, Factory.NewDcmHugeSequence(
+                (bool first, out bool underSizeCalculation, out bool last) =>
+                {
+                    underSizeCalculation = false;
+                    last = item + 1 == count;
+                    return new FramePosition(item++);
+                }, Keyword.PerFrameFunctionalGroupsSequence));
+        }
 
         public IDcmDataSet DataSet { get; }
 
