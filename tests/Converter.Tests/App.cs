@@ -1,5 +1,5 @@
 // Test double: the statics of the Converter's WPF application class (003 App.xaml.cs, which can't load without WPF)
-// that the classes under test call. The rest of App (App.2.xaml.cs) is compiled from 003.
+// that the classes under test call. The rest of App (App.DirMonitorParameters.xaml.cs) is compiled from 003.
 using Converter.XliffEnums;
 using Microsoft.Extensions.Localization;
 
