@@ -29,7 +29,7 @@ namespace _fenlaVik
         /// <param name="minValue"></param>
         /// <param name="maxValue"></param>
         /// <param name="numberOfBins"></param>
-        public void AddSignedHistorgam(uint[] values, string meaning, short minValue, short maxValue, ushort numberOfBins)
+        public void AddSignedHistogram(uint[] values, string meaning, short minValue, short maxValue, ushort numberOfBins)
         {
             IDcmDataSet internalSequence = __WrapperFactory.Instance.NewDcmDataSet();
 
@@ -62,7 +62,7 @@ namespace _fenlaVik
         /// <param name="minValue"></param>
         /// <param name="maxValue"></param>
         /// <param name="numberOfBins"></param>
-        public void AddUnSignedHistorgam(uint[] values, string meaning, ushort minValue, ushort maxValue, ushort numberOfBins)
+        public void AddUnSignedHistogram(uint[] values, string meaning, ushort minValue, ushort maxValue, ushort numberOfBins)
         {
             IDcmDataSet internalSequenceItem = __WrapperFactory.Instance.NewDcmDataSet();
 

@@ -122,12 +122,12 @@ namespace Dicom.Wrapper.Tests
             public FileToSend(string fileName)
             {
                 FileName = fileName;
-                AbstarctSyntax = TestInstance.WholeSlideMicroscopyImageStorage;
+                AbstractSyntax = TestInstance.WholeSlideMicroscopyImageStorage;
             }
 
             public string FileName { get; set; }
 
-            public string AbstarctSyntax { get; set; }
+            public string AbstractSyntax { get; set; }
         }
     }
 }

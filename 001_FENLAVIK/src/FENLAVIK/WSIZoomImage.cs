@@ -1735,16 +1735,16 @@ public class WSIZoomImage : WSIImageBase
         // store for mt case to be able to stop the process at arbitrary time
         m_target = Target;
         
-        ushort writablein_stono_si = 0;
+        ushort inConcatenationNumberToWrite = 0;
         if (ConcatenationUID != null)
         {
-            writablein_stono_si = InConcatenationNumber;
+            inConcatenationNumberToWrite = InConcatenationNumber;
         }
 
         m_IsInstanceWritingNecessary = false;
         EfficientSoUsableLocalizer.OnSlideSizePartAvailable(DataSet.AccumulatedSizeChanges);
         return Target.Write(Image, m_ZoomLevel, TransferSyntax, ImageFlavorType.ToString(),
-            InstanceNumber, InstanceUID, writablein_stono_si, ConcatenationUID, false);
+            InstanceNumber, InstanceUID, inConcatenationNumberToWrite, ConcatenationUID, false);
     }
 
     private void CheckZStackData(FunctionalGroupsData FrameMetadata)

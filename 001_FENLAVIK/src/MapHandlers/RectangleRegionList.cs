@@ -458,7 +458,7 @@ namespace _fenlaVik.MapHandlers
             {
                 return new TileRegion(this.TileOrdinalnumberInPlane, this.X + TruncedUnits, this.Y, this.Width - TruncedUnits, this.Height);
             }
-            internal TileRegion TruncRigth(int TruncedUnits)
+            internal TileRegion TruncRight(int TruncedUnits)
             {
                 return new TileRegion(this.TileOrdinalnumberInPlane, this.X, this.Y, this.Width - TruncedUnits, this.Height);
             }

@@ -6,17 +6,17 @@ namespace _fenlaVik
   /// <summary>
   /// File name together with its abstract syntax.
   /// </summary>
-  public class DcmFileNameWithAbstractSyntax(string fileName, string abstarctSyntax) : IDcmFileNameWithAbstractSyntax
+  public class DcmFileNameWithAbstractSyntax(string fileName, string abstractSyntax) : IDcmFileNameWithAbstractSyntax
   {
     /// <summary>
     /// Gets or sets the file name.
     /// </summary>
     public string FileName { get; set; } = fileName;
     /// <summary>
-    /// Gets or sets the abstarct syntax.
+    /// Gets or sets the abstract syntax.
     /// </summary>
-    /// <value>The abstarct syntax.</value>
-    public string AbstarctSyntax { get; set; } = abstarctSyntax;
+    /// <value>The abstract syntax.</value>
+    public string AbstractSyntax { get; set; } = abstractSyntax;
   }
 
   /// <summary>

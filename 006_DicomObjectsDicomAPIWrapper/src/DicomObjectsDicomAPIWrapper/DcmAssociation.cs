@@ -50,13 +50,13 @@ namespace DicomObjectsDicomAPIWrapper
         /// <summary>
         /// Adds a presentation context with its Syntax
         /// </summary>
-        /// <param name="AbstarctSyntax"></param>
-        /// <param name="TransferSytax"></param>
-        public void AddPresentationContext(string AbstarctSyntax, string TransferSytax)
+        /// <param name="AbstractSyntax"></param>
+        /// <param name="TransferSyntax"></param>
+        public void AddPresentationContext(string AbstractSyntax, string TransferSyntax)
         {
             ExceptionUtilities.WrapException(() =>
             {
-                m_DicomAssociation.RequestedContexts.Add(AbstarctSyntax, TransferSytax);
+                m_DicomAssociation.RequestedContexts.Add(AbstractSyntax, TransferSyntax);
             });
         }
 

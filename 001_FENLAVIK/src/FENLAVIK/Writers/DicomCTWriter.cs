@@ -376,13 +376,13 @@ namespace _fenlaVik
     /// <param name="buffer">The buffer.</param>
     /// <param name="size">The size.</param>
     /// <param name="path">The path.</param>
-    /// <param name="framenumebr">The framenumebr.</param>
-    public void WriteFrame(nint buffer, int size, string path, long framenumebr)
+    /// <param name="frameNumber">The frame number.</param>
+    public void WriteFrame(nint buffer, int size, string path, long frameNumber)
     {           
-      framenumebr++;           
+      frameNumber++;           
       byte[] values = new byte[size];
       System.Runtime.InteropServices.Marshal.Copy(buffer, values, 0, size);
-      AddFrame(framenumebr, values);
+      AddFrame(frameNumber, values);
 
       lock (_lock)
       {

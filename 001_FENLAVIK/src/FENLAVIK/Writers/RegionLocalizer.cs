@@ -677,7 +677,7 @@ namespace _fenlaVik
                 String aName = "hist";
                 aName += i.ToString();
 
-                dcmSQItem.AddUnSignedHistorgam(aHistograms[i], aName, 0, (ushort)(aHistograms[i].Length - 1), (ushort)(aHistograms[i].Length & 0xFFFF));
+                dcmSQItem.AddUnSignedHistogram(aHistograms[i], aName, 0, (ushort)(aHistograms[i].Length - 1), (ushort)(aHistograms[i].Length & 0xFFFF));
             }
             if (dcmSQItem.dcmSequenceHistogram.GetCount() > 0)
             {

@@ -7,7 +7,7 @@ namespace _fenlaVik.Interfaces
     public interface IDcmAssociation
     {
         string PreferredTS { set; }
-        void AddPresentationContext(string SOPClass, string TransferSytax);
+        void AddPresentationContext(string SOPClass, string TransferSyntax);
         IEnumerable<string> PreferredTSList { get; set; }
         List<string> SuccessFullySentSOPInstanceUIDs { get; }
         void OpenAssociation(string Ip, int Port, string CallingAE, string CalledAE);

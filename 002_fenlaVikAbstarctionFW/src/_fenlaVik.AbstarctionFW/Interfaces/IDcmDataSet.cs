@@ -69,6 +69,6 @@ namespace _fenlaVik.Interfaces
     public interface IDcmFileNameWithAbstractSyntax
     {
         string FileName { get; set; }
-        string AbstarctSyntax { get; set; }
+        string AbstractSyntax { get; set; }
     }
 }

@@ -53,10 +53,10 @@ namespace FellowOakDicomAPIWrapper
         /// Adds a presentation context with its transfer syntax to those requested.
         /// </summary>
         /// <param name="SOPClass">The abstract syntax</param>
-        /// <param name="TransferSytax">The transfer syntax</param>
-        public void AddPresentationContext(string SOPClass, string TransferSytax)
+        /// <param name="TransferSyntax">The transfer syntax</param>
+        public void AddPresentationContext(string SOPClass, string TransferSyntax)
         {
-            ExceptionUtilities.WrapException(() => OfferContext(SOPClass, DicomTransferSyntax.Parse(TransferSytax)), SOPClass);
+            ExceptionUtilities.WrapException(() => OfferContext(SOPClass, DicomTransferSyntax.Parse(TransferSyntax)), SOPClass);
         }
 
         /// <summary>
@@ -127,9 +127,9 @@ namespace FellowOakDicomAPIWrapper
                         var request = useParsing
                             ? new DicomCStoreRequest(DicomFile.Open(file.FileName, Encoding.UTF8, null, FileReadOption.Default, int.MaxValue, null))
                             : new DicomCStoreRequest(file.FileName);
-                        if (!string.IsNullOrEmpty(file.AbstarctSyntax))
+                        if (!string.IsNullOrEmpty(file.AbstractSyntax))
                         {
-                            OfferContext(file.AbstarctSyntax, request.TransferSyntax);
+                            OfferContext(file.AbstractSyntax, request.TransferSyntax);
                         }
                         requests.Add(request);
                     }, file.FileName);

@@ -45,10 +45,10 @@ namespace _calvoNor.Localization.Xliff
             }
 
             var currType = current.GetType();
-            var tipeBaseIdx = currType.Name.IndexOf('`');
-            if (currType.IsGenericType && tipeBaseIdx >= 0)
+            var typeBaseIdx = currType.Name.IndexOf('`');
+            if (currType.IsGenericType && typeBaseIdx >= 0)
             {
-                if (currType.Name.Substring(0, tipeBaseIdx) == "StringLocalizer")
+                if (currType.Name.Substring(0, typeBaseIdx) == "StringLocalizer")
                 {
                     // Microsoft's StringLocalizer<T>
                     var underlyingLocalizer = currType.GetField("_localizer",
@@ -69,7 +69,7 @@ namespace _calvoNor.Localization.Xliff
                     throw new ArgumentException("The StringLocalizer<T> must have a '_localizer' field with non null value!");
                 }
 
-                if (currType.Name.Substring(0, tipeBaseIdx) == "XliffStringLocalizer")
+                if (currType.Name.Substring(0, typeBaseIdx) == "XliffStringLocalizer")
                 {
                     // My XliffStringLocalizer<T>
                     var curXliffStringLocalizer = current as IXliffStringLocalizerDataAccessor;
