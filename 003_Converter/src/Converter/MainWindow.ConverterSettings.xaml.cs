@@ -36,10 +36,10 @@ namespace Converter
             if (clientConnection == null)
                 throw new Exception("Input Connection Failed");
 
-            object objids, objnames, obj3, objrights, objtypes, obj6, objroles;
+            object objids, objnames, objrights, objReserved1, objReserved2, objReserved3, objtypes;
             try
             {
-                clientConnection.GetSubFolderList(sId, false, out objids, out objnames, out obj3, out objrights, out objtypes, out obj6, out objroles);
+                clientConnection.GetSubFolderList(sId, false, out objids, out objnames, out objrights, out objReserved1, out objReserved2, out objReserved3, out objtypes);
             }
             catch (Exception err)
             {
@@ -63,7 +63,7 @@ namespace Converter
                     throw new Exception("AttachSession or ConnectServer Failed");
                 try
                 {
-                    clientConnection.GetSubFolderList(sId, false, out objids, out objnames, out obj3, out objrights, out objtypes, out obj6, out objroles);
+                    clientConnection.GetSubFolderList(sId, false, out objids, out objnames, out objrights, out objReserved1, out objReserved2, out objReserved3, out objtypes);
                 }
                 catch
                 {
@@ -73,8 +73,8 @@ namespace Converter
             }
             String[] ids = objids as string[];
             String[] names = objnames as string[];
-            int[] types = objroles as int[];
-            object[,,] rights = obj3 as object[,,];
+            int[] types = objtypes as int[];
+            object[,,] rights = objrights as object[,,];
 
             if (ids != null)
                 for (int i = 0; i < ids.Length; i++)
