@@ -212,7 +212,7 @@ namespace _fenlaVik
                 if (!isValidDA(value))
                 {
                     const string msg = "PatientBirthDate does not validate to DICOM format DA";
-                    var ex = new _fenlaVik.DicomWrapperException(msg, null, -1342177005);
+                    var ex = new _fenlaVik.DicomWrapperException(msg, null, _fenlaVik.DicomWrapperException.E_CNV_ERROR_DCM_INVALID_DATA_IN_DATASET);
                     throw ex;
                 }
                 DataSet.Set(Keyword.PatientBirthDate, value);
@@ -386,7 +386,7 @@ namespace _fenlaVik
                 if (!isValidDA(value))
                 {
                     const string msg = "StudyDate does not validate to DICOM format DA";
-                    var ex = new _fenlaVik.DicomWrapperException(msg, null, -1342177005);
+                    var ex = new _fenlaVik.DicomWrapperException(msg, null, _fenlaVik.DicomWrapperException.E_CNV_ERROR_DCM_INVALID_DATA_IN_DATASET);
                     throw ex;
                 }
                 DataSet.Set(Keyword.StudyDate, value);
@@ -820,7 +820,7 @@ namespace _fenlaVik
                     default:
                     {
                         const string msg = "Error: Patient data validation - Patient Sex has invalid value.";
-                        var ex = new XmlContentException(msg, null, -1342176984);
+                        var ex = new XmlContentException(msg, null, XmlContentException.E_CNV_ERROR_DCM_INVALID_PATIENT_SEX);
 
                         throw ex;
                     }
@@ -882,7 +882,7 @@ namespace _fenlaVik
                 if (n != null && n.InnerText.Length == 0)
                 {
                     const string msg = "Error: Patient data validation - Study Instance UID cannot be empty.";
-                    var ex = new XmlContentException(msg, null, -1342176985);
+                    var ex = new XmlContentException(msg, null, XmlContentException.E_CNV_ERROR_DCM_STUDY_INSTANCE_UID_EMPTY);
                     throw ex;
                 }
 

@@ -164,7 +164,7 @@ namespace _fenlaVik {
 
             if (LastException != null) {
                 if (!SuccessfullySentSOPInstanceUIDs.IsEmpty)
-                    throw new StowRSException(studyInstanceUID, null, -1342176976);
+                    throw new StowRSException(studyInstanceUID, null, StowRSException.E_CNV_ERROR_DCM_STOW_PARTLY_UPLOADED_STUDY);
                 else {
                     throw LastException;
                 }
@@ -235,7 +235,7 @@ namespace _fenlaVik {
                                         }
                                     }
                                     else {
-                                        LastException = new StowRSException(string.Empty, null, -1342176977);
+                                        LastException = new StowRSException(string.Empty, null, StowRSException.E_CNV_ERROR_DCM_STOW_NOT_ALL_INSTANCES_HAVE_BEEN_UPLOADED);
                                         FailedtoSendSOPInstanceUIDs.Add(InstanceUID);
                                     }
 
@@ -249,14 +249,14 @@ namespace _fenlaVik {
 
                                     if (IdOfFailedUploadInstance != null && IdOfFailedUploadInstance.Count > 0 && IdOfFailedUploadInstance.Contains(InstanceUID)) {
 
-                                        LastException = new StowRSException(string.Empty, null, -1342176977);
+                                        LastException = new StowRSException(string.Empty, null, StowRSException.E_CNV_ERROR_DCM_STOW_NOT_ALL_INSTANCES_HAVE_BEEN_UPLOADED);
 
                                         if (!FailedtoSendSOPInstanceUIDs.Contains(InstanceUID))  // to avoid duplicate entries
                                             FailedtoSendSOPInstanceUIDs.Add(InstanceUID);
                                     }
                                 }
                                 else {
-                                    LastException = new StowRSException($"{(int)response.StatusCode} {response.ReasonPhrase}", null, -1342176978);
+                                    LastException = new StowRSException($"{(int)response.StatusCode} {response.ReasonPhrase}", null, StowRSException.E_CNV_ERROR_DCM_STOW_HTTP_RESPONSE_CODE);
                                 }
                             }
                         }

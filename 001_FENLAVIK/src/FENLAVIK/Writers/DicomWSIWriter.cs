@@ -769,7 +769,7 @@ namespace _fenlaVik
                 {
                     iter = iter.InnerException;
                 }
-                throw new DicomWrapperException(iter.Message, e, unchecked((int)0xB000012D));
+                throw new DicomWrapperException(iter.Message, e, DicomWrapperException.E_CNV_ERROR_DCM_SERVER_COMMUNICATION);
             }
             throw e;
         }

@@ -57,7 +57,7 @@ namespace _fenlaVik
             }
             else if (MainNode != null && MainNode.InnerText.ToString().Length == 0)
             {
-                throw new XmlContentException("Error: Patient data validation - Container identifier cannot be empty.", null, -1342176983);
+                throw new XmlContentException("Error: Patient data validation - Container identifier cannot be empty.", null, XmlContentException.E_CNV_ERROR_DCM_EMPTY_CONTAINER_ID);
             }
             else
             {
@@ -81,7 +81,7 @@ namespace _fenlaVik
                 }
                 else
                 {
-                    throw new XmlContentException("Error: Patient data validation - Specimen identifier cannot be empty.", null, -1342176982);
+                    throw new XmlContentException("Error: Patient data validation - Specimen identifier cannot be empty.", null, XmlContentException.E_CNV_ERROR_DCM_EMPTY_SPECIMEN_ID);
                 }
                 MainNode = Specimen.SelectSingleNode("element[@name='SpecimenUID']");
                 if (MainNode != null && MainNode.InnerText.Length > 0)
@@ -90,7 +90,7 @@ namespace _fenlaVik
                 }
                 else
                 {
-                    throw new XmlContentException("Error: Patient data validation - Specimen UID cannot be empty.", null, -1342176981);
+                    throw new XmlContentException("Error: Patient data validation - Specimen UID cannot be empty.", null, XmlContentException.E_CNV_ERROR_DCM_EMPTY_SPECIMEN_UID);
                 }
                 SpecimenItem.Add(Keyword.IssuerOfTheSpecimenIdentifierSequence, EmptyAttrsList);
 
