@@ -327,7 +327,7 @@ namespace _fenlaVik {
 
         void OfferAndPreferTS(IDcmAssociation Association, string TransferSyntax) {
             Association.PreferredTS = TransferSyntax;
-            Association.AddPresentationContext("1.2.840.10008.5.1.4.1.1.77.1.6", TransferSyntax);
+            Association.AddPresentationContext(CommonWSIMetadata.c_WSISOPClassUID, TransferSyntax);
         }
 
         static void CleanUp() {

@@ -1998,7 +1998,7 @@ namespace _fenlaVik
         internal void OnNewConcatenationInstanceCreated(object sender, NewConcatenationInstanceCreatedEventArgs e)
         {
             IDcmDataSet _d = __WrapperFactory.Instance.NewDcmDataSet();
-            _d.Set<string>(Keyword.ReferencedSOPClassUID, "1.2.840.10008.5.1.4.1.1.77.1.6");
+            _d.Set<string>(Keyword.ReferencedSOPClassUID, CommonWSIMetadata.c_WSISOPClassUID);
             _d.Set<string>(Keyword.ReferencedSOPInstanceUID, e.NewSOPInstanceUID);
             m_ReferencedInstanceSequence.Add(_d, false);
         }

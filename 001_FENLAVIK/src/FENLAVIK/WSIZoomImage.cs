@@ -1005,7 +1005,7 @@ public class WSIZoomImage : WSIImageBase
         if (IsFrameMetadataPushed || MetaFrameRoundCounter == 1)
         {
             FrameMetadataAddedEventArgs e = new FrameMetadataAddedEventArgs();
-            e.ReferencedSOPClassUID = "1.2.840.10008.5.1.4.1.1.77.1.6";
+            e.ReferencedSOPClassUID = CommonWSIMetadata.c_WSISOPClassUID;
             e.AdjacentRowPixelSpacing = Math.Round(AdjacentRowPixelSpacing, PixelSizeFractionalDigitNumber);
             e.AdjacentColPixelSpacing = Math.Round(AdjacentColPixelSpacing, PixelSizeFractionalDigitNumber);
             e.ZOffsetinSlideCoordinateSystem = FrameMetadata.ZOffsetinSlideCoordinateSystem;
