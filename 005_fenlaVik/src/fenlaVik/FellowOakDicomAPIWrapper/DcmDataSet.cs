@@ -170,59 +170,59 @@ namespace FellowOakDicomAPIWrapper
                     {
                         if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGProcess1) // JPEG Baseline lossy
                         {
-                            ts = "1.2.840.10008.1.2.4.50";
+                            ts = TypeHelper.JPEGBaseline;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGProcess14) //JPEG Lossless nonhierarchical
                         {
-                            ts = "1.2.840.10008.1.2.4.57";
+                            ts = TypeHelper.JPEGLossless;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGProcess14SV1) //JPEG Lossless nonhierarchical, First-order prediction(default transfer syntax for Lossless JPEG Image Compression)
                         {
-                            ts = "1.2.840.10008.1.2.4.70";
+                            ts = TypeHelper.JPEGLosslessFirstOrder;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEG2000Lossless) //JPEG 2000 Image Compression (Lossless Only)
                         {
-                            ts = "1.2.840.10008.1.2.4.90";
+                            ts = TypeHelper.JPEG2000Lossless;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEG2000Lossy) //JPEG 2000 Image Compression 
                         {
-                            ts = "1.2.840.10008.1.2.4.91";
+                            ts = TypeHelper.JPEG2000Lossy;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEG2000Part2MultiComponentLosslessOnly) //JPEG 2000 Part 2 Multi-component Image Compression(Lossless Only)
                         {
-                            ts = "1.2.840.10008.1.2.4.92";
+                            ts = TypeHelper.JPEG2000Part2MulticomponentImageCompressionLosslessOnly;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEG2000Part2MultiComponent) //JPEG 2000 Part 2 Multi-component Image Compression
                         {
-                            ts = "1.2.840.10008.1.2.4.93";
+                            ts = TypeHelper.JPEG2000Part2MulticomponentImageCompression;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGProcess2_4) //JPEG Extended (Process 2 & 4)
                         {
-                            ts = "1.2.840.10008.1.2.4.51";
+                            ts = TypeHelper.JPEGExtended;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPIPReferenced) //JPIP Referenced
                         {
-                            ts = "1.2.840.10008.1.2.4.94";
+                            ts = TypeHelper.JPIPReferenced;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.ExplicitVRLittleEndian)
                         {
-                            ts = "1.2.840.10008.1.2.1";
+                            ts = TypeHelper.ExplicitVRLittleEndian;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.ImplicitVRLittleEndian)
                         {
-                            ts = "1.2.840.10008.1.2";
+                            ts = TypeHelper.ImplicitVRLittleEndian;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.ExplicitVRBigEndian)
                         {
-                            ts = "1.2.840.10008.1.2.2";
+                            ts = TypeHelper.ExplicitVRBigEndian;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGLSLossless)
                         {
-                            ts = "1.2.840.10008.1.2.4.80";
+                            ts = TypeHelper.JPEGLSLossless;
                         }
                         else if (Dataset.InternalTransferSyntax == DicomTransferSyntax.JPEGLSNearLossless)
                         {
-                            ts = "1.2.840.10008.1.2.4.81";
+                            ts = TypeHelper.JPEGLSLossy;
                         }
                         else
                         {
