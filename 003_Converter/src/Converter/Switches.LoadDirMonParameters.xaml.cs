@@ -36,7 +36,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonMrxsInput.Default.DirMonMrxsInput_outputserverfolder, DefaultParameters.DirMonMrxsInput.Default.DirMonMrxsInput_outputservertype == 0);
                   }
@@ -183,7 +183,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonDicomInput.Default.DirMonDicomInput_outputserverfolder, DefaultParameters.DirMonDicomInput.Default.DirMonDicomInput_outputservertype == 0);
                   }
@@ -228,7 +228,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonISyntaxInput.Default.DirMonISyntaxInput_outputserverfolder, DefaultParameters.DirMonISyntaxInput.Default.DirMonISyntaxInput_outputservertype == 0);
                   }
@@ -269,7 +269,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonAperioInput.Default.DirMonAperioInput_outputserverfolder, DefaultParameters.DirMonAperioInput.Default.DirMonAperioInput_outputservertype == 0);
                   }
@@ -311,7 +311,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputserverfolder, DefaultParameters.DirMonHamamatsuInput.Default.DirMonHamamatsuInput_outputservertype == 0);
                   }
@@ -356,7 +356,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputserverfolder, DefaultParameters.DirMonOmeTiffInput.Default.DirMonOmeTiffInput_outputservertype == 0);
                   }
@@ -398,7 +398,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputserverfolder, DefaultParameters.DirMonRocheTiffInput.Default.DirMonRocheTiffInput_outputservertype == 0);
                   }
@@ -439,7 +439,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonTiffInput.Default.DirMonTiffInput_outputserverfolder, DefaultParameters.DirMonTiffInput.Default.DirMonTiffInput_outputservertype == 0);
                   }
@@ -480,7 +480,7 @@ public partial class Switches : Window
                chbxServerOutput.IsChecked = new bool?(true);
                ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, delegate (string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1)
                {
-                  if (connectionresult1 == 5)
+                  if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                   {
                      HandleEndConnectServer((ClCHand.wrapper.SeClientConnectionHandler)connection1, DefaultParameters.DirMonImageInput.Default.DirMonImageInput_outputserverfolder, DefaultParameters.DirMonImageInput.Default.DirMonImageInput_outputservertype == 0);
                   }

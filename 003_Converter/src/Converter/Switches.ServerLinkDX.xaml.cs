@@ -47,7 +47,7 @@ namespace Converter
                     chbxServerOutput.IsChecked = true;
                     ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization, (servername1, username1, password1, secureconnection1, utilization1, fullservername1, sessionid1, connectionresult1, connection1) =>
                     {
-                        if (connectionresult1 == 5)
+                        if (connectionresult1 == (int)ConnectionPool.ConnectionResult.Ok)
                         {
                             HandleEndConnectServer((SeClientConnectionHandler)connection1, DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputserverfolder, DefaultParameters.ServerLinkMrxsInputDX.Default.ServerLinkMrxsInputDX_outputservertype == 0);
                         }

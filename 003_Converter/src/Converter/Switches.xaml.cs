@@ -41,7 +41,7 @@ namespace Converter
                         chbxServerOutput.IsChecked = true;
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.DicomInput.Default.DicomInput_outputserverfolder, Converter.DefaultParameters.DicomInput.Default.DicomInput_outputservertype == 0);
                                 }
                             });
@@ -87,7 +87,7 @@ namespace Converter
                         chbxServerOutput.IsChecked = true;
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.ISyntaxInput.Default.ISyntaxInput_outputserverfolder, Converter.DefaultParameters.ISyntaxInput.Default.ISyntaxInput_outputservertype == 0);
                                 }
                             });
@@ -131,7 +131,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure,
                             m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                            if (connectionresult1 == 5) {
+                            if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.MrxsInput.Default.MrxsInput_outputserverfolder, Converter.DefaultParameters.MrxsInput.Default.MrxsInput_outputservertype == 0);
                                 }
                             });
@@ -240,7 +240,7 @@ namespace Converter
                         chbxServerOutput.IsChecked = true;
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.AperioInput.Default.AperioInput_outputserverfolder, Converter.DefaultParameters.AperioInput.Default.AperioInput_outputservertype == 0);
                                 }
                             });
@@ -283,7 +283,7 @@ namespace Converter
                         chbxServerOutput.IsChecked = true;
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                         delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                            if (connectionresult1 == 5) {
+                            if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.HamamatsuInput.Default.HamamatsuInput_outputserverfolder, Converter.DefaultParameters.HamamatsuInput.Default.HamamatsuInput_outputservertype == 0);
                                 }
                         });
@@ -330,7 +330,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, 
                             m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.OmeTiffInput.Default.OmeTiffInput_outputserverfolder, Converter.DefaultParameters.OmeTiffInput.Default.OmeTiffInput_outputservertype == 0);
                                 }
                             });
@@ -374,7 +374,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, 
                             m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.RocheTiffInput.Default.RocheTiffInput_outputserverfolder, Converter.DefaultParameters.RocheTiffInput.Default.RocheTiffInput_outputservertype == 0);
                                 }
                             });
@@ -417,7 +417,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, 
                             m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.TiffInput.Default.TiffInput_outputserverfolder, Converter.DefaultParameters.TiffInput.Default.TiffInput_outputservertype == 0);
                                 }
                             });
@@ -460,7 +460,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, 
                             m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.ImageInput.Default.ImageInput_outputserverfolder, Converter.DefaultParameters.ImageInput.Default.ImageInput_outputservertype == 0);
                                 }
                             });
@@ -503,7 +503,7 @@ namespace Converter
                         ConverterService.ConnectionPoolSingleton.Instance.BeginConnectServer(m_connectionSelectedOutput.server, m_connectionSelectedOutput.username, m_connectionSelectedOutput.password, 
                             m_connectionSelectedOutput.secure, m_connectionSelectedOutput.utilization,
                             delegate(string servername1, string username1, string password1, bool secureconnection1, int utilization1, string fullservername1, string sessionid1, int connectionresult1, object connection1) {
-                                if (connectionresult1 == 5) {
+                                if (connectionresult1 == (int)ConverterService.ConnectionPool.ConnectionResult.Ok) {
                                     HandleEndConnectServer((SeClientConnectionHandler)connection1, Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputserverfolder, Converter.DefaultParameters.MicroCTInput.Default.MicroCTInput_outputservertype == 0);
                                 }
                             });
