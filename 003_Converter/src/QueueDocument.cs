@@ -335,7 +335,7 @@ namespace Converter
                         }
 
                         //Mrs
-                        if ((int)c.OutputFormat == 100)
+                        if (c.OutputFormat == SlideFormat.MRXS)
                         {
                             c.swArchiveAnnotations = (Boolean)nodeXML.Attribute("prop_archive_annotations");
                             c.swTransferOnly = (Boolean)nodeXML.Attribute("prop_transfer_only");
@@ -344,10 +344,10 @@ namespace Converter
                         // Extended focus
                         if (null != nodeXML.Attribute("prop_extended_focus_only"))
                         {
-                            if ((int)c.InputFormat == 100 || (int)c.InputFormat == 400 || (int)c.InputFormat == 314)
+                            if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM || c.InputFormat == SlideFormat.OME_TIFF)
                             {
 
-                                if ((int)c.OutputFormat == 100 || (int)c.OutputFormat == 400 || (int)c.OutputFormat == 306 || (int)c.OutputFormat == 305)
+                                if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.DICOM || c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                                 {
                                     c.swExtendedFocusOnly = (Boolean)nodeXML.Attribute("prop_extended_focus_only");
                                 }
@@ -427,7 +427,7 @@ namespace Converter
                         c.swDicomSubtype = subtypeAttribute == null ? Properties.Settings.Default.DicomSubtype : (int)subtypeAttribute;
 
                         //Tiled Tiff
-                        if ((int)c.OutputFormat == 306)
+                        if (c.OutputFormat == SlideFormat.TIFF)
                         {
                             c.swTiffZeroBasedIndex = (Boolean)nodeXML.Attribute("prop_tiledtiff_zero_based_index");
                             c.swTiffType = (Int32)nodeXML.Attribute("prop_tiledtiff_type");
@@ -441,7 +441,7 @@ namespace Converter
                         }
 
                         //Tiff with compresssioon (tiff, xtiff, xtiff tiled)
-                        if ((int)c.OutputFormat == 200 || (int)c.OutputFormat == 300 || (int)c.OutputFormat == 314 || (int)c.OutputFormat == 312)
+                        if (c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.NDPI || c.OutputFormat == SlideFormat.OME_TIFF || c.OutputFormat == SlideFormat.ROCHE)
                         {
                             c.swTiffCompressionChange = (Boolean)nodeXML.Attribute("prop_compression_change");
                             c.swTiffCompressionRate = (Int32)nodeXML.Attribute("prop_compression_rate");
@@ -449,13 +449,13 @@ namespace Converter
                         }
 
                         //Rotate
-                        if (((int)c.InputFormat == 600) || ((int)c.InputFormat == 200) || ((int)c.InputFormat == 300))
+                        if ((c.InputFormat == SlideFormat.ISYNTAX) || (c.InputFormat == SlideFormat.SVS) || (c.InputFormat == SlideFormat.NDPI))
                         {
                             c.swRotate = (Boolean)nodeXML.Attribute("prop_rotate");
                         }
 
                         //Hama view options
-                        if ((int)c.InputFormat == 300)
+                        if (c.InputFormat == SlideFormat.NDPI)
                         {
                             c.swHamaBrightness = (Double)(Double)nodeXML.Attribute("prop_hama_brightness");
                             c.swHamaContrast = (Double)(Double)nodeXML.Attribute("prop_hama_contrast");
@@ -474,8 +474,8 @@ namespace Converter
                             c.swYResolution = (Double)nodeXML.Attribute("prop_y_resolution");
                         }
 
-                        if ((int)c.OutputFormat == 100 ||
-                            (int)c.InputFormat == 315)
+                        if (c.OutputFormat == SlideFormat.MRXS ||
+                            c.InputFormat == SlideFormat.MICRO_CT)
                         {
                             var mrxsCompressionAttr = nodeXML.Attribute("change_output_mrxs_compression");
                             c.swChangeOutputCompression = mrxsCompressionAttr == null ? Properties.Settings.Default.ChangeOutputMrxsCompression : (Boolean)mrxsCompressionAttr;
@@ -488,39 +488,39 @@ namespace Converter
                         }
 
                         //Anonymize slide
-                        if ((int)c.InputFormat == 100 || ((int)c.InputFormat == 400) || ((int)c.InputFormat == 600) || ((int)c.InputFormat == 200) || ((int)c.InputFormat == 300) || ((int)c.InputFormat == 312) || ((int)c.InputFormat == 315))
+                        if (c.InputFormat == SlideFormat.MRXS || (c.InputFormat == SlideFormat.DICOM) || (c.InputFormat == SlideFormat.ISYNTAX) || (c.InputFormat == SlideFormat.SVS) || (c.InputFormat == SlideFormat.NDPI) || (c.InputFormat == SlideFormat.ROCHE) || (c.InputFormat == SlideFormat.MICRO_CT))
                         {
-                            if ((int)c.OutputFormat == 100 || (int)c.OutputFormat == (int)200 || (int)c.OutputFormat == (int)300 || (int)c.OutputFormat == (int)400 || (int)c.OutputFormat == (int)312 || (int)c.OutputFormat == (int)306 || (int)c.OutputFormat == (int)305)
+                            if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.NDPI || c.OutputFormat == SlideFormat.DICOM || c.OutputFormat == SlideFormat.ROCHE || c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                             {
                                 c.swAnonymizeSlide = (Boolean)nodeXML.Attribute("anonymize_slide");
                             }
                         }
 
-                        if ((int)c.InputFormat == 100 && (int)c.OutputFormat == 400)
+                        if (c.InputFormat == SlideFormat.MRXS && c.OutputFormat == SlideFormat.DICOM)
                         {
                             var prop_output_tile_size_in_mrxs_attribute = nodeXML.Attribute("prop_output_tile_size");
                             c.swOutputTileSize = prop_output_tile_size_in_mrxs_attribute == null ? Properties.Settings.Default.TileSize : (int)prop_output_tile_size_in_mrxs_attribute;
                         }
 
-                        if ((int)c.InputFormat == 400 && (int)c.OutputFormat == 100)
+                        if (c.InputFormat == SlideFormat.DICOM && c.OutputFormat == SlideFormat.MRXS)
                         {
                             var prop_max_number_of_transferred_annotations_attribute = nodeXML.Attribute("prop_max_number_of_transferred_annotations");
                             c.swMaxNumberOfTransferredAnnotations = prop_max_number_of_transferred_annotations_attribute == null ? Properties.Settings.Default.MaxNumberOfTransferredAnnotations : (int)prop_max_number_of_transferred_annotations_attribute;
                         }
 
-                        if ((int)c.InputFormat == 400 ||
-                            (int)c.OutputFormat == 400)
+                        if (c.InputFormat == SlideFormat.DICOM ||
+                            c.OutputFormat == SlideFormat.DICOM)
                         {
                             var send_dicom_seriesuid_attribute = nodeXML.Attribute("send_dicom_seriesuid");
                             c.SendDicomSeriesUID = send_dicom_seriesuid_attribute == null ? Properties.Settings.Default.SendDicomSeriesUID : (bool)send_dicom_seriesuid_attribute;
                         }
 
-                        if ((int)c.InputFormat == 315)
+                        if (c.InputFormat == SlideFormat.MICRO_CT)
                         {
                             var prop_volume_slicing_direction_attribute = nodeXML.Attribute("prop_volume_slicing_direction");
                             c.swVolumeSlicingDirection = prop_volume_slicing_direction_attribute == null ? Properties.Settings.Default.VolumeSlicingDirection : (int)prop_volume_slicing_direction_attribute;
 
-                            if ((int)c.OutputFormat == 400)
+                            if (c.OutputFormat == SlideFormat.DICOM)
                             {//dicom output is selected
                                 var prop_volume_binning_attribute = nodeXML.Attribute("prop_volume_binning");
                                 c.swVolumeBinning = prop_volume_binning_attribute == null ? Properties.Settings.Default.VolumeBinning : (int)prop_volume_binning_attribute;
@@ -563,7 +563,7 @@ namespace Converter
 
                         //--------------------------------------
 
-                        if ((int)c.InputFormat == 314 && c.InputSlide.caller == CallerApp.FolderMonitoring)
+                        if (c.InputFormat == SlideFormat.OME_TIFF && c.InputSlide.caller == CallerApp.FolderMonitoring)
                         {
                             var inputSlideFilesXmlAttribute = nodeXML.Attribute("input_slide_files_to_handle");
 
@@ -804,7 +804,7 @@ namespace Converter
                 }
 
                 //Mrs
-                if ((int)c.OutputFormat == 100)
+                if (c.OutputFormat == SlideFormat.MRXS)
                 {
                     nodeXML.Add(new XAttribute("prop_archive_annotations", c.swArchiveAnnotations));
                     nodeXML.Add(new XAttribute("prop_transfer_only", c.swTransferOnly));
@@ -812,17 +812,17 @@ namespace Converter
                 }
 
                 // Extended focus
-                if ((int)c.InputFormat == 100 || (int)c.InputFormat == 400 || (int)c.InputFormat == 314)
+                if (c.InputFormat == SlideFormat.MRXS || c.InputFormat == SlideFormat.DICOM || c.InputFormat == SlideFormat.OME_TIFF)
                 {
 
-                    if ((int)c.OutputFormat == 100 || (int)c.OutputFormat == 400 || (int)c.OutputFormat == 306 || (int)c.OutputFormat == 305)
+                    if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.DICOM || c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                     {
 
                         nodeXML.Add(new XAttribute("prop_extended_focus_only", c.swExtendedFocusOnly));
                     }
                 }
 
-                if ((int)c.OutputFormat == 400)
+                if (c.OutputFormat == SlideFormat.DICOM)
                 {
                     nodeXML.Add(new XAttribute("prop_dcm_basic_offset", c.swDicomBasicOffset));
                     nodeXML.Add(new XAttribute("prop_dcm_use_extended_offset_table", c.swDicomUseExtendedOffsetTable));
@@ -850,7 +850,7 @@ namespace Converter
                 }
 
                 //Tiled Tiff
-                if ((int)c.OutputFormat == 306)
+                if (c.OutputFormat == SlideFormat.TIFF)
                 {
                     nodeXML.Add(new XAttribute("prop_tiledtiff_zero_based_index", c.swTiffZeroBasedIndex));
                     nodeXML.Add(new XAttribute("prop_tiledtiff_type", c.swTiffType));
@@ -864,7 +864,7 @@ namespace Converter
                 }
 
                 //Tiff with compresssioon (tiff, xtiff, xtiff tiled)
-                if ((int)c.OutputFormat == 200 || (int)c.OutputFormat == 300 || (int)c.OutputFormat == 314 || (int)c.OutputFormat == 312)
+                if (c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.NDPI || c.OutputFormat == SlideFormat.OME_TIFF || c.OutputFormat == SlideFormat.ROCHE)
                 {
                     nodeXML.Add(new XAttribute("prop_compression_change", c.swTiffCompressionChange));
                     nodeXML.Add(new XAttribute("prop_compression_rate", c.swTiffCompressionRate));
@@ -872,13 +872,13 @@ namespace Converter
                 }
                 
                 //Rotate
-                if (((int)c.InputFormat == 600) || ((int)c.InputFormat == 200) || ((int)c.InputFormat == 300))
+                if ((c.InputFormat == SlideFormat.ISYNTAX) || (c.InputFormat == SlideFormat.SVS) || (c.InputFormat == SlideFormat.NDPI))
                 {
                     nodeXML.Add(new XAttribute("prop_rotate", c.swRotate));
                 }
 
                 //Hama view options
-                if ((int)c.InputFormat == 300)
+                if (c.InputFormat == SlideFormat.NDPI)
                 {
                     nodeXML.Add(new XAttribute("prop_hama_brightness", c.swHamaBrightness));
                     nodeXML.Add(new XAttribute("prop_hama_contrast", c.swHamaContrast));
@@ -897,8 +897,8 @@ namespace Converter
                     nodeXML.Add(new XAttribute("prop_y_resolution", c.swYResolution));
                 }
 
-                if ((int)c.OutputFormat == 100 ||
-                    (int)c.InputFormat == 315
+                if (c.OutputFormat == SlideFormat.MRXS ||
+                    c.InputFormat == SlideFormat.MICRO_CT
                     )
                 {
                     nodeXML.Add(new XAttribute("change_output_mrxs_compression", c.swChangeOutputCompression));
@@ -907,35 +907,35 @@ namespace Converter
                 }
 
                 //Anonymize slide
-                if ((int)c.InputFormat == 100 || ((int)c.InputFormat == 400) || ((int)c.InputFormat == 600) || ((int)c.InputFormat == 200) || ((int)c.InputFormat == 300) || ((int)c.InputFormat == 312) || ((int)c.InputFormat == 315))
+                if (c.InputFormat == SlideFormat.MRXS || (c.InputFormat == SlideFormat.DICOM) || (c.InputFormat == SlideFormat.ISYNTAX) || (c.InputFormat == SlideFormat.SVS) || (c.InputFormat == SlideFormat.NDPI) || (c.InputFormat == SlideFormat.ROCHE) || (c.InputFormat == SlideFormat.MICRO_CT))
                 {
-                    if ((int)c.OutputFormat == 100 || (int)c.OutputFormat == (int)200 || (int)c.OutputFormat == (int)300 || (int)c.OutputFormat == (int)400 || (int)c.OutputFormat == (int)312 || (int)c.OutputFormat == (int)306 || (int)c.OutputFormat == (int)305)
+                    if (c.OutputFormat == SlideFormat.MRXS || c.OutputFormat == SlideFormat.SVS || c.OutputFormat == SlideFormat.NDPI || c.OutputFormat == SlideFormat.DICOM || c.OutputFormat == SlideFormat.ROCHE || c.OutputFormat == SlideFormat.TIFF || c.OutputFormat == SlideFormat.SIMPLE_TIFF)
                     {
                         nodeXML.Add(new XAttribute("anonymize_slide", c.swAnonymizeSlide));
                     }
                 }
 
-                if ((int)c.InputFormat == 100 && ((int)c.OutputFormat == 400))
+                if (c.InputFormat == SlideFormat.MRXS && (c.OutputFormat == SlideFormat.DICOM))
                 {
                     nodeXML.Add(new XAttribute("prop_output_tile_size", c.swOutputTileSize));
                 }
 
-                if ((int)c.InputFormat == 400 && (int)c.OutputFormat == 100)
+                if (c.InputFormat == SlideFormat.DICOM && c.OutputFormat == SlideFormat.MRXS)
                 {
                     nodeXML.Add(new XAttribute("prop_max_number_of_transferred_annotations", c.swMaxNumberOfTransferredAnnotations));
                 }
 
-                if ((int)c.InputFormat == 400 ||
-                    (int)c.OutputFormat == 400)
+                if (c.InputFormat == SlideFormat.DICOM ||
+                    c.OutputFormat == SlideFormat.DICOM)
                 {
                     nodeXML.Add(new XAttribute("send_dicom_seriesuid", c.SendDicomSeriesUID));
                 }
 
-                if ((int)c.InputFormat == 315)
+                if (c.InputFormat == SlideFormat.MICRO_CT)
                 {
                     nodeXML.Add(new XAttribute("prop_volume_slicing_direction", c.swVolumeSlicingDirection));
 
-                    if ((int)c.OutputFormat == 400)
+                    if (c.OutputFormat == SlideFormat.DICOM)
                     {//dicom output is selected
                         nodeXML.Add(new XAttribute("prop_volume_binning", c.swVolumeBinning));
                         nodeXML.Add(new XAttribute("prop_ctdcm_override_default_max_frame_count_per_instance", c.swCTDicomOverrideDefaultMaxFrameCountPerInstance));
@@ -962,7 +962,7 @@ namespace Converter
                 nodeXML.Add(new XAttribute("id", c.ID));
 
 
-                if ((int)c.InputFormat == 314 && c.InputSlide.caller == CallerApp.FolderMonitoring)
+                if (c.InputFormat == SlideFormat.OME_TIFF && c.InputSlide.caller == CallerApp.FolderMonitoring)
                 {
                     if (c.ListInputSlideFilesToHandle != null)
                     {
