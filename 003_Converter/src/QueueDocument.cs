@@ -670,7 +670,7 @@ namespace Converter
 
                 nodeXML.Add(new XAttribute("caller_app", ((Int32)c.InputSlide.caller).ToString()));
 
-                nodeXML.Add(new XAttribute("time_series_index", ((Int32)c.InputSlide.time_series_index).ToString()));
+                nodeXML.Add(new XAttribute("time_series_index", c.InputSlide.time_series_index.ToString()));
 
                 if (c.InputSlide.displayname != null)
                     nodeXML.Add(new XAttribute("input_display_name", c.InputSlide.displayname));

@@ -107,7 +107,7 @@ namespace _fenlaVik.MapHandlers
     private Int32 m_XDimIdx = -1;
     private Int32 m_OpticalPathDimIdx = -1;
 
-    private Int32 m_HigherOpticalPathDimIdx = (Int32) (-2);
+    private Int32 m_HigherOpticalPathDimIdx = -2;
     private List<List<Int32>> m_OrderedOpticalPaths = new List<List<Int32>> { new List<Int32>() };
     private OpticalPathsCommonData m_OpticalPaths = new OpticalPathsCommonData(0);
     private Int32 m_ConsideredOpticalPath;
@@ -285,7 +285,7 @@ namespace _fenlaVik.MapHandlers
         m_InstanceTileCounts = ReadTileCounts(lMapDataBlock, c_InstanceTileCounts);
 
       if (lMapDataBlock.Exists(c_MapStreamElement))
-        m_MapRegionStream = (Byte[])lMapDataBlock.GetValues<Byte>(c_MapStreamElement);
+        m_MapRegionStream = lMapDataBlock.GetValues<Byte>(c_MapStreamElement);
 
       if (lMapDataBlock.Exists(c_QuadMapLevelCount) && lMapDataBlock.Exists(c_MapStreamElement))
       {
@@ -471,7 +471,7 @@ namespace _fenlaVik.MapHandlers
       UInt32 lTileSequencialPosition;
 
       if (m_HigherChannelMultiplier == 0)
-        lTileSequencialPosition = (lShortZStack * m_ZMultiplier) + (((UInt32) (Channel  / m_SamplesPerPixel)) * lMult) + ((UInt32) (lRelTilePos * lXYMult));
+        lTileSequencialPosition = (lShortZStack * m_ZMultiplier) + (((UInt32) (Channel  / m_SamplesPerPixel)) * lMult) + (lRelTilePos * lXYMult);
       else
         lTileSequencialPosition = (((UInt32) (Channel / m_ChannelCountPerHigherChannelGroup)) * m_HigherChannelMultiplier) + (lShortZStack * m_ZMultiplier) + ((((UInt32) Channel) % m_ChannelCountPerHigherChannelGroup) * lMult) + (lRelTilePos * (Channel >= m_FirstChannelOfLastGroup ? m_ChannelCountOfLastGroup : lXYMult));
 
@@ -745,16 +745,16 @@ namespace _fenlaVik.MapHandlers
       uint Y = (UInt32)(yPos);
       uint X = (UInt32)(xPos);
 
-      X = (X | (X << SHIFTS[3])) & ((UInt32)MASKS[3]);  // x = ---- ---- fedc ba98 ---- ---- 7654 3210
-      X = (X | (X << SHIFTS[2])) & ((UInt32)MASKS[2]);  // x = ---- fedc ---- ba98 ---- 7654 ---- 3210
-      X = (X | (X << SHIFTS[1])) & ((UInt32)MASKS[1]);  // x = --fe --dc --ba --98 --76 --54 --32 --10
+      X = (X | (X << SHIFTS[3])) & MASKS[3];            // x = ---- ---- fedc ba98 ---- ---- 7654 3210
+      X = (X | (X << SHIFTS[2])) & MASKS[2];            // x = ---- fedc ---- ba98 ---- 7654 ---- 3210
+      X = (X | (X << SHIFTS[1])) & MASKS[1];            // x = --fe --dc --ba --98 --76 --54 --32 --10
       X = (X | (X << SHIFTS[0])) & MASKS[0];            // x = -f-e -d-c -b-a -9-8 -7-6 -5-4 -3-2 -1-0
       Y = (Y | (Y << SHIFTS[3])) & MASKS[3];
       Y = (Y | (Y << SHIFTS[2])) & MASKS[2];
       Y = (Y | (Y << SHIFTS[1])) & MASKS[1];
       Y = (Y | (Y << SHIFTS[0])) & MASKS[0];
 
-      return (UInt32)X | (Y << 1);
+      return X | (Y << 1);
     }
 
     #region FocusData
@@ -1151,7 +1151,7 @@ namespace _fenlaVik.MapHandlers
         }
       }
 
-      UInt32 lCurrentMortonCode = (UInt32)OptimizedMap.CalcMortonCode((UInt16)((CurrentTile.TopLeftColOfVolFrame - 1) / m_TileWidth), (UInt16)((CurrentTile.TopLeftRowOfVolFrame - 1) / m_TileHeight));
+      UInt32 lCurrentMortonCode = OptimizedMap.CalcMortonCode((UInt16)((CurrentTile.TopLeftColOfVolFrame - 1) / m_TileWidth), (UInt16)((CurrentTile.TopLeftRowOfVolFrame - 1) / m_TileHeight));
 
       if ((xChange != 0) && (xChange == -m_XDirection) && !lIsYChanged
         || (xChange == -m_XDirection && yChange == -m_YDirection)

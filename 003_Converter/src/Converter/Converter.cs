@@ -357,9 +357,9 @@ namespace Converter
                 case ServerScanningState.Scanning:
                     Settings = new object[2, 4];
                     Settings[0, 0] = (int)SlideState.ISA_PARAM_STATE;
-                    Settings[1, 0] = (ServerScanningState)eScanningState;
+                    Settings[1, 0] = eScanningState;
                     Settings[0, 1] = (int)SlideState.ISA_PARAM_PROGRESS;
-                    Settings[1, 1] = (double)dProgressPercent;
+                    Settings[1, 1] = dProgressPercent;
                     Settings[0, 2] = (int)SlideState.ISA_PARAM_STATE_STRING;
                     Settings[1, 2] = bConverting ? "Converting" : "Unarchiving";
                     Settings[0, 3] = (int)SlideState.ISA_PARAM_STATEREQ;
@@ -369,20 +369,20 @@ namespace Converter
                 case ServerScanningState.Scanned:
                     Settings = new object[2, 4];
                     Settings[0, 0] = (int)SlideState.ISA_PARAM_STATE;
-                    Settings[1, 0] = (ServerScanningState)eScanningState;
+                    Settings[1, 0] = eScanningState;
                     Settings[0, 1] = (int)SlideState.ISA_PARAM_ERROR;
                     Settings[1, 1] = 0;
                     Settings[0, 2] = (int)SlideState.ISA_PARAM_MESSAGE;
                     Settings[1, 2] = "";
                     Settings[0, 3] = (int)SlideState.ISA_PARAM_PROGRESS;
-                    Settings[1, 3] = (double)1.0;
+                    Settings[1, 3] = 1.0;
                     break;
                 case ServerScanningState.Failed:
                     Settings = new object[2, 3];
                     Settings[0, 0] = (int)SlideState.ISA_PARAM_STATE;
-                    Settings[1, 0] = (ServerScanningState)eScanningState;
+                    Settings[1, 0] = eScanningState;
                     Settings[0, 1] = (int)SlideState.ISA_PARAM_ERROR;
-                    Settings[1, 1] = (int)lErrorCode;
+                    Settings[1, 1] = lErrorCode;
                     Settings[0, 2] = (int)SlideState.ISA_PARAM_MESSAGE;
                     Settings[1, 2] = strErrorDescription;
                     break;

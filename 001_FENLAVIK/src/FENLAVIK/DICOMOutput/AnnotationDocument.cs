@@ -100,8 +100,8 @@ namespace _fenlaVik
                     {
                         switch (Document.Name)
                         {
-                            case "x": Vertex.X = (int)(int.Parse(Document.Value) + 1); break;
-                            case "y": Vertex.Y = (int)(int.Parse(Document.Value) + 1); break;
+                            case "x": Vertex.X = int.Parse(Document.Value) + 1; break;
+                            case "y": Vertex.Y = int.Parse(Document.Value) + 1; break;
                         }
                     } while (Document.MoveToNextAttribute());
 

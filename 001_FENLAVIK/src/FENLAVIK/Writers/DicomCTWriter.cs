@@ -235,7 +235,7 @@ namespace _fenlaVik
       }
 
       // calculate offsets for concatenation instances                                                                     
-      currentNumberOfFrames = (uint)totalFrameNumber;
+      currentNumberOfFrames = totalFrameNumber;
       uint concatenationFrameOffsetNumber = 0;
       if (lMaxFrameCountPerInstance > 0)
       {
@@ -327,7 +327,7 @@ namespace _fenlaVik
       _semaphore.Wait();
       lock (_dictLock)
       {
-        _frames[(long)frameNumber] = data;
+        _frames[frameNumber] = data;
       }
       
       

@@ -346,7 +346,7 @@ namespace _fenlaVik
             RegionMaps.Set(c_ApproximatedSlideSize, 0d, VRs.VRs.FD);
             IDcmDataSet Size1 = __WrapperFactory.Instance.NewDcmDataSet();
             RegionMaps.MergeTo(Size1);
-            m_AccumulatedApproximatedSlideSize += (ulong)DataSet.AccumulatedSizeChanges + (ulong)Size1.AccumulatedSizeChanges;
+            m_AccumulatedApproximatedSlideSize += DataSet.AccumulatedSizeChanges + Size1.AccumulatedSizeChanges;
             RegionMaps.Set(c_ApproximatedSlideSize, System.Convert.ToDouble(m_AccumulatedApproximatedSlideSize), VRs.VRs.FD);
 
             RegionMaps.MergeTo(DataSet);

@@ -275,7 +275,7 @@ namespace FellowOakDicomAPIWrapper
 
         public bool Exists(int ElemCode)
         {
-            return (bool)ExceptionUtilities.Try(() =>
+            return ExceptionUtilities.Try(() =>
                 m_ContainingDataset.Contains(new DicomTag((ushort)m_Group, (ushort)((m_BlockCode << 8) | ElemCode), m_PrivateCreator))
             );
         }
@@ -283,7 +283,7 @@ namespace FellowOakDicomAPIWrapper
         /// <inheritdoc cref="IDcmPrivateBlock.GetWithValueType"/>
         public T GetWithValueType<T>(int ElemCode)
         {
-            return (T)ExceptionUtilities.Try(() =>
+            return ExceptionUtilities.Try(() =>
                 m_ContainingDataset.GetValue<T>(new DicomTag((ushort)m_Group, (ushort)((m_BlockCode << 8) | ElemCode), m_PrivateCreator), 0)
             );
         }
@@ -296,7 +296,7 @@ namespace FellowOakDicomAPIWrapper
 
         public T Get<T>(int ElemCode)
         {
-            return (T)ExceptionUtilities.Try(() =>
+            return ExceptionUtilities.Try(() =>
                 m_ContainingDataset.GetValue<T>(new DicomTag((ushort)m_Group, (ushort)(m_BlockCode << 8 | ElemCode), m_PrivateCreator), 0)
             );
         }
@@ -304,7 +304,7 @@ namespace FellowOakDicomAPIWrapper
         /// <inheritdoc cref="IDcmPrivateBlock.GetValues"/>
         public T[] GetValues<T>(int ElemCode)
         {
-            return (T[])ExceptionUtilities.Try(() =>
+            return ExceptionUtilities.Try(() =>
                 m_ContainingDataset.GetValues<T>(new DicomTag((ushort)m_Group, (ushort)(m_BlockCode << 8 | ElemCode), m_PrivateCreator))
             );
         }
