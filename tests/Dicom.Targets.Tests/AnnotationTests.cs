@@ -110,6 +110,25 @@ namespace Dicom.Targets.Tests
         }
 
         [Fact]
+        public void TheHistoryOfAThirdVersionIsOrderedByContentTime()
+        {
+            WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations);
+            var source = new DirectorySource(m_Folder);
+            string first = Assert.Single(source.GetAnnotationVersions(out string path, out _, out _, out _, out _)).Value.Single().InstanceUID;
+            WSIAnnotations second = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            second.WriteNewVersion();
+            source = new DirectorySource(m_Folder);
+            source.GetAnnotationVersions(out path, out _, out _, out _, out _);
+            WSIAnnotations third = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            third.WriteNewVersion();
+
+            source = new DirectorySource(m_Folder);
+            source.GetAnnotationVersions(out path, out _, out _, out _, out _);
+            WSIAnnotations loaded = WSIAnnotations.LoadTemplate(path, 1, 1, source);
+            Assert.Equal(new[] { second.SOPInstanceUID, first }, loaded.GetHistory(IsToBeOrderedByContentTime: true, IsAscendingTime: false).Select(version => version.InstanceUID));
+        }
+
+        [Fact]
         public void ASimplePolygonIsWrittenWithTheSlideAndASelfIntersectingOneIsReportedAsIgnored()
         {
             DicomWSIWriter writer = WriteSlide(WsiTestSlide.Folder(m_Folder), Annotations.Replace("</annotations>",

@@ -1144,9 +1144,9 @@ namespace _fenlaVik
                     }
                     if (!IsAscendingTime)
                     {
-                        return i2.SeriesInstanceUID.CompareTo(i1.SeriesInstanceUID);
+                        return i2.ContentTime.CompareTo(i1.ContentTime);
                     }
-                    return i1.SeriesInstanceUID.CompareTo(i2.SeriesInstanceUID);
+                    return i1.ContentTime.CompareTo(i2.ContentTime);
                 });
             }
             if (isOrderToBeReversed)
