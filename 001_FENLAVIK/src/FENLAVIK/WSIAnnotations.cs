@@ -941,6 +941,10 @@ namespace _fenlaVik
 
         public void OverwriteSameVersion(bool IsFinalWriting = false)
         {
+            if (m_LoaderTask != null)
+            {
+                m_LoaderTask.Wait();
+            }
             if (m_IsNewInsteadOverwrite)
             {
                 WriteNewVersion(IsFinalWriting, m_GivenSeriesInstanceUID, m_GivenSeriesNumber, m_GivenContentIdentification);
@@ -955,6 +959,10 @@ namespace _fenlaVik
 
         public void WriteNewVersion(bool IsFinalWriting = false, string NewSeriesUID = null, int NewSeriesNumber = 0, ContentIdentification NewContentIdentification = new ContentIdentification())
         {
+            if (m_LoaderTask != null)
+            {
+                m_LoaderTask.Wait();
+            }
             m_IsFinalWriting = IsFinalWriting;
             if (!m_WasPersisted)
             {
