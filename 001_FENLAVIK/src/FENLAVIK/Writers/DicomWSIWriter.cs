@@ -119,6 +119,13 @@ namespace _fenlaVik
 
             CommonData.MySlideWriter = this;
             m_CommonMetadata = CommonData;
+            m_TileWidth = iTileWidth;
+            m_TileHeight = iTileHeight;
+            m_TileBitDepth = iTileBitDepth;
+            m_ImageChannels = iChannelsPerTile;
+            m_TilePhotometricInterpretation = strPhotometricInterpretation;
+            m_OriginalCompression = OriginalCompression;
+            m_InputCompressionType = strInputCompressionType;
             if (LocalizerInitData != null)
             {
                 if (IsLocalizerNeeded && !LocalizerInitData.IsArchivingMode)
@@ -138,14 +145,6 @@ namespace _fenlaVik
                 m_Localizer.SetEfficientSoUsableLocalizer(m_CustomLocalizer);
                 m_CustomLocalizer.WaitForStandardLocalizerIsDone();
             }
-
-            m_TileWidth = iTileWidth;
-            m_TileHeight = iTileHeight;
-            m_TileBitDepth = iTileBitDepth;
-            m_ImageChannels = iChannelsPerTile;
-            m_TilePhotometricInterpretation = strPhotometricInterpretation;
-            m_OriginalCompression = OriginalCompression;
-            m_InputCompressionType = strInputCompressionType;
         }
 
         public int PixelSizeFractionalDigitNumber { get; set; }
