@@ -697,11 +697,11 @@ namespace _fenlaVik.MapHandlers
       UInt32 lXYDimPairCount = ((m_XDimIdx < 0) && (m_YDimIdx < 0)) ? 1 : ((UInt32)m_NumberOfFramesInOneXYPlane);
       lMapDataBlock.Set<UInt32>(c_XYDimPairCount, lXYDimPairCount, VRs.VRs.UL, false);
 
-      if (m_ZCoordsSet == null)
-        return;
-
-      Double[] lZCoords = m_ZDirection < 0 ? m_ZCoordsSet.Reverse().ToArray() : m_ZCoordsSet.ToArray();
-      lMapDataBlock.Set<Double[]>(c_ZCoords, lZCoords, VRs.VRs.DS, false);
+      if (m_ZCoordsSet != null)
+      {
+        Double[] lZCoords = m_ZDirection < 0 ? m_ZCoordsSet.Reverse().ToArray() : m_ZCoordsSet.ToArray();
+        lMapDataBlock.Set<Double[]>(c_ZCoords, lZCoords, VRs.VRs.DS, false);
+      }
 
       if (m_ExtendedFocusInstanceTileCounts != null && m_ExtendedFocusInstanceTileCounts.Count > 0)
         MergeTileCountsTo(lMapDataBlock, c_ExtFocusInstanceTileCounts, m_ExtendedFocusInstanceTileCounts);
