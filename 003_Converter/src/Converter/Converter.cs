@@ -337,9 +337,9 @@ namespace Converter
             }
             catch (Exception ex)
             {
+                c.Status = ConvertStatus.Error;
                 if (c.errormessage == "" || c.errormessage == null)
                 {
-                    c.Status = ConvertStatus.Error;
                     c.errormessage = Converter.XliffEnums.XliffStringLocalizerEnumExtension.GetString(App.ResourceLocalizer, Converter.XliffEnums.RESOURCES.E_CNV_ERROR_UNKNOWN);
 
                     c.errormessage = AppendErrorCode(c.errormessage, ex.HResult);
