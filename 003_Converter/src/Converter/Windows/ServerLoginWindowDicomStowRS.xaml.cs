@@ -95,19 +95,19 @@ namespace Converter
                 ColorDefault(textboxServerStowRS);
                 ColorDefault(textboxUserNameStowRS);
                 ColorDefault(passwordboxPasswordStowRS);
+            }
 
-                Int32 number;
-                Boolean result = Int32.TryParse(this.textboxTimeoutStowRS.Text, out number);
-                if (!result || number < 20 || number > 1000)
-                {
-                    ColorRed(textboxTimeoutStowRS);
-                    return false;
-                }
-                else
-                {
-                    this.StowRsTimeout = number;
-                    ColorDefault(textboxTimeoutStowRS);
-                }
+            Int32 number;
+            Boolean result = Int32.TryParse(this.textboxTimeoutStowRS.Text, out number);
+            if (!result || number < 20 || number > 1000)
+            {
+                ColorRed(textboxTimeoutStowRS);
+                return false;
+            }
+            else
+            {
+                this.StowRsTimeout = number;
+                ColorDefault(textboxTimeoutStowRS);
             }
             
             return true;
