@@ -161,6 +161,29 @@ namespace Dicom.Tests
         }
 
         [Fact]
+        public unsafe void ATiledFullZoomLevelWhoseFrameMetadataCannotBeReadFailsInsteadOfBeingReportedAsWritten()
+        {
+            const int size = 2 * WsiTestSlide.TileSize;
+            var opticalPaths = new OpticalPathsCommonData(8);
+            opticalPaths.Add(SNOMEDMicroscopyIlluminatorAndSensorColors.FullSpectrum, new[] { MicroscopyIlluminationMethods.BrightfieldIllumination }, "1");
+            var common = new CommonWSIMetadata(Array.Empty<ExplicitDimensions>(), new WholeSlideMicroscopyImageCommonData(size * 0.001f, size * 0.001f, 0.001f, true),
+                new EnhancedGeneralEquipmentData("WsiWriterTests", EnhancedGeneralEquipmentData.c_Unknown), opticalPaths,
+                new SpecimenCommonData(string.Empty, string.Empty), 0, WSITransferSyntaxes.ExplicitVRLittleEndian, string.Empty);
+            var imageData = new WholeSlideMicroscopyImageData(0f, 0f, size * 0.001f, size * 0.001f, false, false, FocusMethods.AUTO, true, 1, 5);
+            var measures = new PixelMeasuresData(0.001, 0.001, 0.001);
+            FileTarget target = WsiTestSlide.Folder(_folder);
+            var writer = new DicomWSIWriter(common, false, 1, WsiTestSlide.TileSize, WsiTestSlide.TileSize, 8, 3, "YBR_FULL", 0f, "JPEG", Array.Empty<byte>(), true,
+                WSITransferSyntaxes.JPEGBaseline, new LocalizerInitData(common, imageData, measures, size, size, WsiTestSlide.Tile(0, 0, 0), 1, 1, size, size, 1, target, 1), false, false);
+            WSIZoomImage zoomImage = writer.CreateZoomImage(0, imageData, measures, size, size, Frame => new ByteStream(WsiTestSlide.Tile(0, (Frame - 1) % 2, (Frame - 1) / 2)),
+                (out float* OffsetX, out float* OffsetY, out float* OffsetZ, out int* PixelX, out int* PixelY, out int* OpticalPath, out int* OpticalPathCount,
+                 out uint* DimensionIndexes, out bool* IsFillerTile, out int XYOffsetAccuracy, out int ZOffsetAccuracy, out bool IsLast) =>
+                    throw new InvalidOperationException("The frame positions cannot be read!"), 0);
+
+            var error = Assert.Throws<InvalidOperationException>(() => writer.WriteZoomImage(zoomImage, target, 4, 4));
+            Assert.Equal("The frame positions cannot be read!", error.Message);
+        }
+
+        [Fact]
         public void AFailedWriteDeletesTheFilesTheWriterWrote()
         {
             // the second zoom level (instance number 4, after the localizer, the thumbnail and the first level) meets a file of its name

@@ -53,6 +53,7 @@ public class WSIZoomImage : WSIImageBase
     private uint m_FirstRealFrameDicomOrdinalNum;
     private bool m_ToBeStopWriting;
     private Thread m_MetaItemGetterThread;
+    private Exception m_MetaItemGetterError;
     private unsafe float* m_OffsetX;
     private unsafe float* m_OffsetY;
     private unsafe float* m_OffsetZ;
@@ -834,6 +835,10 @@ public class WSIZoomImage : WSIImageBase
         if (bOverallCountReached && m_MetaItemGetterThread != null)
         {
             m_MetaItemGetterThread.Join();
+            if (m_MetaItemGetterError != null)
+            {
+                throw m_MetaItemGetterError;
+            }
         }
 
         return bOverallCountReached;
@@ -1406,9 +1411,10 @@ public class WSIZoomImage : WSIImageBase
                     m_ItemsChunkSize[m_MetaItemInsertedBufferIdx] = -1;
                 }
             }
-            catch
+            catch (Exception e)
             {
                 m_ItemsChunkSize[m_MetaItemInsertedBufferIdx] = -1;
+                m_MetaItemGetterError = e;
             }
 
             if (m_ItemsChunkSize[m_MetaItemInsertedBufferIdx] == -1)
